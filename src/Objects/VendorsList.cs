@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+
+
+namespace cysaLin.Objects
+{
+    /// <summary>
+    /// A plain Hashtable, marked Serializable so that it can be serialized along with its entries.
+    /// </summary>
+    [Serializable]
+    public class VendorsList : Hashtable
+    {
+        public VendorsList()
+            : base()
+        {
+        }
+    }
+}
