@@ -1,0 +1,60 @@
+using System;
+using Outlook = Microsoft.Office.Interop.Outlook;
+
+namespace cysaLin
+{
+    /// <summary>
+    /// The add-in as Outlook loads it: prepares the shared configuration, signs in, checks for
+    /// updates, and gives every new compose window its MailComposer.
+    /// </summary>
+    public partial class ThisAddIn
+    {
+        /// <summary>
+        /// The Outlook the add-in runs in.
+        /// </summary>
+        public static Outlook.Application outlookApp;
+
+        /// <summary>
+        /// Mail merge: copies go out at once (true) or are deferred to DeferredTime (false).
+        /// </summary>
+        public static bool SendNow = true;
+
+        /// <summary>
+        /// Mail merge: copies per batch; 0 or less sends without batches.
+        /// </summary>
+        public static int DeferredMailBunch = 0;
+
+        /// <summary>
+        /// Mail merge: minutes between two batches.
+        /// </summary>
+        public static int DeferredMailInterval = 0;
+
+        /// <summary>
+        /// Mail merge: when deferred copies go out; each full batch moves it on by the interval.
+        /// </summary>
+        public static DateTime DeferredTime { get; set; }
+
+        private void ThisAddIn_Startup(object sender, System.EventArgs e)
+        {
+            outlookApp = this.Application;
+        }
+
+        private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
+        {
+        }
+
+        #region VSTO generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InternalStartup()
+        {
+            this.Startup += new System.EventHandler(ThisAddIn_Startup);
+            this.Shutdown += new System.EventHandler(ThisAddIn_Shutdown);
+        }
+
+        #endregion
+    }
+}
