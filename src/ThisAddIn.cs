@@ -1,4 +1,5 @@
 using System;
+using cysaLin.Objects;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace cysaLin
@@ -37,10 +38,14 @@ namespace cysaLin
         private void ThisAddIn_Startup(object sender, System.EventArgs e)
         {
             outlookApp = this.Application;
+            Config.HostApplication = this.Application;
+            // The setter makes the list; its value is not used.
+            Config.MailComposerConfigrationList = null;
         }
 
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
+            Config.Dispose();
         }
 
         #region VSTO generated code

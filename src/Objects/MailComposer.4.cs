@@ -28,15 +28,15 @@ using cysaLin.Service;
 using cysaLin.Utilities;
 using cysaLin.Utilities.Source;
 using cysaLin.Utilities.Source.Logging.DefaultTools;
-using cysaLin.Common;
+using cysaLin.Objects;
 using cysaLin.DSDWebService;
 using cysaLin.DSDWebService.DMService;
 using cysaLin.Utilities.Source.Logging;
-using AppCommon = cysaLin.Common;
+using AppCommon = cysaLin.Objects;
 using Process = System.Diagnostics.Process;
 using Exception = System.Exception;
 using OutlookApplication = Microsoft.Office.Interop.Outlook.Application;
-using Config = cysaLin.Manager.ConfigurationManager;
+using Config = cysaLin.Objects.Config;
 using cysaLin.SessionsService;
 using Templates = cysaLin.TemplateService;
 

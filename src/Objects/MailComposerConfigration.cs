@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
-using cysaLin.Common;
+using cysaLin.Objects;
 using cysaLin.SessionsService;
 
 namespace cysaLin.Objects

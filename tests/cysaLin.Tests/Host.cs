@@ -8,21 +8,31 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 namespace cysaLin.Tests
 {
     /// <summary>
-    /// Starts the add-in once, as the host program does, with every state file in a fresh
-    /// folder of its own.
+    /// Every test class starts from a clean test home (test.runsettings gives the tests a home
+    /// of their own): no registry keys, saved session, log or stand-in state.
+    /// </summary>
+    public abstract class AddInTest
+    {
+        static AddInTest()
+        {
+            string home = Environment.GetEnvironmentVariable("HOME");
+            if (home == null || !home.Contains("solvomex-test-home"))
+            {
+                throw new InvalidOperationException("Run the tests with test.runsettings.");
+            }
+            foreach (string folder in new[] { ".mono", ".local", ".config" })
+            {
+                if (Directory.Exists(Path.Combine(home, folder))) Directory.Delete(Path.Combine(home, folder), true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Starts the add-in once, as the host program does.
     /// </summary>
     public static class Host
     {
-        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "solvomex-tests-" + Guid.NewGuid().ToString("N"));
         private static Outlook.Application outlook;
-
-        static Host()
-        {
-            Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("SOLVOMEX_OUTLOOK_STORE", Path.Combine(Folder, "OutlookStore.xml"));
-            Environment.SetEnvironmentVariable("SOLVOMEX_BROWSER_LOG", Path.Combine(Folder, "browser.log"));
-            Environment.SetEnvironmentVariable("SOLVOMEX_SERVER_DATA", Path.Combine(Folder, "ServerData.xml"));
-        }
 
         /// <summary>The stand-in Outlook with the add-in loaded into it.</summary>
         public static Outlook.Application Outlook

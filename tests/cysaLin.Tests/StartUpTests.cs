@@ -4,7 +4,7 @@ using Xunit;
 
 namespace cysaLin.Tests
 {
-    public class StartUpTests
+    public class StartUpTests : AddInTest
     {
         [Fact]
         public void StartUpShowsTheMainRibbonAndEachNewMailGetsTheComposeRibbon()

@@ -1,0 +1,9 @@
+using System;
+
+namespace cysaLin.Objects
+{
+    public class NewsLetterManager
+    {
+        public static string getNewsLetterInMailBody() { throw new NotImplementedException(); }
+    }
+}
