@@ -35,16 +35,27 @@ namespace cysaLin
         /// </summary>
         public static DateTime DeferredTime { get; set; }
 
+        /// <summary>
+        /// Checks for an update every Config.UpdaterInterval minutes.
+        /// </summary>
+        private System.Windows.Forms.Timer updateTimer;
+
         private void ThisAddIn_Startup(object sender, System.EventArgs e)
         {
             outlookApp = this.Application;
             Config.HostApplication = this.Application;
             // The setter makes the list; its value is not used.
             Config.MailComposerConfigrationList = null;
+            LoginManager.Instance.AutoLogin(false);
+            updateTimer = new System.Windows.Forms.Timer();
+            updateTimer.Interval = Config.UpdaterInterval * 60 * 1000;
+            updateTimer.Tick += delegate { Common.CheckUpdates(); };
+            updateTimer.Start();
         }
 
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
+            updateTimer.Dispose();
             Config.Dispose();
         }
 

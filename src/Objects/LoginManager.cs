@@ -298,10 +298,12 @@ namespace cysaLin.Objects
                                         OwnerSessionName.OwnerParenComapnyName = loginResult.ParentCompanyName;
                                         OwnerSessionName.OwnerparenComapnyID = Convert.ToInt32(loginResult.ParentCompany_ID);
                                         // An expired licence shows a message and does not count as
-                                        // success, so the loop continues.
+                                        // success, so the loop continues. Clearing the password makes
+                                        // the next pass open the dialog through the missing-field check.
                                         if (loginResult.IsExpired)
                                         {
                                             ShowLoginExpiredMessage();
+                                            password = string.Empty;
                                         }
                                         else
                                         {

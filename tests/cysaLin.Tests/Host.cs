@@ -34,13 +34,15 @@ namespace cysaLin.Tests
     {
         private static Outlook.Application outlook;
 
-        /// <summary>The stand-in Outlook with the add-in loaded into it.</summary>
+        /// <summary>The stand-in Outlook with the add-in loaded into it, signed in through the
+        /// normal user's saved session.</summary>
         public static Outlook.Application Outlook
         {
             get
             {
                 if (outlook == null)
                 {
+                    SavedSession.SavedSession.Write("normal.user");
                     outlook = new Outlook.Application();
                     new ThisAddIn(new Factory()).StartUp(outlook);
                 }
