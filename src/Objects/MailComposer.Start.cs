@@ -9,12 +9,7 @@ namespace cysaLin.Objects
         public PersistMessageStore GetPersistStore() { throw new NotImplementedException(); }
         private void HandleWaitWindow() { throw new NotImplementedException(); }
         private void Inspector_Activate() { throw new NotImplementedException(); }
-        private void FillSessionManualMenuSection() { throw new NotImplementedException(); }
         private string PreviewTemplateResolverSingleSession(string sessionId, bool first, bool preview) { throw new NotImplementedException(); }
-        private void ShowSelectSessionWindowInternal() { throw new NotImplementedException(); }
-        private void ShowSelectVendorSessionWindowInternal() { throw new NotImplementedException(); }
-        private void ManageResellerSession(System.Collections.Generic.List<cysaLin.SessionsService.SessionTransportForReseller> sessions) { throw new NotImplementedException(); }
-        private void ThreadStartAddVendorSession() { throw new NotImplementedException(); }
         private void logout() { throw new NotImplementedException(); }
         public void Dispose() { throw new NotImplementedException(); }
     }
