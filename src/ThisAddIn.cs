@@ -46,11 +46,51 @@ namespace cysaLin
             Config.HostApplication = this.Application;
             // The setter makes the list; its value is not used.
             Config.MailComposerConfigrationList = null;
+            this.Application.Inspectors.NewInspector += new Outlook.InspectorsEvents_NewInspectorEventHandler(this.Inspectors_NewInspector);
+            this.Application.ItemSend += new Outlook.ApplicationEvents_11_ItemSendEventHandler(this.Application_ItemSend);
             LoginManager.Instance.AutoLogin(false);
             updateTimer = new System.Windows.Forms.Timer();
             updateTimer.Interval = Config.UpdaterInterval * 60 * 1000;
             updateTimer.Tick += delegate { Common.CheckUpdates(); };
             updateTimer.Start();
+        }
+
+        /// <summary>
+        /// A new mail window gets its configuration and its composer.
+        /// </summary>
+        private void Inspectors_NewInspector(Outlook.Inspector Inspector)
+        {
+            Outlook.MailItem mailItem = Inspector.CurrentItem as Outlook.MailItem;
+            if (mailItem == null)
+            {
+                return;
+            }
+            MailComposerConfigration configration = new MailComposerConfigration();
+            configration.MailComposerGuid = Guid.NewGuid();
+            configration.ComposerMailItem = mailItem;
+            Config.MailComposerConfigrationList.Add(configration);
+            Config.QueueMailComposerIds.Enqueue(configration.MailComposerGuid);
+            try
+            {
+                configration.MailComposerObject = new MailComposer(Inspector, configration.MailComposerGuid);
+            }
+            catch (Exception ex)
+            {
+                Config.MailComposerConfigrationList.Remove(configration);
+                Common.ShowException(ex);
+            }
+        }
+
+        /// <summary>
+        /// A mail goes out: its composer has its say first.
+        /// </summary>
+        private void Application_ItemSend(object Item, ref bool Cancel)
+        {
+            MailComposerConfigration configration = Config.MailComposerConfigrationList.Find(c => c.ComposerMailItem == Item);
+            if (configration != null && configration.MailComposerObject != null)
+            {
+                configration.MailComposerObject.ItemSend(ref Cancel);
+            }
         }
 
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)

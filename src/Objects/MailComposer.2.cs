@@ -163,6 +163,7 @@ namespace cysaLin.Objects
                     this.removeSessionComboBox.Enabled = true;
                     this.removeSessionComboValues = new ArrayList();
                     this.removeSessionComboBox.Clear();
+                    Config.RemoveSessionDict.Clear();
 
                     int z = 0;
                     // This placeholder keeps removeSessionComboValues aligned with the combo, so
@@ -527,9 +528,10 @@ namespace cysaLin.Objects
                         // replace the body contents
                         this.WriteinInspector(htmlBody);
 
-                        // The remove list is rebuilt after addedTemplates changes, so it includes
+                        // The remove lists are rebuilt after addedTemplates changes, so they include
                         // the new entry.
                         this.FillRemoveSessionComboItems();
+                        this.FillRemoveSessionCombo();
 
                         // Determine is Template is loaded for composeMail
                         this._isTemplateInComposer = true;

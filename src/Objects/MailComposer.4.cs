@@ -318,6 +318,7 @@ namespace cysaLin.Objects
                                     // is shown.
                                     persistStore.SetContent(tmpHtml);
                                     WriteinInspector(tmpHtml);
+                                    FillRemoveSessionComboItems();
                                 }
                             }
                         }

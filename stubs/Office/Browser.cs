@@ -37,7 +37,7 @@ namespace SHDocVw
             lock (typeof(InternetExplorer)) File.AppendAllText(LogPath, url + Environment.NewLine);
             if (Visible && System.Windows.Forms.Application.MessageLoop)
             {
-                var window = new System.Windows.Forms.Form { Text = "Browser (stand-in)", Width = 700, Height = 120 };
+                var window = new System.Windows.Forms.Form { Text = "Browser (stand-in)", Width = 700, Height = 120, StartPosition = System.Windows.Forms.FormStartPosition.Manual, Location = new System.Drawing.Point(560, 760) };
                 window.Controls.Add(new System.Windows.Forms.TextBox { Text = url, Dock = System.Windows.Forms.DockStyle.Fill, Multiline = true, ReadOnly = true });
                 window.Show();
             }

@@ -18,7 +18,7 @@ namespace OutlookHost
         private readonly Outlook.MailItem mail;
         private readonly TextBox to = new TextBox { Name = "txtTo" }, cc = new TextBox { Name = "txtCC" }, subject = new TextBox { Name = "txtSubject" };
         private readonly TextBox body = new TextBox { Name = "txtBody", Multiline = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = true };
-        private readonly FlowLayoutPanel toolbars = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+        private readonly Panel toolbars = new Panel { Dock = DockStyle.Top, AutoSize = true };
         private bool syncing, toolbarPending;
 
         public ComposeWindow(Outlook.Application outlook, Outlook.Inspector inspector)
@@ -95,7 +95,7 @@ namespace OutlookHost
             foreach (CommandBar bar in inspector.CommandBars)
             {
                 if (!bar.Visible) continue;
-                var strip = new ToolStrip { Name = bar.Name, GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.None, AutoSize = true };
+                var strip = new ToolStrip { Name = bar.Name, GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, LayoutStyle = ToolStripLayoutStyle.Flow };
                 foreach (CommandBarControl control in bar.Controls) Add(strip.Items, control);
                 toolbars.Controls.Add(strip);
             }
