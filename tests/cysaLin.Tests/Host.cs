@@ -50,6 +50,48 @@ namespace cysaLin.Tests
             }
         }
 
+        /// <summary>Starts the add-in if needed, then signs in again from the user's saved
+        /// session, as a start-up does.</summary>
+        public static void SignIn(string username)
+        {
+            var outlook = Outlook;
+            SavedSession.SavedSession.Write(username);
+            cysaLin.Objects.LoginManager.Instance = null;
+            cysaLin.Objects.LoginManager.Instance.AutoLogin(false);
+        }
+
+        /// <summary>The composer of a mail's window.</summary>
+        public static cysaLin.Objects.MailComposer ComposerOf(Outlook.MailItem mail)
+        {
+            return cysaLin.Objects.Config.MailComposerConfigrationList.Find(c => c.ComposerMailItem == mail).MailComposerObject;
+        }
+
+        /// <summary>A control of the mail window's SolvoMex toolbar, by its caption or tag.</summary>
+        public static T Toolbar<T>(Outlook.MailItem mail, string name) where T : Microsoft.Office.Core.CommandBarControl
+        {
+            foreach (Microsoft.Office.Core.CommandBarControl c in mail.GetInspector.CommandBars["SolvoMex Toolbar"].Controls)
+            {
+                if (c.Tag == name || c.Caption == name) return (T)c;
+            }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>Picks the combo entry with that text, as the user does.</summary>
+        public static void Choose(Microsoft.Office.Core.CommandBarComboBox combo, string text)
+        {
+            for (int i = 1; i <= combo.ListCount; i++)
+            {
+                if (combo.get_List(i) == text) { combo.Choose(i); return; }
+            }
+            throw new ArgumentException(text);
+        }
+
+        /// <summary>The pages the browser was asked for.</summary>
+        public static string[] BrowserPages()
+        {
+            return File.Exists(SHDocVw.InternetExplorer.LogPath) ? File.ReadAllLines(SHDocVw.InternetExplorer.LogPath) : new string[0];
+        }
+
         /// <summary>A new mail in its compose window, as New Mail opens it.</summary>
         public static Outlook.MailItem NewMail()
         {

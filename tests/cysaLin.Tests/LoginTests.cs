@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using cysaLin.Forms;
+using cysaLin.Objects;
+using cysaLin.ServerStandIn;
+using Xunit;
+
+namespace cysaLin.Tests
+{
+    public class LoginTests : AddInTest
+    {
+        private static readonly string AutoLoginFile = Path.Combine(Config.LogPath, "AutoLogin.xml");
+
+        /// <summary>Signs in with no saved session, answering the login window with the given
+        /// password (then Cancel), and tells which messages were shown.</summary>
+        private static List<string> LoginWith(string password)
+        {
+            var outlook = Host.Outlook;
+            LoginManager.LogoutResult();
+            LoginManager.DeleteLoginDataToRegistry();
+            LoginManager.Instance = null;
+            var messages = new List<string>();
+            int logins = 0;
+            Dialogs.Run(() => LoginManager.Instance.Login(), form =>
+            {
+                if (form is LoginWindow && logins++ == 0)
+                {
+                    var login = (LoginWindow)form;
+                    login.Username = "normal.user";
+                    login.Password = password;
+                    login.Email = "normal.user@example.com";
+                    Dialogs.Click(form, "btnOk");
+                }
+                else if (form is LoginWindow)
+                {
+                    messages.Add("login again");
+                    Dialogs.Click(form, "btnCancel");
+                }
+                else
+                {
+                    messages.Add(Dialogs.TextOf(form, "lblMessage"));
+                    Dialogs.Click(form, "btnOk");
+                }
+            });
+            return messages;
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedAndTheLoginWindowComesAgain()
+        {
+            try
+            {
+                Assert.Equal(new[] { AddinResourceManager.GetString("msg_LoginIncorrect"), "login again" }, LoginWith("wrong"));
+                Assert.False(LoginManager.Instance.IsConnected);
+            }
+            finally
+            {
+                Host.SignIn("normal.user");
+            }
+        }
+
+        [Fact]
+        public void TheRightPasswordIsRefusedAsExpiredAndTheLoginWindowComesAgain()
+        {
+            try
+            {
+                Assert.Equal(new[] { AddinResourceManager.GetString("msg_Expire"), "login again" }, LoginWith("Northwind#1"));
+                Assert.False(LoginManager.Instance.IsConnected);
+                Assert.False(File.Exists(AutoLoginFile));
+            }
+            finally
+            {
+                Host.SignIn("normal.user");
+            }
+        }
+
+        [Fact]
+        public void ASavedSessionSignsInWithNoPromptAndReportsTheInstallation()
+        {
+            Host.SignIn("normal.user");
+            Assert.True(LoginManager.Instance.IsConnected);
+            Assert.Equal(1001, LoginManager.Instance.LoginSession_ID);
+            var record = ServerData.Installations.Last();
+            Assert.Equal(1001, record.LoginSession);
+            Assert.Equal("Outlook2010", record.OutlookVersion);
+            Assert.Equal(Common.GetMACAddress(), record.Mac);
+        }
+
+        [Fact]
+        public void AnInternalUserPicksACompanyAndStaysSignedInOnTheSavedSessionWhenItsLicenceIsExpired()
+        {
+            var companies = new List<string>();
+            var messages = new List<string>();
+            try
+            {
+                Dialogs.Run(() => Host.SignIn("internal.user"), form =>
+                {
+                    if (form is NamespaceSelectionWindow)
+                    {
+                        companies.AddRange(((ListBox)form.Controls.Find("lstNamespaces", true)[0]).Items.Cast<string>());
+                        Dialogs.Click(form, "btnOk");
+                    }
+                    else
+                    {
+                        messages.Add(Dialogs.TextOf(form, "lblMessage"));
+                        Dialogs.Click(form, "btnOk");
+                    }
+                });
+                Assert.Contains("Northwind Media", companies);
+                Assert.Equal(new[] { AddinResourceManager.GetString("msg_Expire") }, messages);
+                Assert.Equal(1004, LoginManager.Instance.LoginSession_ID);
+            }
+            finally
+            {
+                Host.SignIn("normal.user");
+            }
+        }
+
+        [Fact]
+        public void LogoutSignsOutAndForgetsTheSavedSession()
+        {
+            try
+            {
+                Host.SignIn("normal.user");
+                var ribbon = Microsoft.Office.Tools.Ribbon.RibbonRuntime.RibbonsFor(Host.Outlook.ActiveExplorer()).OfType<RibbonSolvoMex>().Single();
+                ribbon.btnLogout.PerformClick();
+                Assert.False(LoginManager.Instance.IsConnected);
+                Assert.False(File.Exists(AutoLoginFile));
+            }
+            finally
+            {
+                Host.SignIn("normal.user");
+            }
+        }
+
+        [Fact]
+        public void AnErrorReportReachesTheServiceEncryptedAndIsShown()
+        {
+            Host.SignIn("normal.user");
+            string shown = null;
+            Dialogs.Run(() => Common.ShowException("While testing", new InvalidOperationException("report me")), form =>
+            {
+                shown = Dialogs.TextOf(form, "lblMessage");
+                Dialogs.Click(form, "btnOk");
+            });
+            Assert.Contains("report me", shown);
+            for (int i = 0; i < 100 && !ServerData.ErrorReports.Any(r => r.Text.Contains("report me")); i++) Thread.Sleep(50);
+            var report = ServerData.ErrorReports.Single(r => r.Text.Contains("report me"));
+            Assert.Contains("UserName: normal.user", report.Text);
+            Assert.Empty(ServerData.RejectedReports);
+        }
+
+        [Fact]
+        public void SalutationsComeFromTheService()
+        {
+            Host.SignIn("normal.user");
+            var salutations = SalutationManager.Instance.Salutations;
+            Assert.Equal("Dear", salutations[1]);
+            Assert.Equal(ServerData.Snapshot().Salutations.Count(s => s.Company == 0 || s.Company == 100), salutations.Count);
+        }
+    }
+}
