@@ -47,8 +47,10 @@ namespace cysaLin
             this.grpSignature.Name = "grpSignature";
             this.ddlSignature.Label = "Banner";
             this.ddlSignature.Name = "ddlSignature";
+            this.ddlSignature.SelectionChanged += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.ddlSignature_SelectionChanged);
             this.btnRemoveSignature.Label = "Remove Signature";
             this.btnRemoveSignature.Name = "btnRemoveSignature";
+            this.btnRemoveSignature.Click += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.btnRemoveSignature_Click);
             //
             // RibbonMailComposer
             //

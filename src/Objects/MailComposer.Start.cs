@@ -50,10 +50,16 @@ namespace cysaLin.Objects
             ((Outlook.InspectorEvents_10_Event)this.inspector).Activate += new Outlook.InspectorEvents_10_ActivateEventHandler(this.Inspector_Activate);
             ((Outlook.InspectorEvents_10_Event)this.inspector).Close += new Outlook.InspectorEvents_10_CloseEventHandler(this.Inspector_Close);
 
-            this.ddlSessionComposerRibbon = Globals.Ribbons[inspector].RibbonMailComposer.ddlSession;
+            RibbonMailComposer ribbon = Globals.Ribbons[inspector].RibbonMailComposer;
+            this.ddlSessionComposerRibbon = ribbon.ddlSession;
             this.CreateToolbar();
             this.RemoveSalesforceV1AddButton();
             this.RemoveSalesforceV2AddButton();
+            if (LoginManager.Instance.IsConnected)
+            {
+                this.AddSignatureMarker();
+                ribbon.FillSignatures(this.lastUsedSign);
+            }
         }
 
         public Outlook.Inspector Inspector

@@ -1102,8 +1102,9 @@ namespace cysaLin.Objects
                     hasSingature = true;
 
                     // A fixed empty spacer table with the id sign_template_1000 is always appended
-                    // after the signature text.
-                    string bodyOut = string.Format("{0}{1}", uSign.SignatureText, "<table width='100%' cellspacing='0' cellpadding='0' border='0' id=\"sign_template_1000\" style='width:100.0%;mso-cellspacing:0in;background:white;mso-yfti-tbllook: 1184;mso-padding-alt:0in 0in 0in 0in' class='MsoNormalTable'> <tbody><tr style='mso-yfti-irow:0;mso-yfti-firstrow:yes;mso-yfti-lastrow:yes'>  <td valign='top' style='padding:7.5pt 7.5pt 7.5pt 7.5pt'>  </td></tr></tbody></table>");
+                    // after the signature text, whose first session's placeholder becomes its
+                    // tracked preview link as in AddSignatureMarker.
+                    string bodyOut = string.Format("{0}{1}", uSign.SignatureText.Replace(String.Format("[SIGN_{0}]", uSign.Sessions[0].SessionID), BuildSignaturePreviewURI(uSign.Sessions[0].SessionID.ToString())), "<table width='100%' cellspacing='0' cellpadding='0' border='0' id=\"sign_template_1000\" style='width:100.0%;mso-cellspacing:0in;background:white;mso-yfti-tbllook: 1184;mso-padding-alt:0in 0in 0in 0in' class='MsoNormalTable'> <tbody><tr style='mso-yfti-irow:0;mso-yfti-firstrow:yes;mso-yfti-lastrow:yes'>  <td valign='top' style='padding:7.5pt 7.5pt 7.5pt 7.5pt'>  </td></tr></tbody></table>");
 
                     // When no signature marker is present after removal, the parser is rebuilt
                     // from the live body and a marker is added so that InsertNewSignature has a

@@ -51,12 +51,17 @@ namespace cysaLin.Tests
         }
 
         /// <summary>Starts the add-in if needed, then signs in again from the user's saved
-        /// session, as a start-up does.</summary>
+        /// session as a new start does: every manager loads afresh.</summary>
         public static void SignIn(string username)
         {
             var outlook = Outlook;
             SavedSession.SavedSession.Write(username);
-            cysaLin.Objects.LoginManager.Instance = null;
+            foreach (var type in typeof(cysaLin.Objects.LoginManager).Assembly.GetTypes())
+            {
+                var instance = type.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                if (instance != null && instance.FieldType == type) instance.SetValue(null, null);
+            }
+            cysaLin.Objects.Config.LastSelectedSignatureId = 0;
             cysaLin.Objects.LoginManager.Instance.AutoLogin(false);
         }
 

@@ -1,0 +1,35 @@
+using System.Linq;
+using cysaLin.Objects;
+using cysaLin.ServerStandIn;
+using Xunit;
+
+namespace cysaLin.Tests
+{
+    public class SignatureTests : AddInTest
+    {
+        [Fact]
+        public void TheBannerIsInTheNewMailAnotherReplacesItRemoveTakesItOutAndTheNextMailHasTheChoice()
+        {
+            Host.SignIn("reseller.user");
+            var mail = Host.NewMail();
+            var ribbon = Globals.Ribbons[mail.GetInspector].RibbonMailComposer;
+            Assert.Contains("banners/alpine.png", mail.HTMLBody);
+            Assert.Equal(new[] { "Alpine Travel banner", "Blue Harbor banner", "Glacier Express banner" }, ribbon.ddlSignature.Items.Select(i => i.Label));
+
+            ribbon.ddlSignature.Choose(1);
+            Assert.Contains("banners/blueharbor.png", mail.HTMLBody);
+            Assert.DoesNotContain("alpine", mail.HTMLBody);
+            Assert.DoesNotContain("[SIGN_", mail.HTMLBody);
+            Assert.Equal(3, ServerData.Snapshot().Users.Single(u => u.Username == "reseller.user").LastSelectedSignature);
+
+            ribbon.btnRemoveSignature.PerformClick();
+            Assert.DoesNotContain("banners/", mail.HTMLBody);
+            mail.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
+
+            var next = Host.NewMail();
+            Assert.Contains("banners/blueharbor.png", next.HTMLBody);
+            Assert.Equal("Blue Harbor banner", Globals.Ribbons[next.GetInspector].RibbonMailComposer.ddlSignature.SelectedItem.Label);
+            next.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
+        }
+    }
+}
