@@ -49,6 +49,14 @@ namespace cysaLin.Properties {
         }
 
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("ContactsService.asmx")]
+        public string URL_ContactsService {
+            get {
+                return ((string)(this["URL_ContactsService"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("ReturnSignature.asmx")]
         public string URL_ReturnSignature {
             get {
