@@ -17,8 +17,8 @@ namespace cysaLin.Controls {
 													 "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R",
 													  "S", "T", "U", "V", "W", "X", "Y", "Z"
         };
-		readonly Size LetterSize = new Size(12, 12);
-		readonly Size SeparatorSize = new Size(8, 12);
+		readonly Size LetterSize = new Size(12, 16);
+		readonly Size SeparatorSize = new Size(8, 16);
 		
 
 		public QuickSearchControl() {

@@ -20,8 +20,8 @@ namespace cysaLin.Forms
 
         public BaseVerificationWindow()
         {
-            this.btnOk = new SimpleButton { Name = "btnOk", Text = "OK", DialogResult = DialogResult.OK, Size = new Size(100, 26) };
-            this.btnCancel = new SimpleButton { Name = "btnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Size = new Size(100, 26) };
+            this.btnOk = new SimpleButton { Name = "btnOk", Text = "OK", DialogResult = DialogResult.OK, Location = new Point(183, 364), Size = new Size(100, 26) };
+            this.btnCancel = new SimpleButton { Name = "btnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(295, 364), Size = new Size(100, 26) };
             this.Controls.Add(this.btnOk);
             this.Controls.Add(this.btnCancel);
             this.AcceptButton = this.btnOk;

@@ -123,6 +123,7 @@ namespace cysaLin.Forms
             // 
             // btnOk
             // 
+            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOk.Click += new System.EventHandler(this.BtnOk_Click);
             // 
             // grdContacts
@@ -424,9 +425,10 @@ namespace cysaLin.Forms
                 if (string.IsNullOrEmpty(this.txtContactListName.Text.ToString()))
                 {
                     Common.ShowError("Please specify the mailing list name");
-                    // Setting DialogResult back to None keeps the dialog open, and the FormClosing
-                    // handler also cancels the close on None.
+                    // btnOk's own DialogResult is None, so a refused OK keeps the dialog open; OK is
+                    // set below only when the check passes.
                     this.DialogResult = DialogResult.None;
+                    return;
                 }
             }
             else
@@ -437,8 +439,10 @@ namespace cysaLin.Forms
                 {
                     Common.ShowError("Please select the mailing list to which the selected contacts have to be exported");
                     this.DialogResult = DialogResult.None;
+                    return;
                 }
             }
+            this.DialogResult = DialogResult.OK;
         }
 
         private void ExportContactsDirectVerificationWindow_FormClosing(object sender, FormClosingEventArgs e)

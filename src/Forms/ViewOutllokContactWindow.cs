@@ -114,7 +114,7 @@ namespace cysaLin.Forms
 			// 
 			this.quickSearchControl.Location = new System.Drawing.Point(8, 8);
 			this.quickSearchControl.Name = "quickSearchControl";
-			this.quickSearchControl.Size = new System.Drawing.Size(568, 13);
+			this.quickSearchControl.Size = new System.Drawing.Size(568, 16);
 			this.quickSearchControl.TabIndex = 0;
 			this.quickSearchControl.LinkClicked += new cysaLin.Controls.LinkClickedEventHandler(this.quickSearchControl_LinkClicked);
 			// 

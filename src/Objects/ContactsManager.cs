@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using cysaLin.ContactsService;
 using cysaLin.Exceptions;
+using cysaLin.Forms;
 using cysaLin.Properties;
 
 namespace cysaLin.Objects
@@ -86,14 +89,114 @@ namespace cysaLin.Objects
             };
         }
 
-        public static void ShowExportContactsWindow()
+        /// <summary>
+        /// All the user's contacts on the service; empty when they could not be had.
+        /// </summary>
+        public static ContactsRecordTransport[] GetAllContacts()
         {
-            throw new NotImplementedException();
+            return Request("GetAllContacts") as ContactsRecordTransport[] ?? new ContactsRecordTransport[0];
         }
 
+        /// <summary>
+        /// Toolbar Export to DM: the Outlook contacts the user ticks go into one of the user's
+        /// contact lists or a new one.
+        /// </summary>
+        public static void ShowExportContactsWindow()
+        {
+            ExportOutlookContacts(true);
+        }
+
+        /// <summary>
+        /// Lets the user pick Outlook contacts and verify them, then stores them on the service:
+        /// into a list (toList), else one by one. Those the service already had are shown in
+        /// ExportFailedContactsWindow.
+        /// </summary>
+        public static void ExportOutlookContacts(bool toList)
+        {
+            ContactsRecordView[] contacts;
+            using (ViewOutllokContactWindow outlookWindow = new ViewOutllokContactWindow(new OutlookContactsCollection()))
+            {
+                if (outlookWindow.ShowDialog() != DialogResult.OK || outlookWindow.SelectedContacts.Length == 0)
+                {
+                    return;
+                }
+                contacts = outlookWindow.SelectedContacts;
+            }
+
+            List<ContactsRecordView> failed = new List<ContactsRecordView>();
+            if (toList)
+            {
+                using (ExportContactsDirectVerificationWindow verificationWindow = new ExportContactsDirectVerificationWindow(contacts))
+                {
+                    if (verificationWindow.ShowDialog() != DialogResult.OK || verificationWindow.SelectedContacts.Length == 0)
+                    {
+                        return;
+                    }
+                    contacts = verificationWindow.SelectedContacts;
+                    int groupContactId = verificationWindow.WhetherToCreateNewList ? 0 : Convert.ToInt32(verificationWindow.getGroupContactId);
+                    ContactsRecordTransport[] refused = Request("ExportContacts", contacts.Select(c => ContactsRecordViewTransportConverter.ToContactsRecordTransport(c)).ToArray(), groupContactId, verificationWindow.getContactListName) as ContactsRecordTransport[];
+                    if (refused == null)
+                    {
+                        Common.ShowError(AddinResourceManager.GetString("msg_AccessDenied"));
+                        return;
+                    }
+                    failed.AddRange(refused.Select(c => ContactsRecordViewTransportConverter.ToContactsRecordView(c)));
+                }
+            }
+            else
+            {
+                using (ExportContactsVerificationWindow verificationWindow = new ExportContactsVerificationWindow(contacts))
+                {
+                    if (verificationWindow.ShowDialog() != DialogResult.OK || verificationWindow.SelectedContacts.Length == 0)
+                    {
+                        return;
+                    }
+                    contacts = verificationWindow.SelectedContacts;
+                }
+                foreach (ContactsRecordView contact in contacts)
+                {
+                    if (Equals(Request("IsContactExists", contact.Email1), true) || Request("AddContact", ContactsRecordViewTransportConverter.ToContactsRecordTransport(contact)) == null)
+                    {
+                        failed.Add(contact);
+                    }
+                }
+            }
+
+            Common.ShowInformation((contacts.Length - failed.Count).ToString() + " contact(s) exported to SolvoMex.");
+            if (failed.Count > 0)
+            {
+                using (ExportFailedContactsWindow failedWindow = new ExportFailedContactsWindow(failed.ToArray()))
+                {
+                    failedWindow.ShowDialog();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Toolbar Import from DM: the service contacts the user ticks and verifies are written
+        /// into Outlook's SolvoMex contacts folder.
+        /// </summary>
         public static void ShowImportDMContactsWindow()
         {
-            throw new NotImplementedException();
+            ContactInfo[] contacts;
+            using (ImportDMContactsWindow importWindow = new ImportDMContactsWindow())
+            {
+                if (importWindow.ShowDialog() != DialogResult.OK || importWindow.SelectionAddToAB.Length == 0)
+                {
+                    return;
+                }
+                contacts = importWindow.SelectionAddToAB;
+            }
+            using (ImportContactsVerificationWindow verificationWindow = new ImportContactsVerificationWindow(contacts))
+            {
+                if (verificationWindow.ShowDialog() != DialogResult.OK || verificationWindow.SelectedContacts.Length == 0)
+                {
+                    return;
+                }
+                contacts = verificationWindow.SelectedContacts;
+            }
+            OutlookSynchronize.Instance.ImportContactsToAddressBook(contacts);
+            Common.ShowInformation(contacts.Length.ToString() + " contact(s) added to your Address Book.");
         }
     }
 }
