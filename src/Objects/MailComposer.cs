@@ -560,15 +560,11 @@ namespace cysaLin.Objects
         {
             if (inspector != null)
             {
-                // Only the composer at the head of Config.QueueMailComposerIds is closed, so
-                // windows close in the order they were queued, and the call does nothing when
-                // either the configuration list or the queue is empty.
+                // This composer's window is closed; the call does nothing when either the
+                // configuration list or the queue is empty.
                 if(Config.MailComposerConfigrationList.Count > 0 && Config.QueueMailComposerIds.Count > 0)
                 {
-                    Guid g = Config.QueueMailComposerIds.Peek();
-                    // When this composer is at the head of the queue it is looked up by its own
-                    // ComposerGuid; when it is not, the configuration of whichever composer is at
-                    // the head is closed instead.
+                    Guid g = this.ComposerGuid;
                     if (g == this.ComposerGuid)
                     {
                         MailComposerConfigration composerConfigration = Config.MailComposerConfigrationList.Find(i => i.MailComposerGuid == this.ComposerGuid);
@@ -588,18 +584,12 @@ namespace cysaLin.Objects
                             {
                                 composerConfigration.RemoveSessionDict.Clear();
                             }
-                            // The inspector that gets closed is the one held by the matched
-                            // configuration, which can belong to a different composer than this
-                            // one.
                             Outlook._Inspector inspector1 = (Outlook._Inspector)composerConfigration.MailComposerObject.inspector;
                             // olDiscard closes the window without saving, so any unsent content in
-                            // that composer is dropped.
+                            // that composer is dropped. Closing it disposes this composer, which
+                            // takes it out of the list and the queue.
                             inspector1.Close(Outlook.OlInspectorClose.olDiscard);
-                            // The configuration is removed and the queue dequeued only after a
-                            // match is found. If no configuration matches the head guid, the queue
-                            // is left unchanged and later calls keep peeking at the same guid.
                             Config.MailComposerConfigrationList.Remove(composerConfigration);
-                            Config.QueueMailComposerIds.Dequeue();
                         }
 
 

@@ -4,6 +4,17 @@ namespace cysaLin.Objects
 {
     public class NewsLetterManager
     {
-        public static string getNewsLetterInMailBody() { throw new NotImplementedException(); }
+        /// <summary>
+        /// The newsletter a composer's worker puts into its mail (MailComposer.SetHtml reads it on
+        /// the same thread), its sessions shown as previews. Per thread, so composers working at
+        /// the same time do not take each other's.
+        /// </summary>
+        [ThreadStatic]
+        internal static string NewsLetterBody;
+
+        public static string getNewsLetterInMailBody()
+        {
+            return NewsLetterBody;
+        }
     }
 }

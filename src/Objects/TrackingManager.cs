@@ -4,7 +4,21 @@ namespace cysaLin.Objects
 {
     public class TrackingManager
     {
-        public static TrackingService.NewsLetterParameters SaveNewsLetterTrackingInfo(TrackingService.CampaignContactTrack contactTrack, string subject, string html, string csvSessions, string to, string cc, string bcc, int signatureId, string extra, int campaignID, bool isMailmerge) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Has the service record a newsletter (mail-merge) mailing. It answers the contacts the
+        /// mail goes to ("contactId#email#first#last#title#address#phone#company"), the tracking
+        /// parameters of its sessions ("sessionId#parentCompanyId#type#sentMailId") and the id of
+        /// its tracking image. A failure is shown to the user and answers null; a cancelled request
+        /// throws CanceledByUserException.
+        /// </summary>
+        public static TrackingService.NewsLetterParameters SaveNewsLetterTrackingInfo(TrackingService.CampaignContactTrack contactTrack, string subject, string html, string csvSessions, string to, string cc, string bcc, int signatureId, string extra, int campaignID, bool isMailmerge)
+        {
+            TrackingService.TrackingService service = new TrackingService.TrackingService();
+            service.Url = Properties.Settings.Default.BASE_URL + Properties.Settings.Default.URL_TrackingService;
+            return new WebRequestManager().PerformRequest(service, "SaveNewsLetterTrackingInfo",
+                new object[] { LoginManager.Instance.LoginSession_ID, contactTrack, subject, html, csvSessions, to, cc, bcc, signatureId, extra, campaignID, isMailmerge }) as TrackingService.NewsLetterParameters;
+        }
+
         public static TrackingService.TemplateParameters SaveTrackingInfo(string subject, string html, string templates, string signatures, string to, string cc, string bcc, int signatureId, string extra) { throw new NotImplementedException(); }
         public static void ShowTrackingWindow() { throw new NotImplementedException(); }
     }

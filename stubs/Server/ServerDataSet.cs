@@ -27,6 +27,7 @@ namespace cysaLin.ServerStandIn
         [XmlArrayItem("Installation")] public List<InstallationRecord> Installations = new List<InstallationRecord>();
         [XmlArrayItem("ErrorReport")] public List<ErrorReportRecord> ErrorReports = new List<ErrorReportRecord>();
         [XmlArrayItem("RejectedReport")] public List<ErrorReportRecord> RejectedReports = new List<ErrorReportRecord>();
+        [XmlArrayItem("NewsLetter")] public List<NewsLetterRecord> NewsLetters = new List<NewsLetterRecord>();
 
         internal string CompanyName(int id)
         {
@@ -251,5 +252,24 @@ namespace cysaLin.ServerStandIn
     {
         [XmlAttribute] public DateTime At;
         public string Text;
+    }
+
+    /// <summary>A newsletter (mail-merge) mailing as SaveNewsLetterTrackingInfo recorded it.</summary>
+    public class NewsLetterRecord
+    {
+        [XmlAttribute] public int Id;
+        [XmlAttribute] public DateTime At;
+        [XmlAttribute] public int User;
+        [XmlAttribute] public int Campaign;
+        [XmlAttribute] public bool MailMerge;
+        [XmlAttribute] public int Signature;
+        /// <summary>Ids of the sessions it shows, and of the contacts it goes to (0 for an address that is no contact).</summary>
+        [XmlAttribute] public string Sessions = "";
+        [XmlAttribute] public string Contacts = "";
+        [XmlAttribute] public string To = "";
+        [XmlAttribute] public string Cc = "";
+        [XmlAttribute] public string Bcc = "";
+        public string Subject;
+        public string Html;
     }
 }

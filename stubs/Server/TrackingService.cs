@@ -1,6 +1,7 @@
 // Stand-in for the vendor's TrackingService web service, written for this project: the
-// salutations, and the tracking types the add-in's code uses. Saving tracking records is not
-// part of this stand-in yet.
+// salutations, the record of newsletter (mail-merge) mailings, and the tracking types the
+// add-in's code uses.
+using System;
 using System.Linq;
 using cysaLin.ServerStandIn;
 
@@ -57,6 +58,42 @@ namespace cysaLin.TrackingService
         {
             return ServerData.ForUser(loginSessionId, (d, u) => d.Salutations.Where(s => s.Company == 0 || s.Company == u.ParentCompany)
                 .Select(s => new Salutation { Salutation_ID = s.Id, Salutation_Text = s.Text }).ToArray());
+        }
+
+        /// <summary>
+        /// Records a newsletter mailing. Answers, for each address it goes to (To and the
+        /// contact list's "contactId#email" entries), "contactId#email#first#last#title#address#
+        /// phone#company" (0 and empty fields for an address that is no contact of the user);
+        /// for each of its sessions the user may use, "sessionId#parentCompanyId#type#sentMailId";
+        /// and the mailing's id for its tracking image.
+        /// </summary>
+        public NewsLetterParameters SaveNewsLetterTrackingInfo(int loginSessionId, CampaignContactTrack contactTrack, string subject, string html, string csvSessions, string to, string cc, string bcc, int signatureId, string extra, int campaignId, bool isMailmerge)
+        {
+            return ServerData.ForUser(loginSessionId, (d, u) =>
+            {
+                var record = new NewsLetterRecord
+                {
+                    Id = d.NewsLetters.Select(n => n.Id).DefaultIfEmpty(0).Max() + 1, At = DateTime.Now, User = u.Id, Campaign = campaignId,
+                    MailMerge = isMailmerge, Signature = signatureId, Sessions = csvSessions ?? "", To = to ?? "", Cc = cc ?? "", Bcc = bcc ?? "",
+                    Subject = ServerData.XmlSafe(subject), Html = ServerData.XmlSafe(html)
+                };
+                string[] contacts = (to ?? "").Split(';').Concat((contactTrack.ContactList ?? new string[0]).Select(c => c.Substring(c.IndexOf('#') + 1)))
+                    .Select(a => a.Trim()).Where(a => a.Length > 0).Distinct(StringComparer.OrdinalIgnoreCase)
+                    .Select(a =>
+                    {
+                        ContactRecord c = d.ContactByEmail(u, a);
+                        return c == null ? "0#" + a + "######"
+                            : string.Join("#", c.Contact_ID, c.Email1, c.First_Name, c.Last_Name, c.BusinessTitle, c.AddressLine1, c.Phone1, c.Company);
+                    }).ToArray();
+                NewsLetterSession[] sessions = contactTrack.CampaignTemplatesDetailInfo.Sessions ?? new NewsLetterSession[0];
+                string[] parameters = ServerData.Ids(csvSessions).Distinct()
+                    .Select(id => sessions.FirstOrDefault(s => s.SessionID == id))
+                    .Where(s => s != null && d.VisibleSession(u, s.SessionID) != null)
+                    .Select(s => string.Join("#", s.SessionID, s.ParentCompanyID, s.ParamType, record.Id)).ToArray();
+                record.Contacts = string.Join(",", contacts.Select(c => c.Split('#')[0]));
+                d.NewsLetters.Add(record);
+                return new NewsLetterParameters { ContactIdList = contacts, ParameterList = parameters, imgTrackId = record.Id };
+            }, true);
         }
     }
 }
