@@ -568,7 +568,7 @@ namespace cysaLin.Forms
             // 
             // btnDone
             // 
-            this.btnDone.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnDone.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnDone.Location = new System.Drawing.Point(132, 171);
             this.btnDone.Name = "btnDone";
             this.btnDone.Size = new System.Drawing.Size(70, 23);

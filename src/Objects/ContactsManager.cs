@@ -35,6 +35,14 @@ namespace cysaLin.Objects
             }
         }
 
+        /// <summary>
+        /// Whether the user has a contact with this address on the service.
+        /// </summary>
+        public static bool IsContactExists(string email)
+        {
+            return Request("IsContactExists", email) as bool? ?? false;
+        }
+
         public static ContactGroupTransport[] GetAllGroupContactsList()
         {
             return Request("GetAllGroupContactsList") as ContactGroupTransport[];

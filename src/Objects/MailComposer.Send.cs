@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Office.Interop.Outlook;
 
 namespace cysaLin.Objects
 {
@@ -8,8 +9,9 @@ namespace cysaLin.Objects
     public partial class MailComposer : IWindowStatus, IDisposable
     {
         /// <summary>
-        /// A mail merge sends a copy to each contact instead of the mail; a mail with sessions has
-        /// its tracking saved before it goes.
+        /// A mail merge sends a copy to each contact instead of the mail. A mail with sessions
+        /// offers its recipients the service does not know as contacts (those in Outlook's
+        /// contacts are added with what Outlook knows), then has its tracking saved.
         /// </summary>
         public void ItemSend(ref bool cancel)
         {
@@ -21,9 +23,35 @@ namespace cysaLin.Objects
                 this.HandleMailMerge(this.mailItem);
                 return;
             }
-            if (this.addedTemplates.Count > 0)
+            if (this.addedTemplates.Count == 0)
             {
+                return;
+            }
+            try
+            {
+                foreach (Recipient recipient in this.mailItem.Recipients)
+                {
+                    string email = OutlookConnector.GetRecipientAddress(recipient);
+                    if (email != null && !ContactsManager.IsContactExists(email))
+                    {
+                        if (OutlookConnector.GetOutlookContact(email) != null)
+                        {
+                            this.AddUnknownContactsToDatabase(email);
+                        }
+                        else
+                        {
+                            this.AddContactToDatabase(email);
+                        }
+                    }
+                }
                 this.parameters = this.SaveTrackingInfo();
+            }
+            catch (cysaLin.Exceptions.CanceledByUserException)
+            {
+            }
+            catch (System.Exception ex)
+            {
+                Common.ShowException(ex);
             }
         }
     }

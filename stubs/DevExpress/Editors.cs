@@ -58,6 +58,40 @@ namespace DevExpress.XtraEditors
             set { toolTip.Set(this, value); }
         }
 
+        private static readonly System.Reflection.FieldInfo FormIsModal =
+            typeof(Form).GetField("is_modal", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        /// <summary>
+        /// As on Windows: the dialog's result is set before the Click handlers and the dialog
+        /// closes after them, so a handler may take the result back (Mono would close at once).
+        /// </summary>
+        protected override void OnClick(EventArgs e)
+        {
+            Form form = FindForm();
+            DialogResult result = DialogResult;
+            if (form == null || result == DialogResult.None || !form.Modal || FormIsModal == null)
+            {
+                base.OnClick(e);
+                return;
+            }
+            FormIsModal.SetValue(form, false);
+            DialogResult = DialogResult.None;
+            try
+            {
+                form.DialogResult = result;
+                base.OnClick(e);
+            }
+            finally
+            {
+                DialogResult = result;
+                FormIsModal.SetValue(form, true);
+            }
+            if (form.DialogResult != DialogResult.None)
+            {
+                form.DialogResult = form.DialogResult;
+            }
+        }
+
         private void ApplyAppearance()
         {
             if (Appearance.Options.UseForeColor && !Appearance.ForeColor.IsEmpty)

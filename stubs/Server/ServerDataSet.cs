@@ -27,6 +27,7 @@ namespace cysaLin.ServerStandIn
         [XmlArrayItem("Installation")] public List<InstallationRecord> Installations = new List<InstallationRecord>();
         [XmlArrayItem("ErrorReport")] public List<ErrorReportRecord> ErrorReports = new List<ErrorReportRecord>();
         [XmlArrayItem("RejectedReport")] public List<ErrorReportRecord> RejectedReports = new List<ErrorReportRecord>();
+        [XmlArrayItem("SentMail")] public List<SentMailRecord> SentMails = new List<SentMailRecord>();
 
         internal string CompanyName(int id)
         {
@@ -251,5 +252,22 @@ namespace cysaLin.ServerStandIn
     {
         [XmlAttribute] public DateTime At;
         public string Text;
+    }
+
+    /// <summary>A tracked mail: its subject, recipients, the body with its [session_id]
+    /// placeholders, its sessions and signature.</summary>
+    public class SentMailRecord
+    {
+        [XmlAttribute] public int Id;
+        [XmlAttribute] public DateTime At;
+        [XmlAttribute] public int User;
+        [XmlAttribute] public string Subject;
+        [XmlAttribute] public string To;
+        [XmlAttribute] public string CC;
+        [XmlAttribute] public string BCC;
+        [XmlAttribute] public string Sessions;
+        [XmlAttribute] public string Signatures;
+        [XmlAttribute] public int SignatureId;
+        public string Html;
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the vendor's TrackingService web service, written for this project: the
-// salutations, and the tracking types the add-in's code uses. Saving tracking records is not
-// part of this stand-in yet.
+// salutations, the tracking records of sent mails, and the tracking types the add-in's code uses.
+using System;
 using System.Linq;
 using cysaLin.ServerStandIn;
 
@@ -57,6 +57,22 @@ namespace cysaLin.TrackingService
         {
             return ServerData.ForUser(loginSessionId, (d, u) => d.Salutations.Where(s => s.Company == 0 || s.Company == u.ParentCompany)
                 .Select(s => new Salutation { Salutation_ID = s.Id, Salutation_Text = s.Text }).ToArray());
+        }
+
+        /// <summary>Records a mail with sessions as it goes out; answers its id.</summary>
+        public TemplateParameters SaveTrackingInfo(int loginSessionId, string subject, string html, string templates, string signatures,
+            string to, string cc, string bcc, int signatureId, string extra)
+        {
+            return ServerData.ForUser(loginSessionId, (d, u) =>
+            {
+                var mail = new SentMailRecord
+                {
+                    Id = d.SentMails.Count + 1, At = DateTime.Now, User = u.Id, Subject = subject, Html = html,
+                    Sessions = templates, Signatures = signatures, To = to, CC = cc, BCC = bcc, SignatureId = signatureId
+                };
+                d.SentMails.Add(mail);
+                return new TemplateParameters { SentMail_ID = mail.Id };
+            }, true);
         }
     }
 }
