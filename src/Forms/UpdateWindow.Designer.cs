@@ -57,7 +57,7 @@ namespace cysaLin.Forms
             this.lstFeatures.BackColor = System.Drawing.Color.White;
             this.lstFeatures.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.lstFeatures.Cursor = System.Windows.Forms.Cursors.Default;
-            this.lstFeatures.Font = new System.Drawing.Font("Verdana", 8.25F);
+            this.lstFeatures.Font = new System.Drawing.Font("Verdana", 10F);
             this.lstFeatures.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
             this.lstFeatures.LargeImageList = this.imageList1;
             this.lstFeatures.Location = new System.Drawing.Point(9, 39);

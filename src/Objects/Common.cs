@@ -606,9 +606,39 @@ namespace cysaLin.Objects
         }
 
 
+        /// <summary>
+        /// Shows the update window, on a thread of its own so that the host goes on, when the update
+        /// site offers a newer version and no reminder the user chose in it (UpdateDetail.xml) is
+        /// still pending. Returns whether the window is shown.
+        /// </summary>
         internal static bool CheckUpdates()
         {
-            return false;
+            try
+            {
+                string updateDetailPath = Config.LogPath + "UpdateDetail.xml";
+                UpdateUserAction updateUserAction = new UpdateUserAction();
+                if (File.Exists(updateDetailPath))
+                {
+                    updateUserAction.Load(updateDetailPath);
+                    if (!updateUserAction.IsDisplayedUpdateWindowNow)
+                    {
+                        return false;
+                    }
+                }
+                if (!updateUserAction.isUpdateExists())
+                {
+                    return false;
+                }
+                System.Threading.Thread thread = new System.Threading.Thread(() => UIHelper.Show(() => new UpdateWindow()));
+                thread.IsBackground = true;
+                thread.Start();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ApplicationLog.Add(null, LogSource.Method, "Common.CheckUpdates:: " + ex.Message);
+                return false;
+            }
         }       
 
         public static  string GetMACAddress()
