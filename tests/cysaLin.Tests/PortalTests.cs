@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using cysaLin.Objects;
 using Microsoft.Office.Tools.Ribbon;
@@ -11,11 +10,12 @@ namespace cysaLin.Tests
         [Fact]
         public void PortalButtonsAskTheBrowserForTheirPagesWithTheEncryptedLoginData()
         {
+            Host.SignIn("normal.user");
             var ribbon = (RibbonSolvoMex)RibbonRuntime.RibbonsFor(Host.Outlook.ActiveExplorer()).Single();
             var buttons = new[] { ribbon.btnViewingReport, ribbon.btnEditSignature, ribbon.btnEmailTemplates, ribbon.btnAbout, ribbon.btnHelp };
             foreach (var button in buttons) button.PerformClick();
 
-            string[] log = File.ReadAllLines(SHDocVw.InternetExplorer.LogPath);
+            string[] log = Host.BrowserPages();
             string[] pages = log.Skip(log.Length - buttons.Length).ToArray();
             Assert.Equal(new[] { "https://login.vendor-portal.example/Report/Reports.aspx?&ld=", "https://login.vendor-portal.example/ssbt/MyLibrary.aspx?view=5&ld=",
                 "https://login.vendor-portal.example/DMTemplate/EmailTemplate.aspx?&ld=", "https://login.vendor-portal.example/SolvoMex/AboutSolvoMex.aspx?&ld=" },

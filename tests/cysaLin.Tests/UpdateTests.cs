@@ -37,7 +37,7 @@ namespace cysaLin.Tests
                     ((ListView)window.Controls.Find("lstFeatures", true)[0]).Items.Cast<ListViewItem>().Select(item => item.Text));
 
                 Dialogs.Click(window, "btnYesDownload");
-                Assert.Equal("http://localhost:47831/solvomex/SolvoMexSetup.msi", File.ReadLines(SHDocVw.InternetExplorer.LogPath).Last());
+                Assert.Equal("http://localhost:47831/solvomex/SolvoMexSetup.msi", Host.BrowserPages().Last());
 
                 window.Invoke(new Action(() => ((ComboBox)window.Controls.Find("cboRemindMe", true)[0]).SelectedIndex = 0));
                 Assert.False(window.Visible);
