@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Core;
 using cysaLin.Salesforce;
 using cysaLin.sforce;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace cysaLin.Objects
 {
@@ -42,7 +43,7 @@ namespace cysaLin.Objects
                         return;
                     }
                 }
-                Config.HostApplication.SendFromUser(mailItem);
+                ((Outlook._MailItem)mailItem).Send();
             }
             catch (Exception exc)
             {

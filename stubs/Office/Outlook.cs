@@ -54,18 +54,6 @@ namespace Microsoft.Office.Interop.Outlook
             add { OutlookStore.ItemSend += value; }
             remove { OutlookStore.ItemSend -= value; }
         }
-
-        /// <summary>What Outlook does when the user presses Send: raises ItemSend, and sends
-        /// the item unless a handler cancelled. Returns whether it was sent.</summary>
-        public bool SendFromUser(MailItem item)
-        {
-            bool cancel = false;
-            var handler = OutlookStore.ItemSend;
-            if (handler != null) handler(item, ref cancel);
-            if (cancel) return false;
-            if (!item.Sent) item.Send();
-            return true;
-        }
     }
 
     public class Explorer
@@ -400,11 +388,15 @@ namespace Microsoft.Office.Interop.Outlook
             return copy;
         }
 
-        /// <summary>Files the mail in Sent Items (Outbox while its delivery is deferred) and
-        /// closes its window.</summary>
+        /// <summary>Raises ItemSend, as Outlook does; unless a handler cancels, files the mail in
+        /// Sent Items (Outbox while its delivery is deferred) and closes its window.</summary>
         public void Send()
         {
             if (Recipients.Count == 0) throw new InvalidOperationException("Outlook does not recognize one or more names.");
+            bool cancel = false;
+            var handler = OutlookStore.ItemSend;
+            if (handler != null) handler(this, ref cancel);
+            if (cancel) return;
             Sent = true;
             SentOn = DateTime.Now;
             var target = DeferredDeliveryTime.Year < 4501 && DeferredDeliveryTime > DateTime.Now

@@ -19,7 +19,7 @@ namespace OutlookHost
         private readonly TextBox to = new TextBox { Name = "txtTo" }, cc = new TextBox { Name = "txtCC" }, subject = new TextBox { Name = "txtSubject" };
         private readonly TextBox body = new TextBox { Name = "txtBody", Multiline = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = true };
         private readonly Panel toolbars = new Panel { Dock = DockStyle.Top, AutoSize = true };
-        private bool syncing, toolbarPending;
+        private bool syncing, reading, toolbarPending;
 
         public ComposeWindow(Outlook.Application outlook, Outlook.Inspector inspector)
         {
@@ -31,7 +31,7 @@ namespace OutlookHost
 
             var ribbon = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             var send = new Button { Text = "Send", Name = "btnSend", Height = 60 };
-            send.Click += delegate { Write(); outlook.SendFromUser(mail); };
+            send.Click += delegate { Write(); mail.Send(); };
             ribbon.Controls.Add(send);
             RibbonView.Add(ribbon, RibbonRuntime.RibbonsFor(inspector));
 
@@ -42,10 +42,10 @@ namespace OutlookHost
             {
                 fields.Controls.Add(new Label { Text = f.Item1, AutoSize = true });
                 f.Item2.Dock = DockStyle.Fill;
-                f.Item2.Leave += delegate { Write(); };
+                f.Item2.TextChanged += delegate { if (!reading) Write(); };
                 fields.Controls.Add(f.Item2);
             }
-            body.Leave += delegate { Write(); };
+            body.TextChanged += delegate { if (!reading) Write(); };
 
             Controls.Add(body);
             Controls.Add(fields);
@@ -54,7 +54,7 @@ namespace OutlookHost
 
             Read();
             ShowToolbars();
-            mail.PropertyChange += name => RibbonView.Later(this, Read);
+            mail.PropertyChange += name => { if (!syncing) RibbonView.Later(this, Read); };
             inspector.CommandBars.Changed += delegate
             {
                 if (toolbarPending) return;
@@ -81,10 +81,12 @@ namespace OutlookHost
         private void Read()
         {
             if (syncing) return;
+            reading = true;
             to.Text = mail.To;
             cc.Text = mail.CC;
             subject.Text = mail.Subject ?? "";
             body.Text = mail.HTMLBody;
+            reading = false;
         }
 
         private void ShowToolbars()

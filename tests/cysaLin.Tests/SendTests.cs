@@ -26,7 +26,7 @@ namespace cysaLin.Tests
         {
             var mail = MailWithSession("anna.berg@example.com; kim.lee@newco.example");
             bool refusedEmptyTitle = false;
-            Dialogs.Run(() => Host.Outlook.SendFromUser(mail), form =>
+            Dialogs.Run(() => mail.Send(), form =>
             {
                 Assert.IsType<AddDMContactWindow>(form);
                 Assert.Equal("kim.lee@newco.example", Dialogs.TextOf(form, "tbEmail"));
@@ -55,7 +55,7 @@ namespace cysaLin.Tests
             outlookContact.Email1Address = "lp@acme.example";
             outlookContact.Save();
             var mail = MailWithSession("lp@acme.example");
-            Dialogs.Run(() => Host.Outlook.SendFromUser(mail), form => Assert.Fail("no window expected: " + form.Text));
+            Dialogs.Run(() => mail.Send(), form => Assert.Fail("no window expected: " + form.Text));
             var contact = ServerData.ContactsOf("normal.user").Single(c => c.Email1 == "lp@acme.example");
             Assert.Equal(new[] { "Lena", "Park", "Acme Widgets" }, new[] { contact.First_Name, contact.Last_Name, contact.Company });
         }
