@@ -1238,13 +1238,13 @@ namespace cysaLin.Objects
         {
             try
             {
-                // The retry in the catch opens the same URL, so a second failure is not caught and
-                // reaches the caller.
-                System.Diagnostics.Process.Start("https://www.contenthost.example/it/#/index/contactUs");
+                // Common.OpenURI falls back to the browser object where the shell cannot open the
+                // page; the retry in the catch opens the same URL.
+                Common.OpenURI("https://www.contenthost.example/it/#/index/contactUs");
             }
             catch (Exception)
             {
-                System.Diagnostics.Process.Start("https://www.contenthost.example/it/#/index/contactUs");
+                Common.OpenURI("https://www.contenthost.example/it/#/index/contactUs");
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using cysaLin.Exceptions;
@@ -84,6 +85,19 @@ namespace cysaLin.Tests
             });
             Assert.Null(result);
             Assert.Contains("service failed 2", Assert.Single(shown));
+        }
+
+        [Fact]
+        public void WaitWindowUtilityShowsOneWaitWindowOnItsOwnThreadUntilClosed()
+        {
+            WaitWindowUtility<WaitWindow>.Show();
+            Func<WaitWindow> shown = () => Application.OpenForms.OfType<WaitWindow>().FirstOrDefault(f => f.Visible);
+            for (int i = 0; i < 100 && shown() == null; i++) Thread.Sleep(50);
+            WaitWindowUtility<WaitWindow>.SetStatusText("Working...");
+            for (int i = 0; i < 100 && shown().Message != "Working..."; i++) Thread.Sleep(50);
+            WaitWindowUtility<WaitWindow>.Close();
+            for (int i = 0; i < 100 && shown() != null; i++) Thread.Sleep(50);
+            Assert.Null(shown());
         }
 
         [Fact]

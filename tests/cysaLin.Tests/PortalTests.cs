@@ -25,6 +25,12 @@ namespace cysaLin.Tests
                 Assert.Equal("email=normal.user@example.com&username=normal.user&password=Northwind#1", Common.Decrypt(page.Substring(page.IndexOf("ld=") + 3)));
             }
             Assert.Equal(Common.HelpURI, pages[4]);
+
+            var mail = Host.NewMail();
+            Host.Toolbar<Microsoft.Office.Core.CommandBarButton>(mail, "SolvoMex\u2122").Execute();
+            Host.Toolbar<Microsoft.Office.Core.CommandBarButton>(mail, "Help").Execute();
+            Assert.Equal(new[] { "https://www.contenthost.example/it/#/index/contactUs", "https://www.vendor.example/it/#/index/contactUs" }, Host.BrowserPages().Skip(log.Length));
+            mail.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
         }
     }
 }
