@@ -72,7 +72,7 @@ namespace cysaLin.Forms
             TreeNode group = new TreeNode(title);
             foreach (SessionTransport session in sessions)
             {
-                group.Nodes.Add(new TreeNode(session.Title) { Name = this.KeyOf(session), Tag = session });
+                group.Nodes.Add(new TreeNode(Common.Dirty(session.Title)) { Name = this.KeyOf(session), Tag = session });
             }
             if (group.Nodes.Count > 0)
             {

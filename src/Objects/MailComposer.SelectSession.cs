@@ -54,7 +54,7 @@ namespace cysaLin.Objects
                     {
                         this.submenupopup = (CommandBarButton)this.vendorPopup.Controls.Add(MsoControlType.msoControlButton, Type.Missing, Type.Missing, Type.Missing, true);
                         this.submenupopup.Style = MsoButtonStyle.msoButtonCaption;
-                        this.submenupopup.Caption = ((string)session.Value).Split('#')[0];
+                        this.submenupopup.Caption = Common.Dirty(((string)session.Value).Split('#')[0]);
                         this.submenupopup.DescriptionText = (string)session.Key;
                         this.submenupopup.Click += new _CommandBarButtonEvents_ClickEventHandler(this.submenupopupTest_Click);
                     }
