@@ -27,7 +27,7 @@ namespace cysaLin.Tests
         /// wait window closed.</summary>
         private static Outlook.MailItem[] Send(Outlook.MailItem mail, string subject, Outlook.OlDefaultFolders folder)
         {
-            Assert.False(Host.Outlook.SendFromUser(mail));
+            mail.Send();
             DateTime end = DateTime.Now.AddSeconds(30);
             while ((!mail.GetInspector.IsClosed || Application.OpenForms.Cast<Form>().Any(f => f.Visible)) && DateTime.Now < end)
             {
@@ -35,6 +35,7 @@ namespace cysaLin.Tests
                 System.Threading.Thread.Sleep(20);
             }
             Assert.True(mail.GetInspector.IsClosed);
+            Assert.False(mail.Sent);
             return Host.Outlook.Session.GetDefaultFolder(folder).Items.Cast<Outlook.MailItem>().Where(m => m.Subject == subject).ToArray();
         }
 
