@@ -38,6 +38,14 @@ namespace cysaLin.Objects
             }
         }
 
+        /// <summary>
+        /// Whether the user has a contact with this address on the service.
+        /// </summary>
+        public static bool IsContactExists(string email)
+        {
+            return Request("IsContactExists", email) as bool? ?? false;
+        }
+
         public static ContactGroupTransport[] GetAllGroupContactsList()
         {
             return Request("GetAllGroupContactsList") as ContactGroupTransport[];
@@ -155,7 +163,7 @@ namespace cysaLin.Objects
                 }
                 foreach (ContactsRecordView contact in contacts)
                 {
-                    if (Equals(Request("IsContactExists", contact.Email1), true) || Request("AddContact", ContactsRecordViewTransportConverter.ToContactsRecordTransport(contact)) == null)
+                    if (IsContactExists(contact.Email1) || Request("AddContact", ContactsRecordViewTransportConverter.ToContactsRecordTransport(contact)) == null)
                     {
                         failed.Add(contact);
                     }
