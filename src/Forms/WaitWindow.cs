@@ -6,8 +6,9 @@ using cysaLin.Objects;
 namespace cysaLin.Forms
 {
     /// <summary>
-    /// Shown while work runs on another thread. The worker closes it with ForceCloseOK; given
-    /// the thread, it closes itself with OK when the thread ends. Cancel closes it with Cancel.
+    /// Shown while work runs on another thread. The worker closes it with ForceCloseOK, also
+    /// before it shows; given the thread, it closes itself with OK when the thread ends. Cancel
+    /// closes it with Cancel.
     /// </summary>
     public class WaitWindow : BaseForm, IWaitWindowForm
     {
@@ -15,6 +16,7 @@ namespace cysaLin.Forms
         private readonly Button btnCancel;
         private readonly Thread worker;
         private readonly System.Windows.Forms.Timer watch;
+        private bool closeRequested;
 
         public WaitWindow()
         {
@@ -27,6 +29,13 @@ namespace cysaLin.Forms
             this.Controls.Add(this.lblMessage);
             this.Controls.Add(this.btnCancel);
             this.CancelButton = this.btnCancel;
+            this.Shown += delegate
+            {
+                if (this.closeRequested)
+                {
+                    this.ForceCloseOK();
+                }
+            };
         }
 
         public WaitWindow(Thread thread)
@@ -68,6 +77,12 @@ namespace cysaLin.Forms
         /// </summary>
         public void ForceCloseOK()
         {
+            if (!this.IsHandleCreated)
+            {
+                // Not shown yet: it closes as soon as it shows.
+                this.closeRequested = true;
+                return;
+            }
             if (this.InvokeRequired)
             {
                 this.BeginInvoke(new MethodInvoker(this.ForceCloseOK));

@@ -119,8 +119,8 @@ namespace cysaLin.Objects
         {
             try
             {
-                // ManageVendorSession shows the wait window after starting this thread, and
-                // HandleWaitWindow closes only a visible one.
+                // ManageVendorSession makes the wait window only after starting this thread, so
+                // HandleWaitWindow could otherwise find the previous one.
                 for (int i = 0; i < 100 && (this.waitWindow == null || !this.waitWindow.Visible); i++)
                 {
                     Thread.Sleep(100);
