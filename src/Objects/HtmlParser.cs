@@ -5,9 +5,8 @@ namespace cysaLin.Objects
 {
     /// <summary>
     /// Edits a mail's HTML body. Each inserted template sits between two comments that carry its
-    /// marker; reading a body folds every template back to a bare marker, so a body written out
-    /// holds only the templates put back with ReplaceTemplate or just inserted. The signature
-    /// banner lives in one element with the id SolvoMexSignatureMarker.
+    /// marker; a body read keeps its templates, which ReplaceTemplate and RemoveTemplate change
+    /// whole. The signature banner lives in one element with the id SolvoMexSignatureMarker.
     /// </summary>
     public class HtmlParser
     {
@@ -39,7 +38,7 @@ namespace cysaLin.Objects
         public string Source
         {
             get { return this.source; }
-            set { this.source = TemplateBlock.Replace(value ?? string.Empty, "<!--SolvoMexTemplate:$1-->"); }
+            set { this.source = value ?? string.Empty; }
         }
 
         public string GetSource()
@@ -84,11 +83,11 @@ namespace cysaLin.Objects
         }
 
         /// <summary>
-        /// Puts the HTML in the marker's place.
+        /// Puts the HTML in the place of the marker's template.
         /// </summary>
         public void ReplaceTemplate(int marker, string html)
         {
-            this.source = this.source.Replace(Bare(marker), Wrap(marker, html));
+            this.ReplaceBlock(marker, Wrap(marker, html));
         }
 
         /// <summary>
@@ -96,12 +95,7 @@ namespace cysaLin.Objects
         /// </summary>
         public bool RemoveTemplate(int marker)
         {
-            if (!this.source.Contains(Bare(marker)))
-            {
-                return false;
-            }
-            this.source = this.source.Replace(Bare(marker), string.Empty);
-            return true;
+            return this.ReplaceBlock(marker, string.Empty);
         }
 
         /// <summary>
@@ -154,9 +148,19 @@ namespace cysaLin.Objects
             return true;
         }
 
-        private static string Bare(int marker)
+        private bool ReplaceBlock(int marker, string replacement)
         {
-            return "<!--SolvoMexTemplate:" + marker + "-->";
+            bool found = false;
+            this.source = TemplateBlock.Replace(this.source, m =>
+            {
+                if (m.Groups[1].Value != marker.ToString())
+                {
+                    return m.Value;
+                }
+                found = true;
+                return replacement;
+            });
+            return found;
         }
 
         private static string Wrap(int marker, string html)

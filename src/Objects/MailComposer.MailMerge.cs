@@ -68,6 +68,9 @@ namespace cysaLin.Objects
                 // block closes.
                 Thread.Sleep(200);
                 CampaignTemplatesDetail campaign = tempSelectedCampaignTemplateWithContacts.Template;
+                HtmlParser body = new HtmlParser(mailItem.HTMLBody);
+                addedMailmergeTemplateList.ForEach(earlier => body.RemoveTemplate(earlier.TemplateMarker));
+                WriteinInspector(body.GetSource());
                 NewsLetterManager.NewsLetterBody = NewsLetterWithSessions(campaign.CampaignTemplateBody, id => BuildPreviewNewsLetterURI(id));
                 SetHtml(null);
                 campaignTemplatesselected = campaign;
@@ -149,7 +152,7 @@ namespace cysaLin.Objects
                 string image = "<img src=\"http://www.mailpreview.example" + port + "/mailHandler/detector_here?imgTrackId=" + imgTrackId + "&cid=" + cid + "\" width=\"1\" height=\"1\" />";
                 html = BodyEnd.IsMatch(html) ? BodyEnd.Replace(html, image + "</body>", 1) : html + image;
             }
-            // Without the template markers, which HtmlParser would fold back: the body as sent.
+            // Without the template markers: the body as sent.
             return TemplateMarkers.Replace(html, string.Empty);
         }
 

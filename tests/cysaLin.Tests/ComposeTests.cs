@@ -40,7 +40,7 @@ namespace cysaLin.Tests
         }
 
         [Fact]
-        public void HtmlParserFoldsTemplatesToMarkersAndPutsThemBack()
+        public void HtmlParserKeepsTheTemplatesItReadsAndReplacesOrRemovesEachWhole()
         {
             var parser = new HtmlParser("<html><body><p>Hi</p></body></html>");
             parser.AddSignatureMarker(true, false);
@@ -48,17 +48,17 @@ namespace cysaLin.Tests
             var reread = new HtmlParser(parser.GetSource());
             int second = reread.InsertTemplate("<b>two</b>", false, false, false);
             Assert.Equal(new[] { 1, 2 }, new[] { first, second });
-            Assert.DoesNotContain("one", reread.GetSource());
-            reread.ReplaceTemplate(first, "<b>one</b>");
             string body = reread.GetSource();
             Assert.True(body.IndexOf("one") < body.IndexOf("two") && body.IndexOf("two") < body.IndexOf("SolvoMexSignatureMarker"));
 
-            var removed = new HtmlParser(body);
-            Assert.True(removed.RemoveTemplate(first));
-            Assert.False(removed.RemoveTemplate(first));
-            removed.ReplaceTemplate(second, "<b>two</b>");
-            Assert.DoesNotContain("one", removed.GetSource());
-            Assert.Contains("two", removed.GetSource());
+            var changed = new HtmlParser(body);
+            changed.ReplaceTemplate(first, "<b>[session_101]</b>");
+            Assert.DoesNotContain("one", changed.GetSource());
+            Assert.True(changed.GetSource().IndexOf("[session_101]") < changed.GetSource().IndexOf("two"));
+            Assert.True(changed.RemoveTemplate(first));
+            Assert.False(changed.RemoveTemplate(first));
+            Assert.DoesNotContain("session_101", changed.GetSource());
+            Assert.Contains("<b>two</b><!--SolvoMexTemplate:2:end-->", changed.GetSource());
         }
 
         [Fact]

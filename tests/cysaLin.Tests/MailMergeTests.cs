@@ -50,7 +50,9 @@ namespace cysaLin.Tests
         {
             Host.SignIn("normal.user");
             var mail = Host.NewMail();
+            ChooseCampaign(mail, "Webinar Invitation");
             ChooseCampaign(mail, "Spring Newsletter");
+            Assert.DoesNotContain("Recording of our monthly", mail.HTMLBody);
             Assert.Contains("Dear [FIRST_NAME] [LAST_NAME],", mail.HTMLBody);
             Assert.Contains("Take a three-minute tour", mail.HTMLBody);
             Assert.Equal("anna.berg@example.com; NewsletterSubscribers@GroupContacts802", mail.To);

@@ -76,7 +76,7 @@ namespace cysaLin.Tests
             mail.Close(Outlook.OlInspectorClose.olDiscard);
         }
 
-        private static T Open<T>(Outlook.MailItem mail) where T : Form
+        internal static T Open<T>(Outlook.MailItem mail) where T : Form
         {
             Host.Toolbar<CommandBarButton>(mail, "Select Session").Execute();
             return Application.OpenForms.OfType<T>().Single();
@@ -87,13 +87,13 @@ namespace cysaLin.Tests
             return (TreeView)window.Controls.Find("treeSessions", true)[0];
         }
 
-        private static void Tick(Form window, params string[] keys)
+        internal static void Tick(Form window, params string[] keys)
         {
             foreach (string key in keys) Tree(window).Nodes.Find(key, true).Single().Checked = true;
         }
 
         /// <summary>OK, with nothing but the wait window showing.</summary>
-        private static void Ok(Form window)
+        internal static void Ok(Form window)
         {
             var shown = new List<string>();
             Dialogs.Run(() => Dialogs.Click(window, "btnOk"), form =>

@@ -15,15 +15,20 @@ namespace cysaLin.Tests
             var ribbon = Globals.Ribbons[mail.GetInspector].RibbonMailComposer;
             Assert.Contains("banners/alpine.png", mail.HTMLBody);
             Assert.Equal(new[] { "Alpine Travel banner", "Blue Harbor banner", "Glacier Express banner" }, ribbon.ddlSignature.Items.Select(i => i.Label));
+            var select = SelectSessionTests.Open<cysaLin.Forms.SelectSessionWindow>(mail);
+            SelectSessionTests.Tick(select, "1=211#520");
+            SelectSessionTests.Ok(select);
 
             ribbon.ddlSignature.Choose(1);
             Assert.Contains("banners/blueharbor.png", mail.HTMLBody);
             Assert.DoesNotContain("alpine", mail.HTMLBody);
             Assert.DoesNotContain("[SIGN_", mail.HTMLBody);
+            Assert.Contains("From the boat to your kitchen", mail.HTMLBody);
             Assert.Equal(3, ServerData.Snapshot().Users.Single(u => u.Username == "reseller.user").LastSelectedSignature);
 
             ribbon.btnRemoveSignature.PerformClick();
             Assert.DoesNotContain("banners/", mail.HTMLBody);
+            Assert.Contains("From the boat to your kitchen", mail.HTMLBody);
             mail.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
 
             var next = Host.NewMail();
