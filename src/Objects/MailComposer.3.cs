@@ -51,10 +51,9 @@ namespace cysaLin.Objects
                     {
                         mailItem.HTMLBody = hp.Source;
 
-                        // isReply is cleared and the previously selected signature is restored
-                        // before ThreadUpdateSignature runs, because the update reads both values.
+                        // isReply is cleared before ThreadUpdateSignature runs, which puts the
+                        // banner in use (lastUsedSign) back with its link.
                         isReply = false;
-                        lastUsedSign = CurrentlySelectedSignatureBeforeChange;
 
                         // The wait-window flag is turned off only around ThreadUpdateSignature and
                         // turned back on right after it. The wait window stays open here because

@@ -64,6 +64,7 @@ namespace cysaLin.Tests
             Assert.Contains("Dear Anna Berg,</p><p>as Operations Manager at Harbor Logistics", anna);
             Assert.Contains("Dear Mei Chen,</p><p>as Owner at Lakeside Books", copies[2].HTMLBody);
             Assert.Contains("Take a three-minute tour", anna);
+            Assert.Contains("banners/northwind.png", anna);
             Assert.DoesNotContain("/detect.aspx", anna);
             Assert.DoesNotContain("SolvoMexTemplate", anna);
             string link = anna.Split(new[] { "/mailHandler/detector_here?params=" }, StringSplitOptions.None)[1];
