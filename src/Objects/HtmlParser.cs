@@ -15,7 +15,6 @@ namespace cysaLin.Objects
         private const int DefaultTemplateMarker = 0;
 
         private static readonly Regex TemplateBlock = new Regex(@"<!--SolvoMexTemplate:(\d+):start-->.*?<!--SolvoMexTemplate:\1:end-->", RegexOptions.Singleline);
-        private static readonly Regex AnyMarker = new Regex(@"<!--SolvoMexTemplate:(\d+)(:start|:end)?-->");
         private static readonly Regex Signature = new Regex("(<div id=\"" + SignatureMarker + "\"[^>]*>)(.*?)(</div><!--/" + SignatureMarker + "-->)", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         private static readonly Regex BodyEnd = new Regex("</body>", RegexOptions.IgnoreCase);
         private static readonly Regex BodyStart = new Regex("<body[^>]*>", RegexOptions.IgnoreCase);
@@ -57,7 +56,7 @@ namespace cysaLin.Objects
         /// </summary>
         public int InsertTemplate(string html, bool isNewsLetter, bool isReply, bool atCursor)
         {
-            Match[] markers = AnyMarker.Matches(this.source).Cast<Match>().ToArray();
+            Match[] markers = TemplateBlock.Matches(this.source).Cast<Match>().ToArray();
             int marker = markers.Select(m => int.Parse(m.Groups[1].Value)).DefaultIfEmpty(DefaultTemplateMarker).Max() + 1;
             uniqueTemplateMarker = marker;
             string block = Wrap(marker, html);
