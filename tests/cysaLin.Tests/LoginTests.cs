@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using cysaLin.Forms;
@@ -16,8 +17,8 @@ namespace cysaLin.Tests
         private static readonly string AutoLoginFile = Path.Combine(Config.LogPath, "AutoLogin.xml");
 
         /// <summary>Signs in with no saved session, answering the login window with the given
-        /// password (then Cancel), and tells which messages were shown.</summary>
-        private static List<string> LoginWith(string password)
+        /// password and e-mail (then Cancel), and tells which messages were shown.</summary>
+        private static List<string> LoginWith(string password, string email = "normal.user@example.com")
         {
             var outlook = Host.Outlook;
             LoginManager.LogoutResult();
@@ -32,13 +33,19 @@ namespace cysaLin.Tests
                     var login = (LoginWindow)form;
                     login.Username = "normal.user";
                     login.Password = password;
-                    login.Email = "normal.user@example.com";
+                    login.Email = email;
                     Dialogs.Click(form, "btnOk");
                 }
                 else if (form is LoginWindow)
                 {
                     messages.Add("login again");
                     Dialogs.Click(form, "btnCancel");
+                }
+                else if (form.Controls.Find("lblMessage", true).Length == 0)
+                {
+                    // Common.ShowInformation opens a plain MessageBox, whose text Mono keeps in msgbox_text.
+                    messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                    form.Close();
                 }
                 else
                 {
@@ -50,11 +57,12 @@ namespace cysaLin.Tests
         }
 
         [Fact]
-        public void AWrongPasswordIsRefusedAndTheLoginWindowComesAgain()
+        public void AWrongPasswordOrAMalformedEmailIsRefusedAndTheLoginWindowComesAgain()
         {
             try
             {
                 Assert.Equal(new[] { AddinResourceManager.GetString("msg_LoginIncorrect"), "login again" }, LoginWith("wrong"));
+                Assert.Equal(new[] { "Invalid Email ID!", "login again" }, LoginWith("Northwind#1", "normal.user at example"));
                 Assert.False(LoginManager.Instance.IsConnected);
             }
             finally
