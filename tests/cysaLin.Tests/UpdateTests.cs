@@ -28,10 +28,12 @@ namespace cysaLin.Tests
                 for (int i = 0; i < 100 && window == null; i++)
                 {
                     Thread.Sleep(100);
-                    window = Application.OpenForms.OfType<UpdateWindow>().FirstOrDefault(f => f.IsHandleCreated);
+                    window = Application.OpenForms.OfType<UpdateWindow>().FirstOrDefault(f => f.IsHandleCreated && f.Controls.Find("cboRemindMe", true)[0].Text == "Select a time");
                 }
                 Assert.NotNull(window);
-                // The window shows on a thread of its own; waiting on it lets its Load run first.
+                // The window shows on a thread of its own. Mono can run an invoked call while the
+                // window is still being shown, before its Load; so the wait above is for the text
+                // its Load sets, and waiting on the window lets it finish showing.
                 window.Invoke(new Action(() => { }));
                 Assert.Equal(new[] { "Content sessions grouped by category", "Signature banners chosen per mail", "Mail merge campaigns sent in batches" },
                     ((ListView)window.Controls.Find("lstFeatures", true)[0]).Items.Cast<ListViewItem>().Select(item => item.Text));
