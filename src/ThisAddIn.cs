@@ -44,8 +44,7 @@ namespace cysaLin
         {
             outlookApp = this.Application;
             Config.HostApplication = this.Application;
-            // The setter makes the list; its value is not used.
-            Config.MailComposerConfigrationList = null;
+            Config.MailComposerConfigrationList = new System.Collections.Generic.List<MailComposerConfigration>();
             this.Application.Inspectors.NewInspector += new Outlook.InspectorsEvents_NewInspectorEventHandler(this.Inspectors_NewInspector);
             this.Application.ItemSend += new Outlook.ApplicationEvents_11_ItemSendEventHandler(this.Application_ItemSend);
             LoginManager.Instance.AutoLogin(false);

@@ -25,6 +25,8 @@ namespace cysaLin.Objects
 
         static private bool isConnectedToLocalhost;
         static private bool isConnectedToLocalhostChecked = false;
+        static private bool isConnectedToStaging;
+        static private bool isConnectedToStagingChecked = false;
 
 
 
@@ -150,7 +152,7 @@ namespace cysaLin.Objects
             }
             set
             {
-                mailComposerConfigrationList = new List<MailComposerConfigration>();
+                mailComposerConfigrationList = value;
             }
         }
 
@@ -259,7 +261,7 @@ namespace cysaLin.Objects
                     if (string.IsNullOrEmpty(installPath))
                     {
                         Uri uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
-                        string path = uri.AbsolutePath;
+                        string path = Uri.UnescapeDataString(uri.AbsolutePath);
                         int i = path.LastIndexOf(@"/");
                         installPath = path.Substring(0, i + 1);
                     }
@@ -315,7 +317,7 @@ namespace cysaLin.Objects
             get
             {
                 string manifestURI;
-                manifestURI = AssemblyConfig[4];
+                manifestURI = AssemblyConfig.Count > 4 ? AssemblyConfig[4] : string.Empty;
 
                 if (string.IsNullOrEmpty(manifestURI))
                 {
@@ -441,7 +443,9 @@ namespace cysaLin.Objects
             get
             {
                 Version v = new Version("0.0.1");
-                string vers = (string)Registry.CurrentUser.CreateSubKey(RegistryKeyName).GetValue("Version", null);
+                RegistryKey versionKey = Registry.CurrentUser.CreateSubKey(RegistryKeyName);
+                string vers = (string)versionKey.GetValue("Version", null);
+                versionKey.Close();
                 if(vers != null)
                 {
                     v = new Version(vers);
@@ -486,10 +490,10 @@ namespace cysaLin.Objects
         {
             get
             {
-                if (!isConnectedToLocalhostChecked)
+                if (!isConnectedToStagingChecked)
                 {
-                    isConnectedToLocalhostChecked = true;
-                    isConnectedToLocalhost = false;
+                    isConnectedToStagingChecked = true;
+                    isConnectedToStaging = false;
                     try
                     {
                         LoginService.LoginService service = new cysaLin.LoginService.LoginService();
@@ -499,14 +503,14 @@ namespace cysaLin.Objects
 
                         if (url.ToLower().IndexOf("8090") > -1)
                         {
-                            isConnectedToLocalhost = true;
+                            isConnectedToStaging = true;
                         }
                     }
                     catch
                     {
                     }
                 }
-                return isConnectedToLocalhost;
+                return isConnectedToStaging;
             }
         }
         #endregion

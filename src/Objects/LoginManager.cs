@@ -68,8 +68,9 @@ namespace cysaLin.Objects
         private const string RegistryKeyNameProxy = @"Software\Microsoft\Windows\CurrentVersion\Internet Settings";
 
         /// <summary>
-        /// Any exception while reading or decrypting the registry leaves loginInfo null instead of
-        /// escaping. Creating the singleton therefore never fails for that reason.
+        /// Any exception while reading or decrypting the registry leaves loginInfo empty, as with no
+        /// stored credentials, instead of escaping. Creating the singleton therefore never fails for
+        /// that reason, and a later login can still store its credentials.
         /// </summary>
         public LoginManager()
         {
@@ -79,7 +80,7 @@ namespace cysaLin.Objects
             }
             catch (Exception)
             {
-                loginInfo = null;
+                loginInfo = new LoginInfo { Username = string.Empty, Password = string.Empty, Email = string.Empty };
             }
         }
 
@@ -974,17 +975,23 @@ namespace cysaLin.Objects
         }
         /// <summary>
         /// Missing values default to an empty string before decryption. Exceptions are not caught
-        /// here, and the constructor turns them into a null loginInfo.
+        /// here, and the constructor turns them into an empty loginInfo.
         /// </summary>
         public LoginInfo LoadLoginDataFromRegistry()
         {
             LoginInfo loginInfo = new LoginInfo();
             RegistryKey regKey = Registry.CurrentUser.CreateSubKey(RegistryKeyName);
-            loginInfo.Username = Common.Decrypt(Common.NullSafe(regKey.GetValue("Username", string.Empty)));
-            loginInfo.Password = Common.Decrypt(Common.NullSafe(regKey.GetValue("Password", string.Empty)));
-            loginInfo.Email = Common.Decrypt(Common.NullSafe(regKey.GetValue("Email", string.Empty)));
-            loginInfo.ParencompnyName = Common.Decrypt(Common.NullSafe(regKey.GetValue("ParentCompanyName", string.Empty)));
-            regKey.Close();
+            try
+            {
+                loginInfo.Username = Common.Decrypt(Common.NullSafe(regKey.GetValue("Username", string.Empty)));
+                loginInfo.Password = Common.Decrypt(Common.NullSafe(regKey.GetValue("Password", string.Empty)));
+                loginInfo.Email = Common.Decrypt(Common.NullSafe(regKey.GetValue("Email", string.Empty)));
+                loginInfo.ParencompnyName = Common.Decrypt(Common.NullSafe(regKey.GetValue("ParentCompanyName", string.Empty)));
+            }
+            finally
+            {
+                regKey.Close();
+            }
             return loginInfo;
         }
 
