@@ -219,7 +219,7 @@ namespace cysaLin.Forms
         /// <param name="isFileFound">Is the file exist there or not</param>
         public void SaveUpdateAction(Objects.UpdateDuration updateDuration, bool isFileFound = false)
         {
-            if (File.Exists(_updateFileLocation))
+            if (File.Exists(_fullUpdatePath))
             {
                 isFileFound = true;
             }
@@ -303,6 +303,7 @@ namespace cysaLin.Forms
                 if (solvoMexRegKey != null)
                 {
                     var savedsolvoMexVersionString = (string) solvoMexRegKey.GetValue("Version", null);
+                    solvoMexRegKey.Close();
                     if (savedsolvoMexVersionString != null)
                     {
                         installedVersion = new Version(savedsolvoMexVersionString);
@@ -543,8 +544,8 @@ namespace cysaLin.Forms
             string updateUri = updateUserAction.GetUpdateUri();
 
             HttpWebResponse httpWebResponse = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(new System.Uri(updateUri))).GetResponse();
-            httpWebResponse.Close();
             long contentLength = httpWebResponse.ContentLength;
+            httpWebResponse.Close();
             long downloadedContentLength = 0;
 
             using (WebClient webClient = new WebClient())
@@ -560,7 +561,7 @@ namespace cysaLin.Forms
                     {
 
                         int currCount = 0;
-                        byte[] buffer = new byte[contentLength];
+                        byte[] buffer = new byte[4096];
                         while ((currCount = streamWeb.Read(buffer, 0, buffer.Length)) > 0)
                         {
                             // Now writes the local stream which is a file
@@ -579,6 +580,12 @@ namespace cysaLin.Forms
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                this.ShowError("Error downloading update:\n" + e.Error.Message);
+                this.CloseUpdater();
+                return;
+            }
             MessageBox.Show("File download complete");
             this.SetReadyForInstallState();
         }

@@ -93,6 +93,12 @@ namespace cysaLin.Objects
                 try
                 {
                     client = new WebClient();
+                    ProxyResult result = new ProxyResult();
+
+                    if (Common.CheckIsProxySettingEnabled(result))
+                    {
+                        client.Proxy = (IWebProxy)Common.HandleProxy(result);
+                    }
 
                     client.DownloadFile(uri, filename);
                     client.Dispose();
@@ -171,12 +177,22 @@ namespace cysaLin.Objects
                 client.Proxy = (IWebProxy)Common.HandleProxy(result);
             }
 
-            Stream stream = client.OpenRead(uri);
-            Manifest manifest = new Manifest();
-            manifest.Load(stream);
-            stream.Close();
-            client.Dispose();
-            return manifest;
+            Stream stream = null;
+            try
+            {
+                stream = client.OpenRead(uri);
+                Manifest manifest = new Manifest();
+                manifest.Load(stream);
+                return manifest;
+            }
+            finally
+            {
+                if (stream != null)
+                {
+                    stream.Close();
+                }
+                client.Dispose();
+            }
         }
 
         /// <summary>

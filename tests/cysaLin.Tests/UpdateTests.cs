@@ -53,7 +53,6 @@ namespace cysaLin.Tests
         {
             Assert.NotNull(Host.Outlook);
             using (UpdateSite.UpdateSite.Start())
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\cysaLin"))
             {
                 Manifest manifest = new Downloader().GetManifest(Config.ManifestURI);
                 Assert.Equal(new Version(2, 0, 0), manifest.Version);
@@ -62,16 +61,26 @@ namespace cysaLin.Tests
                 try
                 {
                     Assert.True(new UpdateUserAction().isUpdateExists());
-                    key.SetValue("Version", "1.9.9");
+                    SetInstalledVersion("1.9.9");
                     Assert.True(new UpdateUserAction().isUpdateExists());
-                    key.SetValue("Version", "2.0.0");
+                    SetInstalledVersion("2.0.0");
                     Assert.False(new UpdateUserAction().isUpdateExists());
                     Assert.False(Common.CheckUpdates());
                 }
                 finally
                 {
-                    key.DeleteValue("Version", false);
+                    SetInstalledVersion(null);
                 }
+            }
+        }
+
+        // A key of its own each time: under Mono, closing one handle of a key (as Config.Version
+        // does) makes the other open handles of that key unusable.
+        private static void SetInstalledVersion(string version)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\cysaLin"))
+            {
+                if (version == null) key.DeleteValue("Version", false); else key.SetValue("Version", version);
             }
         }
 
