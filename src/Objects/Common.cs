@@ -35,7 +35,6 @@ namespace cysaLin.Objects
         public static string Clean(string what)
         {
             if (what == null) what = "";
-            what = what.Replace("\n\n/", "<P>");
             what = what.Replace("’", "'");
             what = what.Replace("“", "\"");
             what = what.Replace("”", "\"");
@@ -43,6 +42,7 @@ namespace cysaLin.Objects
             what = what.Replace("\"", "&quot;");
             what = what.Replace("<", "&lt;");
             what = what.Replace(">", "&gt;");
+            what = what.Replace("\n\n/", "<P>");
             return what;
         }
         /// <summary>
@@ -61,11 +61,11 @@ namespace cysaLin.Objects
                 what = what.Replace("â€š", "‚");
                 what = what.Replace("â€ž", "„");
                 what = what.Replace("â€¦", "…");
-                what = what.Replace("â€", "†");
                 what = what.Replace("â€¡", "‡");
                 what = what.Replace("â€°", "‰");
                 what = what.Replace("â€¹", "‹");
                 what = what.Replace("â€”", "—");
+                what = what.Replace("â€", "†");
                 what = what.Replace("Ëœ", "—");
                 what = what.Replace("Ã·", "÷");
                 what = what.Replace("Ã—", "×");
@@ -321,7 +321,7 @@ namespace cysaLin.Objects
                         string url = service.Url;
                         service.Dispose();
 
-                        int i = url.IndexOf(":", 5);
+                        int i = url.IndexOf(":", 6);
                         if (i > -1)
                         {
                             int j = url.IndexOf("/", i + 1);

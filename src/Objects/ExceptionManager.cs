@@ -53,8 +53,8 @@ namespace cysaLin.Objects {
        { 
 			string OSVersion = ""; 
 			Version OSver = Environment.OSVersion.Version; 
-			// Only major 5 (minors 1 and 2) and major 6 get a name; major 5 with another minor
-			// leaves just "Microsoft Windows ", and every other major becomes "others".
+			// Only major 5 (minors 1 and 2) and major 6 (minors 0 to 3) get a name; major 5 with
+			// another minor leaves just "Microsoft Windows ", and every other major becomes "others".
 			if (OSver.Major.ToString() == "5") 
 			{ 
                 OSVersion = "Microsoft Windows ";
@@ -69,7 +69,7 @@ namespace cysaLin.Objects {
 			} 
             else if (OSver.Major.ToString() == "6") 
             {
-                OSVersion = "Vista";
+                OSVersion = OSver.Minor == 0 ? "Vista" : OSver.Minor == 1 ? "Windows 7" : OSver.Minor == 2 ? "Windows 8" : "Windows 8.1";
             }
 			else 
             {

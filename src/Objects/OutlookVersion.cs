@@ -132,8 +132,9 @@ namespace cysaLin.Objects
             }
             catch { }
 
-            // The HKCU key opened above is replaced without being closed, so only the last opened
-            // key is closed below.
+            // The HKCU key opened above is closed before HKLM is consulted.
+            if (regKey != null)
+                regKey.Close();
             regKey = Registry.LocalMachine;
             // HKLM is consulted only when HKCU gave no path, so a per-user registration wins over
             // the machine-wide one.
