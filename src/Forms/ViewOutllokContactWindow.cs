@@ -46,6 +46,8 @@ namespace cysaLin.Forms
 
 		private string firstLetter = String.Empty;
 
+		private string emailKeyword = null;
+
 		private int currentPage = 1;
 
 		private int totalPages = 1;
@@ -467,9 +469,10 @@ namespace cysaLin.Forms
 		{
 			string filter = String.Empty;
 
-			//setting email containing search key 
+			//setting email containing search key; it is kept for the page, page size and sort refreshes
+			if (emailContaining != null) { emailKeyword = emailContaining; }
 			if (firstLetter != String.Empty) { filter = "Last_Name like '" + EscapeLikeValue(firstLetter) + "%'"; }
-			if (!string.IsNullOrEmpty(emailContaining))	{ 	filter = "Email like '%" + EscapeLikeValue(emailContaining) + "%'"; }
+			if (!string.IsNullOrEmpty(emailKeyword))	{ 	filter = "Email like '%" + EscapeLikeValue(emailKeyword) + "%'"; }
 
 			DataRow[] rows = tblContacts.Select(filter, sortBy + " " + sortOrder);
 
@@ -604,9 +607,10 @@ namespace cysaLin.Forms
 		{
 			firstLetter = e.Text;
 
-			// The "All" link clears the initial-letter filter.
+			// The "All" link clears the initial-letter filter; any link ends an e-mail search.
 			if (firstLetter.ToUpper() == "ALL")
 				firstLetter = String.Empty;
+			emailKeyword = null;
 
 			pageNavigationControl.PageNumber = (currentPage = 1);
 

@@ -113,7 +113,7 @@ namespace cysaLin.Tests
             }
             var mail = Host.NewMail();
             string total = null;
-            string[][] pages = new string[4][];
+            string[][] pages = new string[5][];
             Dialogs.Run(() => Host.Toolbar<CommandBarButton>(mail, "Export to DM").Execute(), form =>
             {
                 var window = form as ViewOutllokContactWindow;
@@ -133,6 +133,8 @@ namespace cysaLin.Tests
                 Find(form, "tbKeyword").Text = "q05@";
                 Dialogs.Click(form, "btnSearch");
                 pages[2] = Emails(form, "grdContacts");
+                ((ComboBox)Find(form, "cbPerPage")).SelectedItem = "20";
+                pages[4] = Emails(form, "grdContacts");
                 Dialogs.Click(form, "btnAdd");
                 pages[3] = window.SelectedContacts.Select(c => c.Email1).OrderBy(e => e).ToArray();
             });
@@ -142,6 +144,7 @@ namespace cysaLin.Tests
             Assert.Equal(Enumerable.Range(1, 10).Select(i => "q" + i.ToString("00") + "@quinn.example"), pages[0]);
             Assert.Equal(new[] { "q11@quinn.example", "q12@quinn.example" }, pages[1]);
             Assert.Equal(new[] { "q05@quinn.example" }, pages[2]);
+            Assert.Equal(pages[2], pages[4]);
             Assert.Equal(new[] { "q01@quinn.example", "q12@quinn.example" }, pages[3]);
         }
 
