@@ -42,6 +42,8 @@ namespace cysaLin.Controls {
 				if (value <= 0) throw new ArgumentOutOfRangeException("PageCount", value, "Value must be positive.");
 				if (pageCount == value) return;
 				pageCount = value;
+				// A page past the new last page becomes the last page.
+				if (pageNumber > pageCount) pageNumber = pageCount;
 				RebuildLabels();
 			}
 		}
@@ -71,16 +73,19 @@ namespace cysaLin.Controls {
 
 		void RebuildLabels() {
 			SuspendLayout();
-			// 1. Delete all labels
+			// 1. Delete all labels, with the font each number label was given in 4.3
 			if (numberLabels != null) {
 				for (int i = 0; i < numberLabels.Length; i++) {
 					Label lbl = numberLabels[i];
 					Controls.Remove(lbl);
+					lbl.Font.Dispose();
+					lbl.Dispose();
 				}
 			}
 			for (int i = 0; i < separatorLabels.Count; i++) {
 				Label lbl = (Label)separatorLabels[i];
 				Controls.Remove(lbl);
+				lbl.Dispose();
 			}
 			separatorLabels.Clear();
 			// 2. Calculate label count

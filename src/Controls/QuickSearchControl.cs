@@ -43,7 +43,7 @@ namespace cysaLin.Controls {
 			// QuickSearchControl
 			// 
 			this.Name = "QuickSearchControl";
-			this.Size = new System.Drawing.Size(544, 12);
+			this.Size = new System.Drawing.Size(556, 16);
 
 		}
 		#endregion

@@ -146,6 +146,19 @@ namespace cysaLin.Tests
             Assert.Equal(new[] { "q05@quinn.example" }, pages[2]);
             Assert.Equal(pages[2], pages[4]);
             Assert.Equal(new[] { "q01@quinn.example", "q12@quinn.example" }, pages[3]);
+
+            // At their own default size the letters show Z; a rebuild of the page links disposes the
+            // old ones, and a lower page count takes a page past it to the new last page.
+            using (var letters = new cysaLin.Controls.QuickSearchControl())
+            using (var pager = new cysaLin.Controls.PageNavigationControl { PageCount = 5, PageNumber = 5 })
+            {
+                Assert.True(letters.Controls.Cast<Control>().Max(c => c.Right) <= letters.Width);
+                var oldLinks = pager.Controls.Cast<Control>().Where(c => c.Text == "|" || c.Text == "5").ToList();
+                pager.PageCount = 3;
+                Assert.All(oldLinks, c => Assert.True(c.IsDisposed));
+                Assert.Equal(3, pager.PageNumber);
+                Assert.False(pager.Controls.Find("lblNext", false)[0].Enabled);
+            }
         }
 
         /// <summary>Import from DM with these contacts ticked, answering an overwrite prompt.</summary>
