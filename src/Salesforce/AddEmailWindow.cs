@@ -776,7 +776,7 @@ namespace cysaLin.Salesforce
 
 			if (bSrchCase && accesableCase)
 			{
-				sFields += "case(id, CaseNumber, ContactId, Status), ";
+				sFields += "case(id, CaseNumber, AccountId, Status), ";
 			}
 
 			if (bSrchContract && accesableContract)
@@ -957,7 +957,7 @@ namespace cysaLin.Salesforce
 							if (arrCase.Count > 0)
 							{
 								DataRow[] caseRowsArray = new DataRow[arrCase.Count];
-								string[] contactsId = new string[arrCase.Count];
+								string[] accountsId = new string[arrCase.Count];
 
 								for (int nCaseIndex = 0; nCaseIndex < arrCase.Count; nCaseIndex++)
 								{
@@ -966,7 +966,7 @@ namespace cysaLin.Salesforce
 									// adding row in result table
 									DataRow lRow = tblWhatResult.NewRow();
 									caseRowsArray[nCaseIndex] = lRow;
-									contactsId[nCaseIndex] = srecord.ContactId;
+									accountsId[nCaseIndex] = srecord.AccountId;
 
 									lRow["ID"] = srecord.Id;
 									lRow["ObjectType"] = "Case";
@@ -974,10 +974,10 @@ namespace cysaLin.Salesforce
 									lRow["Stage"] = srecord.Status;
 								}
 
-								// Get Account row for appropriate contacts
-								cysaLin.sforce.sObject[] accounts = binding.retrieve("Name", "Account", contactsId);
+								// Get Account row for appropriate cases
+								cysaLin.sforce.sObject[] accounts = binding.retrieve("Name", "Account", accountsId);
 
-								// Add contact data with account data
+								// Add case data with account data
 								for (int nAccountIndex = 0; nAccountIndex < accounts.Length; nAccountIndex++)
 								{
 									if(accounts[nAccountIndex] != null)

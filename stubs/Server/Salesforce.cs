@@ -210,6 +210,7 @@ namespace cysaLin.sforce
     {
         [XmlAttribute] public string CaseNumber { get; set; }
         [XmlAttribute] public string ContactId { get; set; }
+        [XmlAttribute] public string AccountId { get; set; }
         [XmlAttribute] public string Status { get; set; }
     }
 

@@ -91,12 +91,14 @@ namespace cysaLin.Tests
         public void WhoListsContactsWithTheirAccountAndLeadsAndWhatListsOnlySearchableTypes()
         {
             Assert.NotNull(Host.Outlook);
-            string[] who = null, what = null;
+            string[] who = null, what = null, cases = null;
             Dialogs.Run(() => new AddEmailWindow("ann.lee@harbor-logistics.example", "Hello").ShowDialog(), form =>
             {
                 who = Rows(form, "grdWhoResults", "ObjectType", "FullName", "Account", "AccountSite", "Email");
                 SearchWhat(form, "harbor");
                 what = Rows(form, "grdWhatResults", "ObjectType", "Name", "Account", "Stage");
+                SearchWhat(form, "00001027");
+                cases = Rows(form, "grdWhatResults", "ObjectType", "Name", "Account", "Stage");
                 Dialogs.Click(form, "btnCancel");
             });
             Assert.Equal(new[]
@@ -111,6 +113,7 @@ namespace cysaLin.Tests
                 "Account|Harbor Logistics||",
                 "Campaign|Harbor Logistics spring webinar||"
             }, what);
+            Assert.Equal(new[] { "Case|00001027|Harbor Logistics|Working" }, cases);
         }
 
         [Fact]
