@@ -90,8 +90,8 @@ namespace cysaLin.Objects {
             {
                 // Row and column indexes here are relative to UsedRange, so they match the sheet
                 // only when the used range starts at A1. An empty header cell has a null Value2,
-                // and ToString then throws.
-                string columnname = (xlRange.Cells[myrow, mycol] as Microsoft.Office.Interop.Excel.Range).Value2.ToString().Trim();
+                // which gives an empty name, reported as an invalid column.
+                string columnname = Convert.ToString((xlRange.Cells[myrow, mycol] as Microsoft.Office.Interop.Excel.Range).Value2).Trim();
                 ParseColumn(mycol, columnname, out message);
 
                 if (!string.IsNullOrEmpty(message))
@@ -133,14 +133,18 @@ namespace cysaLin.Objects {
             {
                 try
                 {
-                    // The workbook is closed before Excel is released, because the COM object is
-                    // needed for the close.
+                    // The workbook is closed and Excel quit before they are released, because the
+                    // COM objects are needed for the close and the quit.
                     theWorkbook.Close();
+                    appExcel.Quit();
 
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(theWorkbook);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(appExcel);
  
                     appExcel = null;
                     worksheet = null;
+                    theWorkbook = null;
                 }
                 catch (Exception)
                 {

@@ -7,7 +7,10 @@ using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Excel
 {
-    public class Application { }
+    public class Application
+    {
+        public void Quit() { }
+    }
 
     public class Workbook
     {

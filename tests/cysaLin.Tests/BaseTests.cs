@@ -53,6 +53,15 @@ namespace cysaLin.Tests
             sheet.get_Range("B3", Type.Missing).Value = "Ada";
             Assert.Equal("Ada", FileReadHelper.excel_getValue("B3", sheet));
             Assert.Equal("", FileReadHelper.excel_getValue("C9", sheet));
+
+            // A sheet whose second header cell is empty is an invalid template, told in a message.
+            sheet.get_Range("A1", Type.Missing).Value = "First Name";
+            sheet.get_Range("C1", Type.Missing).Value = "Company";
+            object valid = null;
+            var validate = typeof(FileReadHelper).GetMethod("ValidateExcelSheet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Dialogs.Run(() => valid = validate.Invoke(new FileReadHelper(), new object[] { sheet }),
+                form => ((IButtonControl)form.Controls.OfType<Button>().First()).PerformClick());
+            Assert.Equal(false, valid);
         }
 
         public class SlowService
