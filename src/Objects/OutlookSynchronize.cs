@@ -193,20 +193,20 @@ namespace cysaLin.Objects
             try
             {
                 this.contactInfos = contactInfos1;
-                // The worker starts before the dialog exists. It pauses first, and it closes the
-                // dialog only if the dialog is visible by then.
+                // The dialog exists before the worker starts, and the worker closes it also before
+                // it shows. This thread keeps its own reference, as the worker clears the field.
+                WaitWindow window = waitWindow = new WaitWindow();
+                window.Message = "Adding Contacts to Outlook, Please wait..";
                 System.Threading.Thread thrImportContact = new System.Threading.Thread(new System.Threading.ThreadStart(this.ThreadImportContacts));
                 // A background thread does not keep the process alive if the host shuts down
                 // mid-import.
                 thrImportContact.IsBackground = true;
                 thrImportContact.Start();
 
-                waitWindow = new WaitWindow();
-                waitWindow.Message = "Adding Contacts to Outlook, Please wait..";
-                DialogResult dialogResult = waitWindow.ShowDialog();
-                if (waitWindow != null)
+                DialogResult dialogResult = window.ShowDialog();
+                if (window != null)
                 {
-                    waitWindow.Dispose();
+                    window.Dispose();
                 }
 
                 // After a cancel the worker may still be waiting on the service or on a prompt.
@@ -228,7 +228,7 @@ namespace cysaLin.Objects
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 
@@ -237,8 +237,8 @@ namespace cysaLin.Objects
 
             try
             {
-                // This pause gives the UI thread time to assign waitWindow and show it.
-                // HandleWaitWindow skips a window that is null or not yet visible.
+                // A short pause before the work; the wait window exists already, and
+                // HandleWaitWindow closes it even if it is not shown yet.
                 System.Threading.Thread.Sleep(200);
 
                 ArrayList contactIDList = new ArrayList();
@@ -329,7 +329,7 @@ namespace cysaLin.Objects
         {
             try
             {
-                if (this.waitWindow != null && !this.waitWindow.IsDisposed && this.waitWindow.Visible)
+                if (this.waitWindow != null && !this.waitWindow.IsDisposed)
                 {
 
 

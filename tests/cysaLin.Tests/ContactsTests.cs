@@ -200,6 +200,31 @@ namespace cysaLin.Tests
             Assert.Equal("Changed here", mei.JobTitle);
             Import(mail, "Yes", "mei.chen@example.com");
             Assert.Equal("Owner", mei.JobTitle);
+
+            // Cancelling the import's wait window adds nothing and tells of no contacts added.
+            int messages = 0;
+            Dialogs.Run(() => Host.Toolbar<CommandBarButton>(mail, "Import from DM").Execute(), form =>
+            {
+                if (form is ImportDMContactsWindow)
+                {
+                    Tick(form, "grdContacts", "AddToAB", "david.okafor@example.com");
+                    Dialogs.Click(form, "btnOk");
+                }
+                else if (form is ImportContactsVerificationWindow)
+                {
+                    Dialogs.Click(form, "btnOk");
+                }
+                else if (form is WaitWindow)
+                {
+                    if (((WaitWindow)form).Message.StartsWith("Adding Contacts")) Dialogs.Click(form, "btnCancel");
+                }
+                else
+                {
+                    messages++;
+                    Press(form, "OK");
+                }
+            });
+            Assert.Equal(0, messages);
             Assert.Equal(2, folder.Items.Count);
             mail.Close(Outlook.OlInspectorClose.olDiscard);
         }
