@@ -8,19 +8,24 @@ namespace cysaLin.Objects
     /// Shows one wait form at a time per form type T on a thread-pool thread, and updates it from
     /// other threads.
     /// </summary>
-    public static class WaitWindowUtility<T> where T : IWaitWindowForm
+    public static class WaitWindowUtility<T> where T : Form, IWaitWindowForm
     {
         private static T _wiatWindowForm;
 
         public static void Show()
         {
-            ThreadPool.QueueUserWorkItem(delegate
+            using (ManualResetEvent shown = new ManualResetEvent(false))
             {
-                // The field is set on the pool thread, so a Close or SetStatusText called right
-                // after Show may still find it null and do nothing.
-                _wiatWindowForm = Activator.CreateInstance<T>();
-                _wiatWindowForm.ShowDialog(null);
-            });
+                ThreadPool.QueueUserWorkItem(delegate
+                {
+                    _wiatWindowForm = Activator.CreateInstance<T>();
+                    _wiatWindowForm.Shown += delegate { shown.Set(); };
+                    _wiatWindowForm.ShowDialog(null);
+                });
+                // Returns once the form is shown, so a Close or SetStatusText called right after
+                // Show finds the field set and the form's handle created.
+                shown.WaitOne();
+            }
         }
 
         public static void Close()

@@ -107,6 +107,12 @@ namespace cysaLin.Tests
             WaitWindowUtility<WaitWindow>.Close();
             for (int i = 0; i < 100 && shown() != null; i++) Thread.Sleep(50);
             Assert.Null(shown());
+
+            // Closed at once after Show, it closes all the same.
+            WaitWindowUtility<WaitWindow>.Show();
+            WaitWindowUtility<WaitWindow>.Close();
+            for (int i = 0; i < 100 && shown() != null; i++) Thread.Sleep(50);
+            Assert.Null(shown());
         }
 
         [Fact]
