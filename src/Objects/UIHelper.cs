@@ -48,12 +48,8 @@ namespace cysaLin.Objects
                 // Windows Forms needs a single-threaded apartment; this must be set before Start
                 // or it has no effect.
                 thread2.SetApartmentState(ApartmentState.STA);
+                // The caller goes on at once; the form runs on the new thread until it closes.
                 thread2.Start();
-                // Blocks the caller until the form closes and the message loop on the new thread
-                // ends.
-                thread2.Join();
-                // Set only after the form thread has finished, since Join returns only then.
-                UIHelper.IsFileMenuCall = true;
             }
 
             void StartUIThread()
@@ -61,6 +57,8 @@ namespace cysaLin.Objects
                 //Creates the instance of the form supplied to the class constructor
                 //and runs a message loop on it.
                 System.Windows.Forms.Application.Run(handler());
+                // Set only after the form has closed, since Run returns only then.
+                UIHelper.IsFileMenuCall = true;
             }
         }
     }

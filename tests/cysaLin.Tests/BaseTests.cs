@@ -116,6 +116,18 @@ namespace cysaLin.Tests
         }
 
         [Fact]
+        public void UIHelperShowsTheFormOnItsOwnThreadAndTheCallerGoesOn()
+        {
+            Form form = null;
+            var show = new Thread(() => UIHelper.Show(() => form = new Form { Text = "UIHelper" }));
+            show.Start();
+            bool returned = show.Join(5000);
+            for (int i = 0; i < 100 && (form == null || !form.Visible); i++) Thread.Sleep(50);
+            form.Invoke(new Action(form.Close));
+            Assert.True(returned);
+        }
+
+        [Fact]
         public void CancelInTheWaitWindowThrowsCanceledByUser()
         {
             var request = new WebRequestManager("Testing...");
