@@ -185,9 +185,9 @@ namespace cysaLin.Forms
 
                 Outlook.ContactItem contact = null;
 
-                // An empty default contacts folder skips all three searches, so no match is
-                // reported and the constructor falls back to guessing from the email.
-                if (olFolderContacts != null && olFolderContacts.Items.Count > 0)
+                // An empty default contacts folder has no match, and the other folders are
+                // searched next.
+                if (olFolderContacts != null)
                 {
                     contact = Common.FindFromContactFolder(olFolderContacts, email);
 

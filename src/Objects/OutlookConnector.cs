@@ -170,9 +170,8 @@ namespace cysaLin.Objects
             }
             catch (Exception ex)
             {
-                // Only the inner exception is passed on, which may be null for exceptions that
-                // have none. result stays at whatever was set before the throw.
-                Common.SendExceptionEmail("Enter OutlookConnector.GetRecipientAddress() StackTrace" + ex.StackTrace, ex.InnerException);
+                // result stays at whatever was set before the throw.
+                Common.SendExceptionEmail("Enter OutlookConnector.GetRecipientAddress() StackTrace" + ex.StackTrace, ex);
             }
             return result;
         }
@@ -288,7 +287,8 @@ namespace cysaLin.Objects
                         OutlookConnector.AddSubFolders(suggestedContactFolder, arrFolder);
                     }
                 }
-
+                Common.ReleaseReference(_objNameSpace);
+                Common.ReleaseReference(_objApplication);
             }
             catch (Exception exStack)
             {
