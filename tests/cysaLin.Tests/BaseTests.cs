@@ -119,10 +119,17 @@ namespace cysaLin.Tests
         public void UIHelperShowsTheFormOnItsOwnThreadAndTheCallerGoesOn()
         {
             Form form = null;
-            var show = new Thread(() => UIHelper.Show(() => form = new Form { Text = "UIHelper" }));
+            var shown = new ManualResetEvent(false);
+            var show = new Thread(() => UIHelper.Show(() =>
+            {
+                form = new Form { Text = "UIHelper" };
+                form.Shown += delegate { shown.Set(); };
+                return form;
+            }));
             show.Start();
             bool returned = show.Join(5000);
-            for (int i = 0; i < 100 && (form == null || !form.Visible); i++) Thread.Sleep(50);
+            // Closed once it has shown: Mono can run an invoked call while a window is being shown.
+            shown.WaitOne(5000);
             form.Invoke(new Action(form.Close));
             Assert.True(returned);
         }
