@@ -53,6 +53,15 @@ namespace cysaLin.Tests
             sheet.get_Range("B3", Type.Missing).Value = "Ada";
             Assert.Equal("Ada", FileReadHelper.excel_getValue("B3", sheet));
             Assert.Equal("", FileReadHelper.excel_getValue("C9", sheet));
+
+            // A sheet whose second header cell is empty is an invalid template, told in a message.
+            sheet.get_Range("A1", Type.Missing).Value = "First Name";
+            sheet.get_Range("C1", Type.Missing).Value = "Company";
+            object valid = null;
+            var validate = typeof(FileReadHelper).GetMethod("ValidateExcelSheet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Dialogs.Run(() => valid = validate.Invoke(new FileReadHelper(), new object[] { sheet }),
+                form => ((IButtonControl)form.Controls.OfType<Button>().First()).PerformClick());
+            Assert.Equal(false, valid);
         }
 
         public class SlowService
@@ -98,6 +107,31 @@ namespace cysaLin.Tests
             WaitWindowUtility<WaitWindow>.Close();
             for (int i = 0; i < 100 && shown() != null; i++) Thread.Sleep(50);
             Assert.Null(shown());
+
+            // Closed at once after Show, it closes all the same.
+            WaitWindowUtility<WaitWindow>.Show();
+            WaitWindowUtility<WaitWindow>.Close();
+            for (int i = 0; i < 100 && shown() != null; i++) Thread.Sleep(50);
+            Assert.Null(shown());
+        }
+
+        [Fact]
+        public void UIHelperShowsTheFormOnItsOwnThreadAndTheCallerGoesOn()
+        {
+            Form form = null;
+            var shown = new ManualResetEvent(false);
+            var show = new Thread(() => UIHelper.Show(() =>
+            {
+                form = new Form { Text = "UIHelper" };
+                form.Shown += delegate { shown.Set(); };
+                return form;
+            }));
+            show.Start();
+            bool returned = show.Join(5000);
+            // Closed once it has shown: Mono can run an invoked call while a window is being shown.
+            shown.WaitOne(5000);
+            form.Invoke(new Action(form.Close));
+            Assert.True(returned);
         }
 
         [Fact]

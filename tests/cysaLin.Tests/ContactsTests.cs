@@ -113,7 +113,7 @@ namespace cysaLin.Tests
             }
             var mail = Host.NewMail();
             string total = null;
-            string[][] pages = new string[4][];
+            string[][] pages = new string[5][];
             Dialogs.Run(() => Host.Toolbar<CommandBarButton>(mail, "Export to DM").Execute(), form =>
             {
                 var window = form as ViewOutllokContactWindow;
@@ -133,6 +133,8 @@ namespace cysaLin.Tests
                 Find(form, "tbKeyword").Text = "q05@";
                 Dialogs.Click(form, "btnSearch");
                 pages[2] = Emails(form, "grdContacts");
+                ((ComboBox)Find(form, "cbPerPage")).SelectedItem = "20";
+                pages[4] = Emails(form, "grdContacts");
                 Dialogs.Click(form, "btnAdd");
                 pages[3] = window.SelectedContacts.Select(c => c.Email1).OrderBy(e => e).ToArray();
             });
@@ -142,7 +144,21 @@ namespace cysaLin.Tests
             Assert.Equal(Enumerable.Range(1, 10).Select(i => "q" + i.ToString("00") + "@quinn.example"), pages[0]);
             Assert.Equal(new[] { "q11@quinn.example", "q12@quinn.example" }, pages[1]);
             Assert.Equal(new[] { "q05@quinn.example" }, pages[2]);
+            Assert.Equal(pages[2], pages[4]);
             Assert.Equal(new[] { "q01@quinn.example", "q12@quinn.example" }, pages[3]);
+
+            // At their own default size the letters show Z; a rebuild of the page links disposes the
+            // old ones, and a lower page count takes a page past it to the new last page.
+            using (var letters = new cysaLin.Controls.QuickSearchControl())
+            using (var pager = new cysaLin.Controls.PageNavigationControl { PageCount = 5, PageNumber = 5 })
+            {
+                Assert.True(letters.Controls.Cast<Control>().Max(c => c.Right) <= letters.Width);
+                var oldLinks = pager.Controls.Cast<Control>().Where(c => c.Text == "|" || c.Text == "5").ToList();
+                pager.PageCount = 3;
+                Assert.All(oldLinks, c => Assert.True(c.IsDisposed));
+                Assert.Equal(3, pager.PageNumber);
+                Assert.False(pager.Controls.Find("lblNext", false)[0].Enabled);
+            }
         }
 
         /// <summary>Import from DM with these contacts ticked, answering an overwrite prompt.</summary>
@@ -184,6 +200,31 @@ namespace cysaLin.Tests
             Assert.Equal("Changed here", mei.JobTitle);
             Import(mail, "Yes", "mei.chen@example.com");
             Assert.Equal("Owner", mei.JobTitle);
+
+            // Cancelling the import's wait window adds nothing and tells of no contacts added.
+            int messages = 0;
+            Dialogs.Run(() => Host.Toolbar<CommandBarButton>(mail, "Import from DM").Execute(), form =>
+            {
+                if (form is ImportDMContactsWindow)
+                {
+                    Tick(form, "grdContacts", "AddToAB", "david.okafor@example.com");
+                    Dialogs.Click(form, "btnOk");
+                }
+                else if (form is ImportContactsVerificationWindow)
+                {
+                    Dialogs.Click(form, "btnOk");
+                }
+                else if (form is WaitWindow)
+                {
+                    if (((WaitWindow)form).Message.StartsWith("Adding Contacts")) Dialogs.Click(form, "btnCancel");
+                }
+                else
+                {
+                    messages++;
+                    Press(form, "OK");
+                }
+            });
+            Assert.Equal(0, messages);
             Assert.Equal(2, folder.Items.Count);
             mail.Close(Outlook.OlInspectorClose.olDiscard);
         }
