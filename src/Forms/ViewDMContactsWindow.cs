@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using cysaLin.ContactsService;
+using cysaLin.Exceptions;
 using cysaLin.Objects;
 
 namespace cysaLin.Forms
@@ -353,6 +354,9 @@ namespace cysaLin.Forms
             try
             {
                 ContactsManager.ShowImportDMContactsWindow();
+            }
+            catch (CanceledByUserException)
+            {
             }
             catch (Exception ex)
             {
