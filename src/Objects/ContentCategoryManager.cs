@@ -73,6 +73,8 @@ namespace cysaLin.Objects
                 for (int i = 0; i < this.categoriesArray.Length; i++)
                 {
                     ccList.Add(this.categoriesArray[i]);
+                    // One entry per category name; LoadCategoryNameID collects the name's IDs.
+                    this.categoriesList[this.categoriesArray[i].ToString()] = this.categoriesArray[i].ContentCategory_ID.ToString();
                 }
             }
             

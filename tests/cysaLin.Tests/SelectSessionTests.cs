@@ -49,6 +49,7 @@ namespace cysaLin.Tests
                 "Alpine Travel/Videos/Alpine Travel Brochure", "Blue Harbor Foods/Seafood/Blue Harbor Seafood Tour",
                 "Blue Harbor Foods/Catering/Catering Menu", "Blue Harbor Foods/Videos/Chef's Kitchen Demo"
             }, Paths(Tree(window).Nodes, ""));
+            Assert.Equal("22", cysaLin.Objects.ContentCategoryManager.Instance.CategoryNameIDList["Seafood"]);
             Tick(window, "2=203#510", "1=211#520");
             Ok(window);
             Assert.Contains("The full season brochure", mail.HTMLBody);
