@@ -204,8 +204,10 @@ namespace cysaLin.Objects
                         this.removeSessionComboValues.Add(Sid);
                         this.removeSessionComboBox.AddItem(sessionTitle, ++z);
                         // For example, the second inserted template produces an entry like title
-                        // -> "3#sessionId", because the prompt holds position 1.
-                        Config.RemoveSessionDict.Add(sessionTitle, string.Format("{0}#{1}", z, Sid));
+                        // -> "3#sessionId", because the prompt holds position 1. Two templates can
+                        // share a title (a session of two vendors); the first one's entry is kept.
+                        if (!Config.RemoveSessionDict.ContainsKey(sessionTitle))
+                            Config.RemoveSessionDict.Add(sessionTitle, string.Format("{0}#{1}", z, Sid));
                     }
 
                     // ListIndex 1 is the remove prompt, so no template is preselected for removal.
@@ -214,6 +216,7 @@ namespace cysaLin.Objects
             }
             catch (Exception ex)
             {
+                Common.ShowException(ex);
             }
         }
 
