@@ -52,6 +52,8 @@ namespace cysaLin.Objects
         /// </summary>
         public void LoadSessionListFromWebservice() {
             sessions.Clear();
+            sessionTransportList.Clear();
+            sessionsInternalData.Clear();
             SessionsService.SessionsService service = new cysaLin.SessionsService.SessionsService();
             service.Url = Properties.Settings.Default.BASE_URL + Properties.
                 Settings.Default.URL_SessionsService;
@@ -85,27 +87,26 @@ namespace cysaLin.Objects
                             strSessionCode = slist[i].Session_ID + "#" + slist[i].VendorPCID;
                             strTitle = slist[i].Title + "#" + slist[i].VendorPCID;
                         }
-                        if (!sessions.Contains(strSessionCode))
+                        // An entry with no vendor gets no code of its own, so it is not listed.
+                        if (Convert.ToInt32(slist[i].VendorPCID) > 0 && !sessions.Contains(strSessionCode))
                                                 {
                             sessions.Add(strSessionCode, strTitle);
        try
        {
-               // The key is the part after '=', so "3=45" gives "45". If there is no '=' or the
-               // key already exists, the fallback strips "1=" instead; if that also throws, the
-               // outer catch ends the loop.
-               sessionsInternalData.Add(slist[i].Session_ID.Split('=')[1].ToString(), null);
+               // The key is the part after '=', so "3=45" gives "45"; a session of several
+               // vendors keeps one key. If there is no '=', the fallback strips "1=" instead.
+               sessionsInternalData[slist[i].Session_ID.Split('=')[1].ToString()] = null;
        }
        catch (Exception x)
        {
-                sessionsInternalData.Add(slist[i].Session_ID.Replace("1=", ""), null);
+                sessionsInternalData[slist[i].Session_ID.Replace("1=", "")] = null;
        }
                                                 
         }
 
 
-                        // Every entry is appended, even when its code was already in sessions, and
-                        // this list is not cleared when sessions is, so reloading appends the
-                        // entries again.
+                        // Every entry is appended, even when its code was already in sessions; the
+                        // list is cleared with sessions, so a reload lists each entry once.
                         sessionTransportList.Add(slist[i]);
                     }
                 }

@@ -97,6 +97,35 @@ namespace cysaLin.Tests
             return File.Exists(SHDocVw.InternetExplorer.LogPath) ? File.ReadAllLines(SHDocVw.InternetExplorer.LogPath) : new string[0];
         }
 
+        /// <summary>Runs test with the services stand-in's data changed so, then puts the data
+        /// back as it was.</summary>
+        public static void WithServerData(Action<ServerStandIn.ServerDataSet> change, Action test)
+        {
+            var before = ServerStandIn.ServerData.Snapshot();
+            var data = ServerStandIn.ServerData.Snapshot();
+            change(data);
+            WriteServerData(data);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                WriteServerData(before);
+            }
+        }
+
+        private static void WriteServerData(ServerStandIn.ServerDataSet data)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(ServerStandIn.ServerData.WorkingFile));
+            var settings = new System.Xml.XmlWriterSettings { Indent = true, NewLineHandling = System.Xml.NewLineHandling.Entitize };
+            using (var writer = System.Xml.XmlWriter.Create(ServerStandIn.ServerData.WorkingFile, settings))
+            {
+                new System.Xml.Serialization.XmlSerializer(typeof(ServerStandIn.ServerDataSet)).Serialize(writer, data);
+            }
+            ServerStandIn.ServerData.Reload();
+        }
+
         /// <summary>A new mail in its compose window, as New Mail opens it.</summary>
         public static Outlook.MailItem NewMail()
         {

@@ -59,6 +59,43 @@ namespace cysaLin.Tests
         }
 
         [Fact]
+        public void ASessionOfferedByTwoVendorsIsListedUnderBoth()
+        {
+            Host.WithServerData(d => d.Sessions.Insert(d.Sessions.FindIndex(s => s.Id == "1=211"),
+                new ServerStandIn.SessionRecord { Id = "1=201", Company = 520, Title = "Alpine Winter Packages", Code = "BH-201", Category = 22, Order = 2 }), () =>
+            {
+                Host.SignIn("reseller.user");
+                var mail = Host.NewMail();
+                var window = Open<SelectSessionWindow>(mail);
+                Assert.Equal(new[]
+                {
+                    "Alpine Travel/Winter Travel/Alpine Winter Packages", "Alpine Travel/Winter Travel/Glacier Express Preview",
+                    "Alpine Travel/Videos/Alpine Travel Brochure", "Blue Harbor Foods/Seafood/Blue Harbor Seafood Tour",
+                    "Blue Harbor Foods/Seafood/Alpine Winter Packages", "Blue Harbor Foods/Catering/Catering Menu",
+                    "Blue Harbor Foods/Videos/Chef's Kitchen Demo"
+                }, Paths(Tree(window).Nodes, ""));
+                Tick(window, "1=201#510", "1=201#520");
+                Ok(window);
+                Assert.Equal(new[] { "Alpine Winter Packages", "Alpine Winter Packages" }, RibbonList(mail));
+                mail.Close(Outlook.OlInspectorClose.olDiscard);
+            });
+        }
+
+        [Fact]
+        public void TheResellersSessionsLoadedAgainAreListedOnceAndInserted()
+        {
+            Host.SignIn("reseller.user");
+            cysaLin.Objects.SessionResellerManager.Instance.LoadSessionListFromWebservice();
+            var mail = Host.NewMail();
+            var window = Open<SelectSessionWindow>(mail);
+            Assert.Equal(6, Paths(Tree(window).Nodes, "").Count());
+            Tick(window, "1=211#520");
+            Ok(window);
+            Assert.Contains("From the boat to your kitchen", mail.HTMLBody);
+            mail.Close(Outlook.OlInspectorClose.olDiscard);
+        }
+
+        [Fact]
         public void TheManualResellersVendorMenuInsertsASessionAndIsBuiltAnew()
         {
             Host.SignIn("manual.reseller");
