@@ -895,9 +895,9 @@ namespace cysaLin.Objects
             }
             cysaLin.SignatureService.UserSignature currSign = SignatureManager.Instance.UserMultiSignBannerList.Find(x => x.SignatureId == Config.LastSelectedSignatureId);
 
-            // Count() >= 0 is always true, so this condition only tests for a non-null signature
-            // with non-empty text. If Sessions is empty, Sessions[0] below throws.
-            if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() >= 0)
+            // A signature is inserted when it has text and a session, whose placeholder becomes
+            // its link below.
+            if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() > 0)
             {
                 hasSingature = true;
 
@@ -910,7 +910,7 @@ namespace cysaLin.Objects
 
                 // The last selected banner wins over the user's current signature. When it is
                 // found, its id is remembered; otherwise LastSelectedSignatureId is reset to zero.
-                if (currSign != null && !string.IsNullOrEmpty(currSign.SignatureText) && currSign.Sessions.Count() >= 0)
+                if (currSign != null && !string.IsNullOrEmpty(currSign.SignatureText) && currSign.Sessions.Count() > 0)
                 {
                     lastUsedSign = currSign;
                     bodyOut = currSign.SignatureText;
@@ -1087,7 +1087,7 @@ namespace cysaLin.Objects
                     isInsetSignCase = false;
                 }
 
-                if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() >= 0)
+                if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() > 0)
                 {
                     hasSingature = true;
 

@@ -36,5 +36,21 @@ namespace cysaLin.Tests
             Assert.Equal("Blue Harbor banner", Globals.Ribbons[next.GetInspector].RibbonMailComposer.ddlSignature.SelectedItem.Label);
             next.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
         }
+
+        [Fact]
+        public void ABannerWithNoSessionLeavesTheNewMailWithoutItAndWithItsToolbar()
+        {
+            Host.WithServerData(d => d.Signatures.Single(s => s.Id == 1).Sessions.Clear(), () =>
+            {
+                Host.SignIn("normal.user");
+                var shown = new System.Collections.Generic.List<string>();
+                Microsoft.Office.Interop.Outlook.MailItem mail = null;
+                Dialogs.Run(() => mail = Host.NewMail(), form => { shown.Add(form.Text); form.Close(); });
+                Assert.Empty(shown);
+                Assert.DoesNotContain("banners/", mail.HTMLBody);
+                Host.Toolbar<Microsoft.Office.Core.CommandBarButton>(mail, "Insert");
+                mail.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
+            });
+        }
     }
 }
