@@ -880,11 +880,9 @@ namespace cysaLin.Objects
             if (hasSingature)
                 return;
             string body = store.GetContent(true);
-            // The parser is built from the content before CleanWiredCharacter runs, so the cleaned
-            // body is later replaced by the parser output and is never used.
-            HtmlParser pr = new HtmlParser(body);
-
             body = Common.CleanWiredCharacter(body);
+            // The parser is built from the cleaned content; its output becomes the new body.
+            HtmlParser pr = new HtmlParser(body);
 
             uSign = SignatureManager.Instance.UserCurrentSignature;
             // A LastSelectedSignatureId of zero or less means no signature was chosen, so the id
