@@ -632,14 +632,13 @@ namespace cysaLin.Objects
         }
 
         /// <summary>
-        /// This only reads ActiveInspector when an inspector is held; the returned value is not
-        /// used.
+        /// This activates the composer's window when an inspector is held.
         /// </summary>
         public void ActivateInspector()
         {
             if (inspector != null)
             {
-                Config.HostApplication.ActiveInspector();
+                ((Outlook._Inspector)inspector).Activate();
             }
 
         }
