@@ -1122,6 +1122,7 @@ namespace cysaLin.Objects
                         // below blocks this thread modally. The worker is expected to close the
                         // dialog when it finishes, and ShowDialog returns only then or when the
                         // user cancels.
+                        invocationException = null;
                         Thread t = new Thread(new ThreadStart(ManageEmailCampaign));
                         t.IsBackground = true;
                         t.Start();
@@ -1208,6 +1209,7 @@ namespace cysaLin.Objects
             // Same pattern as the campaign flow: worker thread plus modal wait dialog, abort on
             // early close, cancel becomes CanceledByUserException, and worker errors are only
             // logged.
+            invocationException = null;
             Thread t = new Thread(new ThreadStart(ThreadStartAddVendorSession));
             t.IsBackground = true;
             t.Start();

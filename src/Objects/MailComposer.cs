@@ -1031,6 +1031,7 @@ namespace cysaLin.Objects
         {
             this.isReply = ISReply;
             this.lastUsedSign = uSign;
+            invocationException = null;
             Thread s = new Thread(ThreadUpdateSignature);
             s.IsBackground = true;
             s.Start();
@@ -1050,8 +1051,8 @@ namespace cysaLin.Objects
             {
                 throw new cysaLin.Exceptions.CanceledByUserException();
             }
-            // invocationException is set by the worker and never cleared here, so an error from an
-            // earlier call is logged again on later calls.
+            // invocationException is cleared before the worker starts, so only this call's error
+            // is logged.
             if (invocationException != null)
             {
                 ApplicationLog.AddFlat(this, LogSource.Exception, "Error in ReplaceSignature call   :  " + Common.GetFirstException(invocationException));
