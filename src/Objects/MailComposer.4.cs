@@ -438,9 +438,9 @@ namespace cysaLin.Objects
                 odmmenuexe = true;
                 Common.OpenURI("https://www.vendor.example/it/#/index/contactUs");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                Common.OpenURI("https://www.vendor.example/it/#/index/contactUs");
+                Common.ShowException(ex);
             }
         }
 

@@ -1227,12 +1227,12 @@ namespace cysaLin.Objects
             try
             {
                 // Common.OpenURI falls back to the browser object where the shell cannot open the
-                // page; the retry in the catch opens the same URL.
+                // page; when that fails too, the error is shown.
                 Common.OpenURI("https://www.contenthost.example/it/#/index/contactUs");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                Common.OpenURI("https://www.contenthost.example/it/#/index/contactUs");
+                Common.ShowException(ex);
             }
         }
 
