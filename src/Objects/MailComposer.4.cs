@@ -281,12 +281,12 @@ namespace cysaLin.Objects
                                 HtmlParser parser = new HtmlParser(this.mailItem.HTMLBody);
                                 if (LoginManager.Instance.IsReseller)
                                 {
-                                    // Reseller ids are matched by substring, so an id such as 12
-                                    // also removes entries whose id is contained in the selected
-                                    // key. Vendor ids below must be an exact string match.
-                                    if (_sessionTransportList.Exists(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID))))
+                                    // A reseller's key is the session id with "#" and its
+                                    // vendor's id, as the select window gives it; vendor ids below
+                                    // are the session id alone.
+                                    if (_sessionTransportList.Exists(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID))))
                                     {
-                                        _sessionTransportList.RemoveAll(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID)));
+                                        _sessionTransportList.RemoveAll(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID)));
                                     }
                                 }
                                 else
@@ -390,9 +390,9 @@ namespace cysaLin.Objects
 
                         if (LoginManager.Instance.IsReseller)
                         {
-                            if (_sessionTransportList.Exists(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID))))
+                            if (_sessionTransportList.Exists(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID))))
                             {
-                                _sessionTransportList.RemoveAll(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID)));
+                                _sessionTransportList.RemoveAll(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID)));
                             }
                         }
                         else
