@@ -69,7 +69,7 @@ namespace cysaLin.Objects
                 this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
             }
 
-            // SaveDocument reads mailComposer, which this constructor never assigns.
+            // With no composer here, SaveDocument saves the mail's document.
             SaveDocument(document);
 
         }
@@ -96,7 +96,7 @@ namespace cysaLin.Objects
 
         private void SaveDocument(Microsoft.Office.Interop.Word.Document document)
         {            
-            if (this.mailComposer.isDocumentFormat)
+            if (this.mailComposer == null || this.mailComposer.isDocumentFormat)
             {
                 object filename = this.originalFilename;
                 object fileFormat = Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatHTML;
@@ -116,16 +116,15 @@ namespace cysaLin.Objects
                 if (Directory.Exists(documentFindStorePath))
                 {
                     string content;
-                    using (var sr = new StreamReader(originalFilename, System.Text.Encoding.Default)) 
+                    using (var sr = new StreamReader(originalFilename, System.Text.Encoding.UTF8)) 
                     {
                         content = sr.ReadToEnd();
                     }
-                    // Every occurrence of the key in the HTML, including any in the message text,
-                    // is replaced with the full path of the store folder plus the key, so relative
-                    // links to the "_files" folder become absolute. For key 1234 a link
+                    // Every link to the "_files" folder is replaced with the full path of that
+                    // folder, so relative links become absolute. For key 1234 a link
                     // "1234_files/image001.png" becomes
                     // "<StorePath>\1234\1234_files/image001.png".
-                    var result = content.Replace(documentTagFindname, documentFindStorePathFiles);
+                    var result = content.Replace(documentTagFindname + "_files", documentFindStorePath);
                     using (StreamWriter sw = File.CreateText(originalFilename))
                     {
                         sw.Write(result);
