@@ -169,7 +169,9 @@ namespace cysaLin.Objects
                     // that kept a reference from UserMultiSignBannerList still sees the old,
                     // cleared list.
                     uMultiSignBannerList = uArray.ToList();
-                    uMultiSignBannerListCopy = uCopyArray.ToList();
+                    // Without a second answer the copy list stays empty.
+                    if (uCopyArray != null)
+                        uMultiSignBannerListCopy = uCopyArray.ToList();
                 }
             }
             catch (CanceledByUserException)
