@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using cysaLin.CampaignTemplateService;
 using System.Runtime.Remoting.Messaging;
 using System.Collections;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using cysaLin.Exceptions;
 
@@ -17,6 +18,11 @@ namespace cysaLin.Objects
         public EmailCampaignList()
         {
 
+        }
+
+        protected EmailCampaignList(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
         }
     }
 
@@ -54,9 +60,11 @@ namespace cysaLin.Objects
         public void LoadEmailCampaignListFromWebservice()
         {
             CampaignTemptaeWithContacts[] campaignTemptaeWithContacts = null;
-            // Only the template table is cleared; CampaignTemptaeWithContactsList and
-            // ContactListDict keep entries from earlier loads.
+            // The template table, CampaignTemptaeWithContactsList and ContactListDict are cleared,
+            // so a reload lists each campaign once, with its current contact lists.
             emailCampaignTemplates.Clear();
+            campaignTemptaeWithContactsList.Clear();
+            contactListDict.Clear();
             CampaignTemplateService.CampaignTemplateService service = new CampaignTemplateService.CampaignTemplateService();
             service.Url = Properties.Settings.Default.BASE_URL + Properties.Settings.Default.URL_CampaignTemplateService;
 

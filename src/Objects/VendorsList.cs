@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.Serialization;
 
 
 namespace cysaLin.Objects
@@ -12,6 +13,11 @@ namespace cysaLin.Objects
     {
         public VendorsList()
             : base()
+        {
+        }
+
+        protected VendorsList(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
     }
