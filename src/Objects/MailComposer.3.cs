@@ -715,7 +715,7 @@ namespace cysaLin.Objects
                 if (result == DialogResult.Yes)
                 {
                     c = contactWindow.ContactInfo;
-                    // Errors inside this block are swallowed, and success stays false.
+                    // Errors inside this block are shown, and success stays false.
                     try
                     {
                         c.Email = email;
@@ -891,8 +891,9 @@ namespace cysaLin.Objects
                             success = ContactsManager.AddContactToSolvoMex(c);
                         }
                     }
-                    catch
+                    catch (System.Exception ex)
                     {
+                        Common.ShowException(AddinResourceManager.GetString("msg_AddContactToDB"), ex);
                     }
                 }
             }
