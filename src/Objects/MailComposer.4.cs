@@ -281,12 +281,12 @@ namespace cysaLin.Objects
                                 HtmlParser parser = new HtmlParser(this.mailItem.HTMLBody);
                                 if (LoginManager.Instance.IsReseller)
                                 {
-                                    // Reseller ids are matched by substring, so an id such as 12
-                                    // also removes entries whose id is contained in the selected
-                                    // key. Vendor ids below must be an exact string match.
-                                    if (_sessionTransportList.Exists(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID))))
+                                    // A reseller's key is the session id with "#" and its
+                                    // vendor's id, as the select window gives it; vendor ids below
+                                    // are the session id alone.
+                                    if (_sessionTransportList.Exists(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID))))
                                     {
-                                        _sessionTransportList.RemoveAll(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID)));
+                                        _sessionTransportList.RemoveAll(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID)));
                                     }
                                 }
                                 else
@@ -390,9 +390,9 @@ namespace cysaLin.Objects
 
                         if (LoginManager.Instance.IsReseller)
                         {
-                            if (_sessionTransportList.Exists(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID))))
+                            if (_sessionTransportList.Exists(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID))))
                             {
-                                _sessionTransportList.RemoveAll(e1 => Convert.ToString(sessionID).Contains(Convert.ToString(e1.Session_ID)));
+                                _sessionTransportList.RemoveAll(e1 => (Convert.ToString(e1.Session_ID) + "#" + e1.VendorPCID).Equals(Convert.ToString(sessionID)));
                             }
                         }
                         else
@@ -438,9 +438,9 @@ namespace cysaLin.Objects
                 odmmenuexe = true;
                 Common.OpenURI("https://www.vendor.example/it/#/index/contactUs");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                Common.OpenURI("https://www.vendor.example/it/#/index/contactUs");
+                Common.ShowException(ex);
             }
         }
 
@@ -1122,6 +1122,7 @@ namespace cysaLin.Objects
                         // below blocks this thread modally. The worker is expected to close the
                         // dialog when it finishes, and ShowDialog returns only then or when the
                         // user cancels.
+                        invocationException = null;
                         Thread t = new Thread(new ThreadStart(ManageEmailCampaign));
                         t.IsBackground = true;
                         t.Start();
@@ -1208,6 +1209,7 @@ namespace cysaLin.Objects
             // Same pattern as the campaign flow: worker thread plus modal wait dialog, abort on
             // early close, cancel becomes CanceledByUserException, and worker errors are only
             // logged.
+            invocationException = null;
             Thread t = new Thread(new ThreadStart(ThreadStartAddVendorSession));
             t.IsBackground = true;
             t.Start();

@@ -632,14 +632,13 @@ namespace cysaLin.Objects
         }
 
         /// <summary>
-        /// This only reads ActiveInspector when an inspector is held; the returned value is not
-        /// used.
+        /// This activates the composer's window when an inspector is held.
         /// </summary>
         public void ActivateInspector()
         {
             if (inspector != null)
             {
-                Config.HostApplication.ActiveInspector();
+                ((Outlook._Inspector)inspector).Activate();
             }
 
         }
@@ -880,11 +879,9 @@ namespace cysaLin.Objects
             if (hasSingature)
                 return;
             string body = store.GetContent(true);
-            // The parser is built from the content before CleanWiredCharacter runs, so the cleaned
-            // body is later replaced by the parser output and is never used.
-            HtmlParser pr = new HtmlParser(body);
-
             body = Common.CleanWiredCharacter(body);
+            // The parser is built from the cleaned content; its output becomes the new body.
+            HtmlParser pr = new HtmlParser(body);
 
             uSign = SignatureManager.Instance.UserCurrentSignature;
             // A LastSelectedSignatureId of zero or less means no signature was chosen, so the id
@@ -895,9 +892,9 @@ namespace cysaLin.Objects
             }
             cysaLin.SignatureService.UserSignature currSign = SignatureManager.Instance.UserMultiSignBannerList.Find(x => x.SignatureId == Config.LastSelectedSignatureId);
 
-            // Count() >= 0 is always true, so this condition only tests for a non-null signature
-            // with non-empty text. If Sessions is empty, Sessions[0] below throws.
-            if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() >= 0)
+            // A signature is inserted when it has text and a session, whose placeholder becomes
+            // its link below.
+            if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() > 0)
             {
                 hasSingature = true;
 
@@ -910,7 +907,7 @@ namespace cysaLin.Objects
 
                 // The last selected banner wins over the user's current signature. When it is
                 // found, its id is remembered; otherwise LastSelectedSignatureId is reset to zero.
-                if (currSign != null && !string.IsNullOrEmpty(currSign.SignatureText) && currSign.Sessions.Count() >= 0)
+                if (currSign != null && !string.IsNullOrEmpty(currSign.SignatureText) && currSign.Sessions.Count() > 0)
                 {
                     lastUsedSign = currSign;
                     bodyOut = currSign.SignatureText;
@@ -1034,6 +1031,7 @@ namespace cysaLin.Objects
         {
             this.isReply = ISReply;
             this.lastUsedSign = uSign;
+            invocationException = null;
             Thread s = new Thread(ThreadUpdateSignature);
             s.IsBackground = true;
             s.Start();
@@ -1053,8 +1051,8 @@ namespace cysaLin.Objects
             {
                 throw new cysaLin.Exceptions.CanceledByUserException();
             }
-            // invocationException is set by the worker and never cleared here, so an error from an
-            // earlier call is logged again on later calls.
+            // invocationException is cleared before the worker starts, so only this call's error
+            // is logged.
             if (invocationException != null)
             {
                 ApplicationLog.AddFlat(this, LogSource.Exception, "Error in ReplaceSignature call   :  " + Common.GetFirstException(invocationException));
@@ -1087,7 +1085,7 @@ namespace cysaLin.Objects
                     isInsetSignCase = false;
                 }
 
-                if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() >= 0)
+                if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() > 0)
                 {
                     hasSingature = true;
 
@@ -1229,12 +1227,12 @@ namespace cysaLin.Objects
             try
             {
                 // Common.OpenURI falls back to the browser object where the shell cannot open the
-                // page; the retry in the catch opens the same URL.
+                // page; when that fails too, the error is shown.
                 Common.OpenURI("https://www.contenthost.example/it/#/index/contactUs");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                Common.OpenURI("https://www.contenthost.example/it/#/index/contactUs");
+                Common.ShowException(ex);
             }
         }
 
