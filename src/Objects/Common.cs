@@ -629,9 +629,7 @@ namespace cysaLin.Objects
                 {
                     return false;
                 }
-                System.Threading.Thread thread = new System.Threading.Thread(() => UIHelper.Show(() => new UpdateWindow()));
-                thread.IsBackground = true;
-                thread.Start();
+                UIHelper.Show(() => new UpdateWindow());
                 return true;
             }
             catch (Exception ex)

@@ -22,7 +22,6 @@ namespace cysaLin.Objects
         private readonly string workingFilename;
         private string documentTagFindname = string.Empty;
         private string documentFindStorePath = string.Empty;
-        private string documentFindStorePathFiles = string.Empty;
         private static bool isNoMediapopWin = false;
 
         public PersistMessageStore(MailComposer mailComposer)
@@ -111,7 +110,6 @@ namespace cysaLin.Objects
                 // Word writes images and other parts of an HTML save into a folder named after the
                 // file with "_files" appended, next to the .htm file.
                 this.documentFindStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + documentTagFindname + Path.DirectorySeparatorChar + documentTagFindname + "_files";
-                this.documentFindStorePathFiles = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + documentTagFindname + Path.DirectorySeparatorChar + documentTagFindname;
               
                 if (Directory.Exists(documentFindStorePath))
                 {

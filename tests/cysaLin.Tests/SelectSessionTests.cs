@@ -41,6 +41,8 @@ namespace cysaLin.Tests
         public void AResellerChoosesVendorSessionsByCategoryAndThoseWithoutOneByType()
         {
             Host.SignIn("reseller.user");
+            // Loaded again, the sessions are listed once.
+            cysaLin.Objects.SessionResellerManager.Instance.LoadSessionListFromWebservice();
             var mail = Host.NewMail();
             var window = Open<SelectSessionWindow>(mail);
             Assert.Equal(new[]
@@ -79,20 +81,6 @@ namespace cysaLin.Tests
                 Assert.Equal(new[] { "Alpine Winter Packages", "Alpine Winter Packages" }, RibbonList(mail));
                 mail.Close(Outlook.OlInspectorClose.olDiscard);
             });
-        }
-
-        [Fact]
-        public void TheResellersSessionsLoadedAgainAreListedOnceAndInserted()
-        {
-            Host.SignIn("reseller.user");
-            cysaLin.Objects.SessionResellerManager.Instance.LoadSessionListFromWebservice();
-            var mail = Host.NewMail();
-            var window = Open<SelectSessionWindow>(mail);
-            Assert.Equal(6, Paths(Tree(window).Nodes, "").Count());
-            Tick(window, "1=211#520");
-            Ok(window);
-            Assert.Contains("From the boat to your kitchen", mail.HTMLBody);
-            mail.Close(Outlook.OlInspectorClose.olDiscard);
         }
 
         [Fact]
