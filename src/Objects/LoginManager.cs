@@ -730,7 +730,10 @@ namespace cysaLin.Objects
                                 }
                                 else
                                 {
+                                    // Clearing the email makes the next pass open the dialog
+                                    // through the missing-field check.
                                     Common.ShowInformation("Invalid Email ID!");
+                                    email = string.Empty;
                                     success = false;
                                 }
                             }

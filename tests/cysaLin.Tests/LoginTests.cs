@@ -17,8 +17,8 @@ namespace cysaLin.Tests
         private static readonly string AutoLoginFile = Path.Combine(Config.LogPath, "AutoLogin.xml");
 
         /// <summary>Signs in with no saved session, answering the login window with the given
-        /// password and e-mail (then Cancel), and tells which messages were shown.</summary>
-        private static List<string> LoginWith(string password, string email = "normal.user@example.com")
+        /// password and each e-mail in turn (then Cancel), and tells which messages were shown.</summary>
+        private static List<string> LoginWith(Action login, string password, params string[] emails)
         {
             var outlook = Host.Outlook;
             LoginManager.LogoutResult();
@@ -26,14 +26,14 @@ namespace cysaLin.Tests
             LoginManager.Instance = null;
             var messages = new List<string>();
             int logins = 0;
-            Dialogs.Run(() => LoginManager.Instance.Login(), form =>
+            Dialogs.Run(login, form =>
             {
-                if (form is LoginWindow && logins++ == 0)
+                if (form is LoginWindow && logins < emails.Length)
                 {
-                    var login = (LoginWindow)form;
-                    login.Username = "normal.user";
-                    login.Password = password;
-                    login.Email = email;
+                    var window = (LoginWindow)form;
+                    window.Username = "normal.user";
+                    window.Password = password;
+                    window.Email = emails[logins++];
                     Dialogs.Click(form, "btnOk");
                 }
                 else if (form is LoginWindow)
@@ -61,8 +61,12 @@ namespace cysaLin.Tests
         {
             try
             {
-                Assert.Equal(new[] { AddinResourceManager.GetString("msg_LoginIncorrect"), "login again" }, LoginWith("wrong"));
-                Assert.Equal(new[] { "Invalid Email ID!", "login again" }, LoginWith("Northwind#1", "normal.user at example"));
+                Assert.Equal(new[] { AddinResourceManager.GetString("msg_LoginIncorrect"), "login again" }, LoginWith(() => LoginManager.Instance.Login(), "wrong", "normal.user@example.com"));
+                Assert.Equal(new[] { "Invalid Email ID!", "login again" }, LoginWith(() => LoginManager.Instance.Login(), "Northwind#1", "normal.user at example"));
+                // The sign-in of a mail merge sent while signed out: the dialog comes again after an
+                // expired licence and after a malformed e-mail.
+                Assert.Equal(new[] { AddinResourceManager.GetString("msg_Expire"), "Invalid Email ID!", "login again" },
+                    LoginWith(() => LoginManager.Instance.AutoLogin(true), "Northwind#1", "normal.user@example.com", "normal.user at example"));
                 Assert.False(LoginManager.Instance.IsConnected);
             }
             finally
@@ -76,7 +80,7 @@ namespace cysaLin.Tests
         {
             try
             {
-                Assert.Equal(new[] { AddinResourceManager.GetString("msg_Expire"), "login again" }, LoginWith("Northwind#1"));
+                Assert.Equal(new[] { AddinResourceManager.GetString("msg_Expire"), "login again" }, LoginWith(() => LoginManager.Instance.Login(), "Northwind#1", "normal.user@example.com"));
                 Assert.False(LoginManager.Instance.IsConnected);
                 Assert.False(File.Exists(AutoLoginFile));
             }
