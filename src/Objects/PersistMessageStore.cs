@@ -53,20 +53,17 @@ namespace cysaLin.Objects
         {
             var document = GetInspectorDocument(oMail);
 
-            // When isCreate is false, no paths are set and the save below runs with null
-            // filenames.
-            if (isCreate)
-            {
-                string keySubject = oMail.GetHashCode().ToString();
-                this.documentTagFindname = keySubject.ToString();                
+            // The paths follow from the mail either way; only with isCreate is the store's folder
+            // created here.
+            string keySubject = oMail.GetHashCode().ToString();
+            this.documentTagFindname = keySubject.ToString();                
 
-                this.documentStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject;
-                this.documentWorkingStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject + "_working";                                                 
+            this.documentStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject;
+            this.documentWorkingStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject + "_working";                                                 
 
-                if (!Directory.Exists(documentStorePath)) Directory.CreateDirectory(documentStorePath);
-                this.originalFilename = documentStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
-                this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
-            }
+            if (isCreate && !Directory.Exists(documentStorePath)) Directory.CreateDirectory(documentStorePath);
+            this.originalFilename = documentStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
+            this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
 
             // With no composer here, SaveDocument saves the mail's document.
             SaveDocument(document);
@@ -169,7 +166,7 @@ namespace cysaLin.Objects
         private void CopyFile(string source, string destination)
         {
             // The old file is deleted first, so a failed copy leaves no file at all rather than
-            // the old one.
+            // the old one; the failure reaches the caller.
             if (File.Exists(destination))
                 File.Delete(destination);
 
@@ -191,7 +188,7 @@ namespace cysaLin.Objects
 
                 return;
             }
-            catch { return; }
+            catch { throw; }
             finally
             {
                 if (sourceSteeam != null) sourceSteeam.Close();
