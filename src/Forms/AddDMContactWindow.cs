@@ -75,11 +75,13 @@ namespace cysaLin.Forms
                     SolvoMexThread.IsBackground = true;
                     SolvoMexThread.Start();
                     // Waits at most 3000 ms for the address-book lookup so the dialog cannot hang
-                    // on it; a lookup still running then is aborted and its results are ignored.
+                    // on it; a lookup still running then is aborted, and waited for so that it
+                    // writes nothing once the constructor goes on.
                     SolvoMexThread.Join(3000);
                     if (SolvoMexThread.IsAlive)
                     {
                         SolvoMexThread.Abort();
+                        SolvoMexThread.Join();
                     }
                     if (invocationException != null)
                     {

@@ -360,7 +360,9 @@ namespace cysaLin.Forms
 
                 tblGroupContactList.Rows.InsertAt(row, 0);
 
-                foreach (ContactGroupTransport contactGroup in selectedContactGroupTransport)
+                // A failed request, already shown to the user, gives no lists: only the
+                // placeholder is offered.
+                foreach (ContactGroupTransport contactGroup in selectedContactGroupTransport ?? new ContactGroupTransport[0])
                 {
                     DataRow rowForContactGroup = this.tblGroupContactList.NewRow();
                     rowForContactGroup["GroupContactID"] = contactGroup.GroupContactID;
@@ -380,8 +382,8 @@ namespace cysaLin.Forms
             }
             catch (Exception exception)
             {
-                // A failure in loading the groups is only logged, leaving the combo box empty, and
-                // the dialog still opens.
+                // Any other failure in loading the groups is only logged, leaving the combo box
+                // empty, and the dialog still opens.
                 ApplicationLog.AddFlat(this, LogSource.Exception,
                                        "Enter SelectSourceOfContact window InitializeGroupContactListExcel method   :  " +
                                        exception.StackTrace);

@@ -627,7 +627,7 @@ namespace cysaLin.Objects
                             {
                                 // A fixed pause before reusing the window: 3 s if the window
                                 // exists, 8 s if it does not. Note that with no window, Invoke
-                                // below throws, and the empty catch swallows it.
+                                // below throws, and the catch shows the error.
                                 Thread.Sleep(3000);
                             }
                             else
@@ -657,9 +657,9 @@ namespace cysaLin.Objects
                             selectSessionWindow.Activate();
                             selectSessionWindow.ShowDialog();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-
+                            Common.ShowException(ex);
                         }
                     }
                 }
@@ -703,9 +703,9 @@ namespace cysaLin.Objects
                             selectVendorSessionWindow.Activate();
                             selectVendorSessionWindow.ShowDialog();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-
+                            Common.ShowException(ex);
                         }
                     }
                 }

@@ -49,8 +49,8 @@ namespace cysaLin.Objects
 
     private void ParseXml()
     {
-      // Any missing node or bad value ends parsing silently, so fields read before the failure
-      // keep their values and the rest stay at their previous state or null.
+      // Any missing node or bad value ends parsing with a FormatException for the caller, which
+      // then treats the manifest as not read.
       try
       {
         XmlNode ver = document.SelectSingleNode("/Manifest/Version");
@@ -76,8 +76,9 @@ namespace cysaLin.Objects
         XmlNode mi = document.SelectSingleNode("/Manifest/MoreInfoUri");
         moreInfoUri = Common.Decrypt(mi.InnerText);
       }
-      catch (Exception)
+      catch (Exception e)
       {
+        throw new FormatException("The update manifest could not be read.", e);
       }
     }
 

@@ -80,7 +80,7 @@ namespace cysaLin.Objects
                 if (slist != null) {
                     for (int i = 0; i < slist.Length; i++) {
                         // A non-numeric VendorPCID throws here, and the outer catch stops the loop
-                        // with the remaining entries not added.
+                        // with the remaining entries not added and shows the error.
                         if (Convert.ToInt32(slist[i].VendorPCID) > 0) {
                             // Session_ID "3=45" with VendorPCID "7" gives code "3=45#7"; the title
                             // gets the same "#7" suffix.
@@ -114,6 +114,7 @@ namespace cysaLin.Objects
             catch (Exception logex) {
                 ApplicationLog.Add(this, LogSource.Method, "Exit SessionsManager.LoadSessionListFromWebservice()");
                 ApplicationLog.AddFlat(this, LogSource.Method, "Exit SessionsManager.LoadSessionListFromWebservice()");
+                Common.ShowException(logex);
             }
         }
 
