@@ -204,10 +204,7 @@ namespace cysaLin.Objects
                 thrImportContact.Start();
 
                 DialogResult dialogResult = window.ShowDialog();
-                if (window != null)
-                {
-                    window.Dispose();
-                }
+                window.Dispose();
 
                 // After a cancel the worker may still be waiting on the service or on a prompt.
                 // Aborting it runs its finally block, which finds the dialog already disposed.
