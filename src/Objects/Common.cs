@@ -343,7 +343,7 @@ namespace cysaLin.Objects
             try
             {
                 // to get proxy bypass
-                Uri uriName = WebRequest.DefaultWebProxy.GetProxy(new Uri(proxyUriString));
+                Uri proxyUri = WebRequest.DefaultWebProxy.GetProxy(new Uri(proxyUriString));
                 // to get system proxy
                 System.Net.WebProxy systemProxy = System.Net.WebProxy.GetDefaultProxy();// default system proxy
 
@@ -355,7 +355,7 @@ namespace cysaLin.Objects
                 }
                 else
                 { //set uri name
-                    System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(uriName, true);
+                    System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(proxyUri, true);
                 }
 
                 ApplicationLog.AddFlat(null, LogSource.Property, "Common.SetProxy:: Proxy Uri setting   :  " + proxyUriString);
@@ -405,11 +405,11 @@ namespace cysaLin.Objects
             try
             {
                
-                Uri uriName = new Uri(Config.SITE_URL);
+                Uri siteUri = new Uri(Config.SITE_URL);
                 // to get proxy bypass
-                Uri uriProxyName = WebRequest.DefaultWebProxy.GetProxy(new Uri(Config.SITE_URL));
-                if (!string.IsNullOrEmpty(uriProxyName.AbsoluteUri.ToString())
-                    && uriName.Equals(uriProxyName))
+                Uri proxyUri = WebRequest.DefaultWebProxy.GetProxy(new Uri(Config.SITE_URL));
+                if (!string.IsNullOrEmpty(proxyUri.AbsoluteUri.ToString())
+                    && siteUri.Equals(proxyUri))
                 {
                     isEnabled = false;
                 }
@@ -417,9 +417,9 @@ namespace cysaLin.Objects
                 {
                     isEnabled = true;
                     proxyResult.IsProxyEnabled = true;
-                    proxyResult.proxyString = uriProxyName.AbsoluteUri;
-                    proxyResult.hostString = uriProxyName.Host;
-                    proxyResult.portString = uriProxyName.Port.ToString();
+                    proxyResult.proxyString = proxyUri.AbsoluteUri;
+                    proxyResult.hostString = proxyUri.Host;
+                    proxyResult.portString = proxyUri.Port.ToString();
                     isLoginEnabled = proxyResult.IsLoged;
                 }
 
@@ -427,7 +427,7 @@ namespace cysaLin.Objects
             
                 {
                     if (isLoginEnabled && isEnabled)
-                    ApplicationLog.AddFlat(null, LogSource.Property, "Common.CheckIsProxySettingEnabled:: Proxy Uri   :  " + uriName.AbsoluteUri.ToString());
+                    ApplicationLog.AddFlat(null, LogSource.Property, "Common.CheckIsProxySettingEnabled:: Proxy Uri   :  " + siteUri.AbsoluteUri.ToString());
                 }
             }
             catch (Exception ex)

@@ -41,7 +41,7 @@ namespace cysaLin.Objects
         private static int _lastSelectedSignatureId = 0;
         private static bool _isUserHasMultiSign = false; //applicable for cpro user
 
-        private static Dictionary<string, string> removeSessinDict = new Dictionary<string, string>();//to remove sessions informations  - sent and N/A - sessions only.
+        private static Dictionary<string, string> removeSessionDict = new Dictionary<string, string>();//to remove sessions informations  - sent and N/A - sessions only.
         #region Selected Sessions
 
         private static List<SessionTransportForReseller> _sessionTransportPreList;
@@ -67,7 +67,7 @@ namespace cysaLin.Objects
         #region Email Template Related
         private static List<Template> _addedTemplatesList = new List<Template>();
 
-        private static bool _isRibbonDemoButtonClicked = false;
+        private static bool _isRibbonSolvoMexClicked = false;
 
         #endregion
         
@@ -105,8 +105,8 @@ namespace cysaLin.Objects
         /// </summary>
         public static bool IsRibbonSolvoMexClicked
         {
-            get { return _isRibbonDemoButtonClicked; }
-            set { _isRibbonDemoButtonClicked = value; }
+            get { return _isRibbonSolvoMexClicked; }
+            set { _isRibbonSolvoMexClicked = value; }
         }
 
         /// <summary>
@@ -124,8 +124,8 @@ namespace cysaLin.Objects
         /// </summary>
         public static Dictionary<string, string> RemoveSessionDict
         {
-            get { return removeSessinDict; }
-            set { removeSessinDict = value; }
+            get { return removeSessionDict; }
+            set { removeSessionDict = value; }
         }
 
         #region Email composer (Reply, Replytall, Reply Forward) Related Properties
@@ -256,8 +256,8 @@ namespace cysaLin.Objects
             {
                 if (installPath == null)
                 {
-                    RegistryKey hklmKey = Registry.CurrentUser.CreateSubKey(RegistryKeyName);
-                    installPath = (string)hklmKey.GetValue("InstallPath", string.Empty);
+                    RegistryKey hkcuKey = Registry.CurrentUser.CreateSubKey(RegistryKeyName);
+                    installPath = (string)hkcuKey.GetValue("InstallPath", string.Empty);
                     if (string.IsNullOrEmpty(installPath))
                     {
                         Uri uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
@@ -265,7 +265,7 @@ namespace cysaLin.Objects
                         int i = path.LastIndexOf(@"/");
                         installPath = path.Substring(0, i + 1);
                     }
-                    hklmKey.Close();
+                    hkcuKey.Close();
                 }
                 return installPath;
             }

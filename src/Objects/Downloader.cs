@@ -37,8 +37,8 @@ namespace cysaLin.Objects
             void StartDownload(string url, string savePath)
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                System.IO.Stream st = null;
-                FileStream so = null;
+                System.IO.Stream responseStream = null;
+                FileStream fileStream = null;
                 try
                 {
                     request.Headers.Add(HttpRequestHeader.Cookie, "somedata");
@@ -61,13 +61,13 @@ namespace cysaLin.Objects
                         FileInfo info = new FileInfo(savePath);
                         currentByteSize = info.Length;
                     }
-                    st = response.GetResponseStream();
-                    st.Seek(currentByteSize, SeekOrigin.Begin);
-                    so = new FileStream(savePath, FileMode.Append, FileAccess.Write);
+                    responseStream = response.GetResponseStream();
+                    responseStream.Seek(currentByteSize, SeekOrigin.Begin);
+                    fileStream = new FileStream(savePath, FileMode.Append, FileAccess.Write);
                     while (currentByteSize < totalByteSize)
                     {
-                        readByteSize = st.Read(buffer, 0, 4096);
-                        so.Write(buffer, 0, readByteSize);
+                        readByteSize = responseStream.Read(buffer, 0, 4096);
+                        fileStream.Write(buffer, 0, readByteSize);
                         currentByteSize += readByteSize;
                     }
                 }

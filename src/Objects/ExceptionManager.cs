@@ -147,12 +147,12 @@ namespace cysaLin.Objects {
                 try 
                 {                     
                     // Create a request using a URL that can receive a post. 
-                    ErrorService.ErrorService submitErrReport = 
+                    ErrorService.ErrorService errorService = 
                                 new ErrorService.ErrorService();
 
                     // The service address is the base URL setting followed by the error service
                     // path setting.
-                    submitErrReport.Url = cysaLin.Properties.Settings.Default.BASE_URL +
+                    errorService.Url = cysaLin.Properties.Settings.Default.BASE_URL +
                           cysaLin.Properties.Settings.Default.URL_ErrorService;
 
                     // encrypt error info for submittion
@@ -163,7 +163,7 @@ namespace cysaLin.Objects {
                         ApplicationLog.AddFlat(this, LogSource.Exception, "ExceptionManager.Post Error :" + message);
 
                     // Post now.
-                        submitErrReport.PostAddinException(encMessage);
+                        errorService.PostAddinException(encMessage);
                 } 
                 catch (Exception ex) 
                 {

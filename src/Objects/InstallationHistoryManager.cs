@@ -49,10 +49,10 @@ namespace cysaLin.Objects
             // two settings must supply the separator.
             historyService.Url = cysaLin.Properties.Settings.Default.BASE_URL + cysaLin.Properties.Settings.Default.URL_Installationhistoryservice;
 
-            WebRequestManager requestMananger = new WebRequestManager(AddinResourceManager.GetString("title_ValidatingUser"));
+            WebRequestManager requestManager = new WebRequestManager(AddinResourceManager.GetString("title_ValidatingUser"));
             // The array order must match the SaveDetails parameters: session id, add-in version,
             // Outlook version, MAC address.
-            requestMananger.PerformRequestWithoutMsg
+            requestManager.PerformRequestWithoutMsg
             (
                 historyService
                 ,"SaveDetails"

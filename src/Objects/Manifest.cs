@@ -53,14 +53,14 @@ namespace cysaLin.Objects
       // then treats the manifest as not read.
       try
       {
-        XmlNode ver = document.SelectSingleNode("/Manifest/Version");
-        version = new Version(Common.Decrypt(ver.InnerText));
+        XmlNode versionNode = document.SelectSingleNode("/Manifest/Version");
+        version = new Version(Common.Decrypt(versionNode.InnerText));
 
-        XmlNode up = document.SelectSingleNode("/Manifest/Uri");
-        uri = Common.Decrypt(up.InnerText);
+        XmlNode uriNode = document.SelectSingleNode("/Manifest/Uri");
+        uri = Common.Decrypt(uriNode.InnerText);
 
-        XmlNode fl = document.SelectSingleNode("/Manifest/Filename");
-        filename = Common.Decrypt(fl.InnerText);
+        XmlNode filenameNode = document.SelectSingleNode("/Manifest/Filename");
+        filename = Common.Decrypt(filenameNode.InnerText);
 
         // Features is appended to, never cleared, so loading twice into one instance duplicates
         // entries.
@@ -73,8 +73,8 @@ namespace cysaLin.Objects
           }
         }
 
-        XmlNode mi = document.SelectSingleNode("/Manifest/MoreInfoUri");
-        moreInfoUri = Common.Decrypt(mi.InnerText);
+        XmlNode moreInfoUriNode = document.SelectSingleNode("/Manifest/MoreInfoUri");
+        moreInfoUri = Common.Decrypt(moreInfoUriNode.InnerText);
       }
       catch (Exception e)
       {

@@ -69,7 +69,7 @@ namespace cysaLin.Objects
             Microsoft.Office.Interop.Outlook.ContactItem contact = null;
             // Take(1) stops the scan at the first match, but Count and ToList each enumerate
             // again, so the folder items are walked twice.
-            IEnumerable<Microsoft.Office.Interop.Outlook.ContactItem> enumerable = folderContacts.Items.OfType<Microsoft.Office.Interop.Outlook.ContactItem>().Where(contact1 => contact1.Email1Address == email).Take(1);
+            IEnumerable<Microsoft.Office.Interop.Outlook.ContactItem> enumerable = folderContacts.Items.OfType<Microsoft.Office.Interop.Outlook.ContactItem>().Where(item => item.Email1Address == email).Take(1);
             if (enumerable.Count() > 0)
                 contact = enumerable.ToList()[0];
             return contact;
@@ -101,8 +101,8 @@ namespace cysaLin.Objects
                     {
                         try
                         {
-                            Outlook.AddressEntry addEntry = recipient.AddressEntry;
-                            string type = addEntry.Type;
+                            Outlook.AddressEntry addressEntry = recipient.AddressEntry;
+                            string type = addressEntry.Type;
                             switch (type)
                             {
                                 case "SMTP":
@@ -110,29 +110,29 @@ namespace cysaLin.Objects
                                     break;
                                 case "EX":
                                     Redemption.MAPIUtils mu = Redemption.RedemptionLoader.new_MAPIUtils();
-                                    string folderpath = Redemption.RedemptionLoader.DllLocation64Bit;
+                                    string dllLocation = Redemption.RedemptionLoader.DllLocation64Bit;
                                     if (!Config.MapiNameSpace.Offline)
                                     {
                                         // Online, the directory entry can supply the SMTP address
                                         // directly. A null result leaves result empty so the
                                         // fallback below runs.
-                                        object adGalEntry = mu.HrGetOneProp(addEntry.MAPIOBJECT, PR_SMTP_ADDRESS);
-                                        if (adGalEntry != null) result = adGalEntry.ToString();
+                                        object smtpAddress = mu.HrGetOneProp(addressEntry.MAPIOBJECT, PR_SMTP_ADDRESS);
+                                        if (smtpAddress != null) result = smtpAddress.ToString();
                                     }
                                     else
                                     {
-                                        string[] adGalEntry = mu.HrGetOneProp(addEntry.MAPIOBJECT, PR_EMS_AB_PROXY_ADDRESSES) as string[];
-                                        if (adGalEntry != null)
+                                        string[] proxyAddresses = mu.HrGetOneProp(addressEntry.MAPIOBJECT, PR_EMS_AB_PROXY_ADDRESSES) as string[];
+                                        if (proxyAddresses != null)
                                         {
-                                            for (int i = 0; i < adGalEntry.Length; i++)
+                                            for (int i = 0; i < proxyAddresses.Length; i++)
                                             {
-                                                string proxyAdd = adGalEntry[i];
+                                                string proxyAddress = proxyAddresses[i];
                                                 // StartsWith is case-sensitive, so only an entry
                                                 // with the exact "SMTP:" prefix is picked;
                                                 // lower-case "smtp:" entries are skipped.
-                                                if (proxyAdd != null && proxyAdd.StartsWith("SMTP:"))
+                                                if (proxyAddress != null && proxyAddress.StartsWith("SMTP:"))
                                                 {
-                                                    result = proxyAdd.Substring(5);
+                                                    result = proxyAddress.Substring(5);
                                                     break;
                                                 }
                                             }

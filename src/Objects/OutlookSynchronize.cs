@@ -188,11 +188,11 @@ namespace cysaLin.Objects
         /// Runs the import on a background thread while a modal wait dialog blocks the caller. The
         /// dialog ends when the worker finishes or when the user cancels.
         /// </summary>
-        public void ImportContactsToAddressBook(ContactInfo[] contactInfos1)
+        public void ImportContactsToAddressBook(ContactInfo[] contactInfos)
         {
             try
             {
-                this.contactInfos = contactInfos1;
+                this.contactInfos = contactInfos;
                 // The dialog exists before the worker starts, and the worker closes it also before
                 // it shows. This thread keeps its own reference, as the worker clears the field.
                 WaitWindow window = waitWindow = new WaitWindow();
@@ -239,12 +239,12 @@ namespace cysaLin.Objects
                 System.Threading.Thread.Sleep(200);
 
                 ArrayList contactIDList = new ArrayList();
-                Microsoft.Office.Interop.Outlook.MAPIFolder ouocontactFolder = OutlookConnector.GetSolvoMexContactsFolder();
+                Microsoft.Office.Interop.Outlook.MAPIFolder contactsFolder = OutlookConnector.GetSolvoMexContactsFolder();
                 // First pass decides which IDs to fetch. An email with no match in the folder is
                 // always taken. A matching one is taken only when the user agrees to overwrite.
                 foreach (ContactInfo contactInfo in contactInfos)
                 {
-                    Microsoft.Office.Interop.Outlook.ContactItem outContact = OutlookConnector.GetOutlookContact(ouocontactFolder, contactInfo.Email);
+                    Microsoft.Office.Interop.Outlook.ContactItem outContact = OutlookConnector.GetOutlookContact(contactsFolder, contactInfo.Email);
                     if (outContact == null)
                     {
                         contactIDList.Add(contactInfo.Contact_ID);
@@ -278,10 +278,10 @@ namespace cysaLin.Objects
                             // The record is matched again by the Email1 the service returned. An
                             // existing item is updated in place, and only an unmatched record gets
                             // a new item.
-                            Microsoft.Office.Interop.Outlook.ContactItem outContact = OutlookConnector.GetOutlookContact(ouocontactFolder, contactRecordView.Email1);
+                            Microsoft.Office.Interop.Outlook.ContactItem outContact = OutlookConnector.GetOutlookContact(contactsFolder, contactRecordView.Email1);
                             if (outContact == null)
                             {
-                                outContact = (Microsoft.Office.Interop.Outlook.ContactItem)ouocontactFolder.Items.Add(Microsoft.Office.Interop.Outlook.OlItemType.olContactItem);
+                                outContact = (Microsoft.Office.Interop.Outlook.ContactItem)contactsFolder.Items.Add(Microsoft.Office.Interop.Outlook.OlItemType.olContactItem);
                             }
                             UpdateOutlookContact(outContact, contactRecordView);
 

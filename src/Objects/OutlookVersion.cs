@@ -75,20 +75,20 @@ namespace cysaLin.Objects
                 // The file version of the registered outlook.exe overrides the result of the
                 // switch above whenever it is 14, 12 or 11; any other value, including 0 when no
                 // path was found, keeps that result.
-                int mV = GetMajorVersion(pathToOutlookExe);
+                int fileMajorVersion = GetMajorVersion(pathToOutlookExe);
 
                 /* Outlook 2010 */
-                if (mV == 14)
+                if (fileMajorVersion == 14)
                 {
                     officeVersion = "Outlook2010";
                 }
                 /* Outlook 2007 */
-                else if (mV == 12)
+                else if (fileMajorVersion == 12)
                 {
                     officeVersion = "Outlook2007";
                 }
                 /* Outlook 2003 */
-                else if (mV == 11)
+                else if (fileMajorVersion == 11)
                 {
                     officeVersion = "Outlook2003";
                 }

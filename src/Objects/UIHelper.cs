@@ -43,13 +43,13 @@ namespace cysaLin.Objects
             /// </summary>
             public void Show()
             {
-                Thread thread2 = new Thread(StartUIThread);
-                thread2.IsBackground = true;
+                Thread uiThread = new Thread(StartUIThread);
+                uiThread.IsBackground = true;
                 // Windows Forms needs a single-threaded apartment; this must be set before Start
                 // or it has no effect.
-                thread2.SetApartmentState(ApartmentState.STA);
+                uiThread.SetApartmentState(ApartmentState.STA);
                 // The caller goes on at once; the form runs on the new thread until it closes.
-                thread2.Start();
+                uiThread.Start();
             }
 
             void StartUIThread()

@@ -11,7 +11,7 @@ namespace cysaLin.Objects
     {
         private bool isUpdateNow;
 		private bool isRemindMeAfter7Days;
-		private bool isReminMeAfter15Days;
+		private bool isRemindMeAfter15Days;
         private bool isNeverUpdate;
 
 		

@@ -10,7 +10,7 @@ namespace cysaLin.Objects
     /// </summary>
     public static class WaitWindowUtility<T> where T : Form, IWaitWindowForm
     {
-        private static T _wiatWindowForm;
+        private static T _waitWindowForm;
 
         public static void Show()
         {
@@ -18,9 +18,9 @@ namespace cysaLin.Objects
             {
                 ThreadPool.QueueUserWorkItem(delegate
                 {
-                    _wiatWindowForm = Activator.CreateInstance<T>();
-                    _wiatWindowForm.Shown += delegate { shown.Set(); };
-                    _wiatWindowForm.ShowDialog(null);
+                    _waitWindowForm = Activator.CreateInstance<T>();
+                    _waitWindowForm.Shown += delegate { shown.Set(); };
+                    _waitWindowForm.ShowDialog(null);
                 });
                 // Returns once the form is shown, so a Close or SetStatusText called right after
                 // Show finds the field set and the form's handle created.
@@ -30,18 +30,18 @@ namespace cysaLin.Objects
 
         public static void Close()
         {
-            if (_wiatWindowForm != null)
+            if (_waitWindowForm != null)
             {
                 // BeginInvoke hands the call to the thread that owns the form, and the caller does
                 // not wait for it.
-                _wiatWindowForm.BeginInvoke(new MethodInvoker(delegate { _wiatWindowForm.Close(); }));
+                _waitWindowForm.BeginInvoke(new MethodInvoker(delegate { _waitWindowForm.Close(); }));
             }
         }
         public static void SetStatusText(string text)
         {
-            if (_wiatWindowForm != null)
+            if (_waitWindowForm != null)
             {
-                _wiatWindowForm.BeginInvoke(new MethodInvoker(delegate { _wiatWindowForm.SetStatusText(text); }));
+                _waitWindowForm.BeginInvoke(new MethodInvoker(delegate { _waitWindowForm.SetStatusText(text); }));
             }
         }
     }
