@@ -461,7 +461,6 @@ namespace cysaLin.Objects
             string type = "full";
             if (arraySessionData.Length > 1)
                 type = arraySessionData[1];
-            int ParentCompany_ID = LoginManager.Instance.ParentCompany_ID;
             string parms = string.Empty;
             if (LoginManager.Instance.IsManualReseller)
             {

@@ -138,7 +138,6 @@ namespace cysaLin.Objects
             }
             set
             {
-                mailComposerList = new ArrayList();
                 mailComposerList = value;
             }
         }
@@ -185,7 +184,6 @@ namespace cysaLin.Objects
             get { return _sessionTransportPreList; }
             set
             {
-                _sessionTransportPreList = new List<SessionTransportForReseller>();
                 _sessionTransportPreList = value;
             }
         }
@@ -195,7 +193,6 @@ namespace cysaLin.Objects
             get { return _vendorSessionTransportPreList; }
             set
             {
-                _vendorSessionTransportPreList = new List<SessionTransport>();
                 _vendorSessionTransportPreList = value;
             }
         }

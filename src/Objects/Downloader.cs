@@ -47,7 +47,7 @@ namespace cysaLin.Objects
 
                     if (Common.CheckIsProxySettingEnabled(result))
                     {
-                        request.Proxy = (IWebProxy)Common.HandleProxy(result);
+                        request.Proxy = Common.HandleProxy(result);
                     }
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
@@ -97,7 +97,7 @@ namespace cysaLin.Objects
 
                     if (Common.CheckIsProxySettingEnabled(result))
                     {
-                        client.Proxy = (IWebProxy)Common.HandleProxy(result);
+                        client.Proxy = Common.HandleProxy(result);
                     }
 
                     client.DownloadFile(uri, filename);
@@ -174,7 +174,7 @@ namespace cysaLin.Objects
 
             if (Common.CheckIsProxySettingEnabled(result))
             {
-                client.Proxy = (IWebProxy)Common.HandleProxy(result);
+                client.Proxy = Common.HandleProxy(result);
             }
 
             Stream stream = null;
@@ -206,7 +206,7 @@ namespace cysaLin.Objects
 
             if (Common.CheckIsProxySettingEnabled(result))
             {
-                client.Proxy = (IWebProxy)Common.HandleProxy(result);
+                client.Proxy = Common.HandleProxy(result);
             }
 
             client.DownloadFile(uri, filename);

@@ -270,8 +270,6 @@ namespace cysaLin.Objects
                     // nothing.
                     if (contactRecordViews != null)
                     {
-                        int count = contactRecordViews.Length;
-
                         for (int i = 0; i < contactRecordViews.Length; i++)
                         {
                             ContactsRecordView contactRecordView = contactRecordViews[i];
