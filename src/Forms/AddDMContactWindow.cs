@@ -40,7 +40,7 @@ namespace cysaLin.Forms
 
         private System.ComponentModel.IContainer components = null;
         private string email = string.Empty;
-        private bool ContactInfoStatus = false;
+        private bool contactFound = false;
         private const string UnknownValue = "Unknown";
         private DevExpress.XtraEditors.TextEdit tbTitle;
         private System.Windows.Forms.Label label5;
@@ -92,24 +92,24 @@ namespace cysaLin.Forms
                 {
                 }
             #endregion
-            if (!ContactInfoStatus)
+            if (!contactFound)
             {
                 // Assigning through the property also fills the text boxes from the passed object,
                 // so the guesses below overwrite those values.
                 ContactInfo = contactInfo;
                 // Index 1 below assumes the address holds an '@'; without one the lookup fails and
                 // the outer catch only logs it.
-                string[] email1 = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@');
-                string firstname = email1[0];
-                if (firstname.Contains("."))
+                string[] emailParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@');
+                string localPart = emailParts[0];
+                if (localPart.Contains("."))
                 {
-                    string[] firstname1 = firstname.Split('.');
-                    if (firstname1.Length > 0)
+                    string[] nameParts = localPart.Split('.');
+                    if (nameParts.Length > 0)
                     {
-                        tbFirstName.Text = firstname1[0];
-                        if (firstname1.Length > 1)
+                        tbFirstName.Text = nameParts[0];
+                        if (nameParts.Length > 1)
                         {
-                            tbLastName.Text = firstname1[1];
+                            tbLastName.Text = nameParts[1];
                         }
                         else
                         {
@@ -124,15 +124,15 @@ namespace cysaLin.Forms
                         tbLastName.Text = UnknownValue;
                     }
                 }
-                else if (firstname.Contains("_"))
+                else if (localPart.Contains("_"))
                 {
-                    string[] firstname1 = firstname.Split('_');
-                    if (firstname1.Length > 0)
+                    string[] nameParts = localPart.Split('_');
+                    if (nameParts.Length > 0)
                     {
-                        tbFirstName.Text = firstname1[0];
-                        if (firstname1.Length > 1)
+                        tbFirstName.Text = nameParts[0];
+                        if (nameParts.Length > 1)
                         {
-                            tbLastName.Text = firstname1[1];
+                            tbLastName.Text = nameParts[1];
                         }
                         else
                         {
@@ -148,10 +148,10 @@ namespace cysaLin.Forms
                 }
                 // The company is guessed from the first label of the domain, as in "acme" from
                 // "acme.co.uk".
-                string[] emailIds = email1[1].Split('.');
-                if (emailIds.Length > 0)
+                string[] domainParts = emailParts[1].Split('.');
+                if (domainParts.Length > 0)
                 {
-                    tbCompany.Text = emailIds[0];
+                    tbCompany.Text = domainParts[0];
                 }
                 else
                 {
@@ -196,25 +196,25 @@ namespace cysaLin.Forms
                     if (contact == null)
                     {
                         //Suggested Contacts code
-                        var olFoldersNoteContact1 = outlook.GetNamespace("MAPI").DefaultStore.GetRootFolder().Folders;
-                        if (Common.CheckIfFolderExists(olFoldersNoteContact1, "Suggested Contacts"))
+                        var rootFolders = outlook.GetNamespace("MAPI").DefaultStore.GetRootFolder().Folders;
+                        if (Common.CheckIfFolderExists(rootFolders, "Suggested Contacts"))
                         {
-                            contact = Common.FindFromContactFolder(olFoldersNoteContact1["Suggested Contacts"], email);
+                            contact = Common.FindFromContactFolder(rootFolders["Suggested Contacts"], email);
                         }
                     }
 
                     if (contact == null)
                     {
-                        var olFolderContact = OutlookConnector.GetContactFolders();
-                        if (olFolderContact.Length > 0)
+                        var contactFolders = OutlookConnector.GetContactFolders();
+                        if (contactFolders.Length > 0)
                         {
                             // The loop keeps running after a match, but the null check stops any
                             // later folder from replacing the first result.
-                            for (int i = 0; i < olFolderContact.Length; i++)
+                            for (int i = 0; i < contactFolders.Length; i++)
                             {
                                 if (contact == null)
                                 {
-                                    contact = Common.FindFromContactFolder(olFolderContact[i], email);
+                                    contact = Common.FindFromContactFolder(contactFolders[i], email);
                                 }
                             }
                         }
@@ -238,10 +238,10 @@ namespace cysaLin.Forms
                                     }
                                     else
                                     {
-                                        string[] emailIds = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
-                                        if (emailIds.Length > 0)
+                                        string[] domainParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
+                                        if (domainParts.Length > 0)
                                         {
-                                            tbCompany.Text = emailIds[0].Trim();
+                                            tbCompany.Text = domainParts[0].Trim();
                                         }
                                         else
                                         {
@@ -301,10 +301,10 @@ namespace cysaLin.Forms
                             }
                             else
                             {
-                                string[] emailIds = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
-                                if (emailIds.Length > 0)
+                                string[] domainParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
+                                if (domainParts.Length > 0)
                                 {
-                                    tbCompany.Text = emailIds[0];
+                                    tbCompany.Text = domainParts[0];
                                 }
                                 else
                                 {
@@ -314,10 +314,10 @@ namespace cysaLin.Forms
                         }
                         else
                         {
-                            string[] emailIds = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
-                            if (emailIds.Length > 0)
+                            string[] domainParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
+                            if (domainParts.Length > 0)
                             {
-                                tbCompany.Text = emailIds[0];
+                                tbCompany.Text = domainParts[0];
                             }
                             else
                             {
@@ -326,15 +326,15 @@ namespace cysaLin.Forms
                         }
                         // Set for any matching contact, even one with an empty FullName, so the
                         // constructor does not overwrite these fields with guesses.
-                        ContactInfoStatus = true;
+                        contactFound = true;
                     }
                 }
             }
             #endregion
             #region CATCH
-            catch (ThreadAbortException TH)
+            catch (ThreadAbortException abortException)
             {
-                ApplicationLog.AddFlat(this, LogSource.Exception, @"Error in AddDMContact ThreadGetContactInfo :  " + Common.GetFirstException(TH)?.ToString());
+                ApplicationLog.AddFlat(this, LogSource.Exception, @"Error in AddDMContact ThreadGetContactInfo :  " + Common.GetFirstException(abortException)?.ToString());
             }
             catch (Exception ex)
             {

@@ -38,7 +38,7 @@ namespace cysaLin.Forms
         /// </summary>
         private IContainer components;
 
-        private ContactGroupTransport[] selectedContactGroupTransport;
+        private ContactGroupTransport[] contactGroups;
         private DataTable tblGroupContactList;
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace cysaLin.Forms
         {
             try
             {
-                this.selectedContactGroupTransport = ContactsManager.GetAllGroupContactsList();
+                this.contactGroups = ContactsManager.GetAllGroupContactsList();
                 // Create table
                 this.tblGroupContactList = new DataTable("ExportViewings");
 
@@ -362,7 +362,7 @@ namespace cysaLin.Forms
 
                 // A failed request, already shown to the user, gives no lists: only the
                 // placeholder is offered.
-                foreach (ContactGroupTransport contactGroup in selectedContactGroupTransport ?? new ContactGroupTransport[0])
+                foreach (ContactGroupTransport contactGroup in contactGroups ?? new ContactGroupTransport[0])
                 {
                     DataRow rowForContactGroup = this.tblGroupContactList.NewRow();
                     rowForContactGroup["GroupContactID"] = contactGroup.GroupContactID;

@@ -27,7 +27,7 @@ namespace cysaLin.Forms
         private readonly string ManifestPath;
         private readonly string InstallerPath;
         private readonly string _updateFileLocation = Objects.Config.LogPath;/*path*/
-        private const string LogFileName = "UpdateDetail.xml"; //file name
+        private const string UpdateDetailFileName = "UpdateDetail.xml"; //file name
         private string _fullUpdatePath = System.String.Empty; //path and filename 
         private readonly string[] durationTypes =
             new[]
@@ -56,7 +56,7 @@ namespace cysaLin.Forms
             try
             {
                 //creating full path and filename
-                _fullUpdatePath = Path.Combine(_updateFileLocation, LogFileName);
+                _fullUpdatePath = Path.Combine(_updateFileLocation, UpdateDetailFileName);
                 cboRemindMe.Items.AddRange(durationTypes);
                 getNewFeature();
                 this.DownloadPath = System.IO.Path.GetTempPath() + @"SolvoMex";
@@ -77,18 +77,18 @@ namespace cysaLin.Forms
         {
             try
             {
-                string ManifestURI;
+                string manifestUri;
                 try
                 {
-                    ManifestURI = Objects.Config.ManifestURI;
+                    manifestUri = Objects.Config.ManifestURI;
                 }
                 catch
                 {
-                    ManifestURI = null;
+                    manifestUri = null;
                 }
 
-                Objects.Downloader _downLoader = new Objects.Downloader();
-                remoteManifest = _downLoader.GetManifest(ManifestURI);
+                Objects.Downloader downloader = new Objects.Downloader();
+                remoteManifest = downloader.GetManifest(manifestUri);
                 List<string> lstNewFeature = remoteManifest.Features;
                 int i = 0;
                 if (lstNewFeature != null)
@@ -236,25 +236,25 @@ namespace cysaLin.Forms
         /// </summary>
         private void StartUpdate()
         {
-            string ManifestURI;
+            string manifestUri;
             try
             {
-                ManifestURI = Objects.Config.ManifestURI;
+                manifestUri = Objects.Config.ManifestURI;
             }
             catch
             {
-                ManifestURI = null;
+                manifestUri = null;
             }
 
-            if (ManifestURI != null)
+            if (manifestUri != null)
             {
                 this.updateStatus = UpdateStatus.CheckingForUpdate;
-                Objects.Downloader _downLoader = new Objects.Downloader();
-                this.remoteManifest = _downLoader.GetManifest(ManifestURI);
+                Objects.Downloader downloader = new Objects.Downloader();
+                this.remoteManifest = downloader.GetManifest(manifestUri);
                 Version installedVersion = this.GetInstalledVersion();
                 if (this.remoteManifest.Version > installedVersion)
                 {
-                    bool downloadTarget = false;
+                    bool alreadyDownloaded = false;
                     if (File.Exists(this.ManifestPath) &&
                         File.Exists(this.InstallerPath))
                     {
@@ -262,10 +262,10 @@ namespace cysaLin.Forms
                         m.Load(this.ManifestPath);
                         if (m.Version == this.remoteManifest.Version)
                         {
-                            downloadTarget = true;
+                            alreadyDownloaded = true;
                         }
                     }
-                    if (!downloadTarget)
+                    if (!alreadyDownloaded)
                     {
                         //clean up existing download
                         if (File.Exists(this.ManifestPath))
@@ -409,7 +409,7 @@ namespace cysaLin.Forms
                 if (!String.IsNullOrEmpty(_updateFileLocation) && new DirectoryInfo(_updateFileLocation).Exists)
                 {
                     var f = File.Exists(_fullUpdatePath);
-                    doc.Save(Objects.Config.LogPath + LogFileName);
+                    doc.Save(Objects.Config.LogPath + UpdateDetailFileName);
                 }
             }
             catch (Exception ex)
@@ -425,7 +425,7 @@ namespace cysaLin.Forms
         {
             //encrypting
             string updateDurationValue = string.Empty;
-            string udpaterCurrentDisplayTime = string.Empty;
+            string updaterCurrentDisplayTime = string.Empty;
             string updaterFutureDisplayTime = string.Empty;
             DateTime currentDate = DateTime.Now;
             int index = 0;
@@ -434,43 +434,43 @@ namespace cysaLin.Forms
                 case Objects.UpdateDuration.OneHour:
                     index = (int)Objects.UpdateDuration.OneHour;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddHours(1).ToString("G"));
                     break;
                 case Objects.UpdateDuration.TwoHour:
                     index = (int)Objects.UpdateDuration.TwoHour;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddHours(2).ToString("G"));
                     break;
                 case Objects.UpdateDuration.FourHour:
                     index = (int)Objects.UpdateDuration.FourHour;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddHours(4).ToString("G"));
                     break;
                 case Objects.UpdateDuration.EightHour:
                     index = (int)Objects.UpdateDuration.EightHour;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddHours(8).ToString("G"));
                     break;
                 case Objects.UpdateDuration.Tommorow:
                     index = (int)Objects.UpdateDuration.Tommorow;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddDays(1).ToString("G"));
                     break;
                 case Objects.UpdateDuration.NextWeek:
                     index = (int)Objects.UpdateDuration.NextWeek;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddDays(7).ToString("G"));
                     break;
                 case Objects.UpdateDuration.OneMonth:
                     index = (int)Objects.UpdateDuration.OneMonth;
                     updateDurationValue = Objects.Common.Encrypt(index.ToString());
-                    udpaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
+                    updaterCurrentDisplayTime = Objects.Common.Encrypt(currentDate.ToString("G"));
                     updaterFutureDisplayTime = Objects.Common.Encrypt(currentDate.AddMonths(1).ToString("G"));
                     break;
             }
@@ -486,9 +486,9 @@ namespace cysaLin.Forms
                     XmlNode updateDurationNode = update.SelectSingleNode("UpdateDuration");
                     if (updateDurationNode != null)
                         updateDurationNode.InnerText = updateDurationValue;
-                    XmlNode udpaterCurrentDisplayTimeNode = update.SelectSingleNode("UpdaterCurrentDisplayTime");
-                    if (udpaterCurrentDisplayTimeNode != null)
-                        udpaterCurrentDisplayTimeNode.InnerText = udpaterCurrentDisplayTime;
+                    XmlNode updaterCurrentDisplayTimeNode = update.SelectSingleNode("UpdaterCurrentDisplayTime");
+                    if (updaterCurrentDisplayTimeNode != null)
+                        updaterCurrentDisplayTimeNode.InnerText = updaterCurrentDisplayTime;
                     XmlNode updaterFutureDisplayTimeNode = update.SelectSingleNode("UpdaterFutureDisplayTime");
                     if (updaterFutureDisplayTimeNode != null)
                         updaterFutureDisplayTimeNode.InnerText = updaterFutureDisplayTime;
@@ -498,7 +498,7 @@ namespace cysaLin.Forms
                 if (!String.IsNullOrEmpty(_updateFileLocation) && new DirectoryInfo(_updateFileLocation).Exists)
                 {
                     var f = File.Exists(_fullUpdatePath);
-                    document.Save(Objects.Config.LogPath + LogFileName);
+                    document.Save(Objects.Config.LogPath + UpdateDetailFileName);
                 }
             }
             catch (Exception ex)

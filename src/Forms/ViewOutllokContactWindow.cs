@@ -417,9 +417,9 @@ namespace cysaLin.Forms
 
 			for (int i = 0; i < contacts.Count; i++)
 			{
-				Microsoft.Office.Interop.Outlook.ContactItem o = (Microsoft.Office.Interop.Outlook.ContactItem)contacts[i];
+				Microsoft.Office.Interop.Outlook.ContactItem contactItem = (Microsoft.Office.Interop.Outlook.ContactItem)contacts[i];
 
-				ContactsRecordView recView = OutlookSynchronize.Instance.GetContactsRecordView(o);
+				ContactsRecordView recView = OutlookSynchronize.Instance.GetContactsRecordView(contactItem);
 
 				DataRow row = tblContacts.NewRow();
 
@@ -430,7 +430,7 @@ namespace cysaLin.Forms
 				row["Title"] = recView.BusinessTitle;
 				row["Email"] = recView.Email1;
 				// The Category column shows the name of the Outlook folder that holds the contact.
-				Microsoft.Office.Interop.Outlook.MAPIFolder folder = (Microsoft.Office.Interop.Outlook.MAPIFolder)o.Parent;
+				Microsoft.Office.Interop.Outlook.MAPIFolder folder = (Microsoft.Office.Interop.Outlook.MAPIFolder)contactItem.Parent;
 				row["Category"] = folder.Name;
 				row["Phone"] = recView.Phone1;
 
@@ -652,7 +652,7 @@ namespace cysaLin.Forms
 					{
 						grdContactsView.BeginUpdate();
 
-						GridColumnSortInfo info2 = new GridColumnSortInfo(info.Column, DevExpress.Data.ColumnSortOrder.Ascending);
+						GridColumnSortInfo sortInfo = new GridColumnSortInfo(info.Column, DevExpress.Data.ColumnSortOrder.Ascending);
 
 						string newSortOrder = "ASC";
 
@@ -663,10 +663,10 @@ namespace cysaLin.Forms
 						else if (sortOrder == "ASC")
 						{
 							newSortOrder = "DESC";
-							info2 = new GridColumnSortInfo(info.Column, DevExpress.Data.ColumnSortOrder.Descending);
+							sortInfo = new GridColumnSortInfo(info.Column, DevExpress.Data.ColumnSortOrder.Descending);
 						}
 
-						grdContactsView.SortInfo.ClearAndAddRange(new GridColumnSortInfo[] { info2 });
+						grdContactsView.SortInfo.ClearAndAddRange(new GridColumnSortInfo[] { sortInfo });
 
 						sortOrder = newSortOrder;
 

@@ -554,7 +554,7 @@ namespace cysaLin.Salesforce
 				{
 					try
 					{
-						ArrayList cotnactArray = new ArrayList();
+						ArrayList contactArray = new ArrayList();
 						ArrayList leadArray = new ArrayList();
 						// Filling search result arrays by actual contacts & leads
 						for (int nRecordIndex = 0; nRecordIndex < records.Length; nRecordIndex++)
@@ -566,18 +566,18 @@ namespace cysaLin.Salesforce
 							}
 							else if (recordItem is Contact)
 							{
-								cotnactArray.Add(recordItem);
+								contactArray.Add(recordItem);
 							}
 						}
 
 						// Processing contacts
-						if (cotnactArray.Count > 0)
+						if (contactArray.Count > 0)
 						{
-							DataRow[] contactRowsArray = new DataRow[cotnactArray.Count];
-							string[] accountIDArray = new string[cotnactArray.Count];
-							for (int nContactIndex = 0; nContactIndex < cotnactArray.Count; nContactIndex++)
+							DataRow[] contactRowsArray = new DataRow[contactArray.Count];
+							string[] accountIDArray = new string[contactArray.Count];
+							for (int nContactIndex = 0; nContactIndex < contactArray.Count; nContactIndex++)
 							{
-								Contact item = (Contact)cotnactArray[nContactIndex];
+								Contact item = (Contact)contactArray[nContactIndex];
 
 								// adding row in result table
 								DataRow contactRow = tblWhoResult.NewRow();
@@ -665,12 +665,12 @@ namespace cysaLin.Salesforce
 			bool bSrchContract = selectedValues.Contains(4);
 			bool bSrchOpp = selectedValues.Contains(5);
 
-			bool accesableAcc = false;
-			bool accesableAsset = false;
-			bool accesableCamp = false;
-			bool accesableCase = false;
-			bool accesableContract = false;
-			bool accesableOpp = false;
+			bool accessibleAcc = false;
+			bool accessibleAsset = false;
+			bool accessibleCamp = false;
+			bool accessibleCase = false;
+			bool accessibleContract = false;
+			bool accessibleOpp = false;
 
 			//Check if an object is searchable, create describeResult object
 			if (bSrchAcc)
@@ -680,7 +680,7 @@ namespace cysaLin.Salesforce
 					cysaLin.sforce.DescribeSObjectResult describeResult = binding.describeSObject("Account");
 					if (describeResult != null)
 					{
-						accesableAcc = describeResult.searchable;
+						accessibleAcc = describeResult.searchable;
 					}
 				}
 				catch
@@ -694,7 +694,7 @@ namespace cysaLin.Salesforce
 					cysaLin.sforce.DescribeSObjectResult describeResult = this.binding.describeSObject("Asset");
 					if (describeResult != null)
 					{
-						accesableAsset = describeResult.searchable;
+						accessibleAsset = describeResult.searchable;
 					}
 				}
 				catch
@@ -708,7 +708,7 @@ namespace cysaLin.Salesforce
 					cysaLin.sforce.DescribeSObjectResult describeResult = this.binding.describeSObject("Campaign");
 					if (describeResult != null)
 					{
-						accesableCamp = describeResult.searchable;
+						accessibleCamp = describeResult.searchable;
 					}
 				}
 				catch{}
@@ -721,7 +721,7 @@ namespace cysaLin.Salesforce
 					cysaLin.sforce.DescribeSObjectResult describeResult = this.binding.describeSObject("Case");
 					if (describeResult != null)
 					{
-						accesableCase = describeResult.searchable;
+						accessibleCase = describeResult.searchable;
 					}
 				}
 				catch{}
@@ -734,7 +734,7 @@ namespace cysaLin.Salesforce
 					cysaLin.sforce.DescribeSObjectResult describeResult = this.binding.describeSObject("Contract");
 					if (describeResult != null)
 					{
-						accesableContract = describeResult.searchable;
+						accessibleContract = describeResult.searchable;
 					}
 				}
 				catch{}
@@ -747,7 +747,7 @@ namespace cysaLin.Salesforce
 					cysaLin.sforce.DescribeSObjectResult describeResult = this.binding.describeSObject("Opportunity");
 					if (describeResult != null)
 					{
-						accesableOpp = describeResult.searchable;
+						accessibleOpp = describeResult.searchable;
 					}
 				}
 				catch{}
@@ -759,32 +759,32 @@ namespace cysaLin.Salesforce
 				"in all fields returning ";
 			string sFields = string.Empty;
 
-			if (bSrchAcc && accesableAcc)
+			if (bSrchAcc && accessibleAcc)
 			{
 				sFields += "account(id, Name, Phone), ";
 			}
 
-			if (bSrchAsset && accesableAsset)
+			if (bSrchAsset && accessibleAsset)
 			{
 				sFields += "asset(id, Name, AccountId), ";
 			}
 
-			if (bSrchCamp && accesableCamp)
+			if (bSrchCamp && accessibleCamp)
 			{
 				sFields += "campaign(id, Name), ";
 			}
 
-			if (bSrchCase && accesableCase)
+			if (bSrchCase && accessibleCase)
 			{
 				sFields += "case(id, CaseNumber, AccountId, Status), ";
 			}
 
-			if (bSrchContract && accesableContract)
+			if (bSrchContract && accessibleContract)
 			{
 				sFields += "contract(id, ContractNumber, AccountId, Status), ";
 			}
 
-			if (bSrchOpp && accesableOpp)
+			if (bSrchOpp && accessibleOpp)
 			{
 				sFields += "opportunity(id, Name, AccountId, StageName, CloseDate), ";
 			}
@@ -850,7 +850,7 @@ namespace cysaLin.Salesforce
 							// Processing opportunities
 							if (arrOpp.Count > 0)
 							{
-								DataRow[] accountRowsArray = new DataRow[arrOpp.Count];
+								DataRow[] opportunityRowsArray = new DataRow[arrOpp.Count];
 								string[] accountsId = new string[arrOpp.Count];
 
 								for (int nOpIndex = 0; nOpIndex < arrOpp.Count; nOpIndex++)
@@ -859,7 +859,7 @@ namespace cysaLin.Salesforce
 
 									// adding row in result table
 									DataRow lRow = tblWhatResult.NewRow();
-									accountRowsArray[nOpIndex] = lRow;
+									opportunityRowsArray[nOpIndex] = lRow;
 									accountsId[nOpIndex] = srecord.AccountId;
 
 									lRow["ID"] = srecord.Id;
@@ -879,9 +879,9 @@ namespace cysaLin.Salesforce
 									{
 										Account account = (Account)accounts[nAccountIndex];
 
-										accountRowsArray[nAccountIndex]["Account"] = account.Name;
+										opportunityRowsArray[nAccountIndex]["Account"] = account.Name;
 									}
-									tblWhatResult.Rows.Add(accountRowsArray[nAccountIndex]);
+									tblWhatResult.Rows.Add(opportunityRowsArray[nAccountIndex]);
 								}
 							}
 
