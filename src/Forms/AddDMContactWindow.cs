@@ -99,7 +99,7 @@ namespace cysaLin.Forms
                 ContactInfo = contactInfo;
                 // Index 1 below assumes the address holds an '@'; without one the lookup fails and
                 // the outer catch only logs it.
-                string[] emailParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@');
+                string[] emailParts = Common.ToCapitalFirstLetter(contactInfo.Email).Split('@');
                 string localPart = emailParts[0];
                 if (localPart.Contains("."))
                 {
@@ -238,7 +238,7 @@ namespace cysaLin.Forms
                                     }
                                     else
                                     {
-                                        string[] domainParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
+                                        string[] domainParts = Common.ToCapitalFirstLetter(contactInfo.Email).Split('@')[1].Split('.');
                                         if (domainParts.Length > 0)
                                         {
                                             tbCompany.Text = domainParts[0].Trim();
@@ -301,7 +301,7 @@ namespace cysaLin.Forms
                             }
                             else
                             {
-                                string[] domainParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
+                                string[] domainParts = Common.ToCapitalFirstLetter(contactInfo.Email).Split('@')[1].Split('.');
                                 if (domainParts.Length > 0)
                                 {
                                     tbCompany.Text = domainParts[0];
@@ -314,7 +314,7 @@ namespace cysaLin.Forms
                         }
                         else
                         {
-                            string[] domainParts = Common.ToCapitalFirstLetter(((ContactInfo)contactInfo).Email).Split('@')[1].Split('.');
+                            string[] domainParts = Common.ToCapitalFirstLetter(contactInfo.Email).Split('@')[1].Split('.');
                             if (domainParts.Length > 0)
                             {
                                 tbCompany.Text = domainParts[0];
@@ -721,11 +721,11 @@ namespace cysaLin.Forms
             // user to correct them.
             if (ValidateData())
             {
-                ((ContactInfo)contactInfo).First_Name = this.tbFirstName.Text;
-                ((ContactInfo)contactInfo).Last_Name = this.tbLastName.Text;
-                ((ContactInfo)contactInfo).Company = this.tbCompany.Text;
-                ((ContactInfo)contactInfo).Email = this.tbEmail.Text;
-                ((ContactInfo)contactInfo).Title = this.tbTitle.Text;
+                contactInfo.First_Name = this.tbFirstName.Text;
+                contactInfo.Last_Name = this.tbLastName.Text;
+                contactInfo.Company = this.tbCompany.Text;
+                contactInfo.Email = this.tbEmail.Text;
+                contactInfo.Title = this.tbTitle.Text;
                 this.DialogResult = DialogResult.OK;
             }
         }

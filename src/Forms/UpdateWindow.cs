@@ -189,7 +189,6 @@ namespace cysaLin.Forms
                 this.Invoke(new MethodInvoker(StartInstall));
                 return;
             }
-            var proc = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECURE");
             ProcessStartInfo psi = new ProcessStartInfo();
             psi.FileName = this.InstallerPath;
             psi.WindowStyle = ProcessWindowStyle.Hidden;
@@ -408,7 +407,6 @@ namespace cysaLin.Forms
             {
                 if (!String.IsNullOrEmpty(_updateFileLocation) && new DirectoryInfo(_updateFileLocation).Exists)
                 {
-                    var f = File.Exists(_fullUpdatePath);
                     doc.Save(Objects.Config.LogPath + UpdateDetailFileName);
                 }
             }
@@ -497,7 +495,6 @@ namespace cysaLin.Forms
             {
                 if (!String.IsNullOrEmpty(_updateFileLocation) && new DirectoryInfo(_updateFileLocation).Exists)
                 {
-                    var f = File.Exists(_fullUpdatePath);
                     document.Save(Objects.Config.LogPath + UpdateDetailFileName);
                 }
             }

@@ -1087,7 +1087,7 @@ namespace cysaLin.Salesforce
 		private string EscapeSpecChars(string source)
 		{
 			StringBuilder sSearchString = new StringBuilder(source);
-			string s = sSearchString
+			return sSearchString
 				.Replace(@"\", "\\\\")
 				.Replace("&", "\\&")
 				.Replace("|", "\\|")
@@ -1108,7 +1108,6 @@ namespace cysaLin.Salesforce
 				.Replace("+", "\\+")
 				.Replace("-", "\\-")
 				.ToString();
-			return s;
 		}
 
 		private void CloseCancel()
