@@ -12,7 +12,7 @@ namespace cysaLin.Objects
 {
     /// <summary>
     /// Mail merge: a campaign chosen in SelectCampaign goes into the mail with the contacts it
-    /// goes to; on send each contact gets a copy of its own (MailComposer.3.cs).
+    /// goes to; on send each contact gets a copy of its own (MailComposer.Recipients.cs).
     /// </summary>
     public partial class MailComposer : IWindowStatus, IDisposable
     {

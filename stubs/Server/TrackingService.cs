@@ -34,9 +34,9 @@ namespace cysaLin.TrackingService
 
     public class TrackingService : ServiceProxy
     {
-        // CampaignTemplatesDetail and NewsLetterSession are nested here: MailComposer.2.cs imports
-        // this namespace inside its own namespace declaration, so there "TrackingService.X" names
-        // this class, not the namespace. Elsewhere write TrackingService.TrackingService.X.
+        // CampaignTemplatesDetail and NewsLetterSession are nested here: MailComposer.Sessions.cs
+        // imports this namespace inside its own namespace declaration, so there "TrackingService.X"
+        // names this class, not the namespace. Elsewhere write TrackingService.TrackingService.X.
         public class NewsLetterSession
         {
             public int SessionID { get; set; }
