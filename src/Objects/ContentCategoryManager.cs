@@ -119,8 +119,8 @@ namespace cysaLin.Objects
             // one seen is kept.
             foreach (SessionsService.ContentCategory sc in sortedList)
             {
-                string init = sc.Option_ID.ToString();
-                if (!valuePairs.ContainsKey(init))
+                string key = sc.Option_ID.ToString();
+                if (!valuePairs.ContainsKey(key))
                 {
                     valuePairs.Add(sc.Option_ID.ToString(), sc);
                 }
@@ -137,8 +137,8 @@ namespace cysaLin.Objects
             sortedList.Reverse();
             foreach (SessionsService.ContentCategory sc in sortedList)
             {
-                string init = sc.Option_ID.ToString();
-                if (!valuePairs.ContainsKey(init))
+                string key = sc.Option_ID.ToString();
+                if (!valuePairs.ContainsKey(key))
                 {
                     valuePairs.Add(sc.Option_ID.ToString(), sc);
                 }

@@ -93,7 +93,7 @@ namespace cysaLin.Objects
                     emailCampaignTemplates.Add(campaignTemptaeWithContacts[index].CampaignTemplateID,
                         campaignTemptaeWithContacts[index].CampaignTemplateTitle.ToString());
                     campaignTemptaeWithContactsList.Add(campaignTemptaeWithContacts[index]);
-                    GetContacts(campaignTemptaeWithContacts[index]);
+                    AddContactLists(campaignTemptaeWithContacts[index]);
                   
                 }
             }
@@ -118,7 +118,7 @@ namespace cysaLin.Objects
         /// judges them equal. A null ContactList throws, and an ID already present keeps its first
         /// list.
         /// </summary>
-        public void GetContacts(CampaignTemptaeWithContacts ctd)
+        public void AddContactLists(CampaignTemptaeWithContacts ctd)
         {
             List<ContactList> contactList = new List<ContactList>();
             foreach (ContactList cl in ctd.ContactList)

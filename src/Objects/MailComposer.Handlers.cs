@@ -148,16 +148,16 @@ namespace cysaLin.Objects
                             string givenValue = (string)removeSessionComboValues[selValue - 1];
                             if (givenValue != string.Empty)
                             {
-                                string tempFile = BuildPreviewURI(givenValue);
+                                string previewUri = BuildPreviewURI(givenValue);
                                 try
                                 {
                                     // The URI open is tried a second time on failure. If the retry
                                     // also throws, the outer catch shows the error.
-                                    Common.OpenURI(tempFile);
+                                    Common.OpenURI(previewUri);
                                 }
                                 catch (Exception)
                                 {
-                                    Common.OpenURI(tempFile);
+                                    Common.OpenURI(previewUri);
                                 }
                             }
                         }
@@ -261,16 +261,16 @@ namespace cysaLin.Objects
                                 // The template is looked up by session id before the id is removed
                                 // from the value list. Every later step uses this template's
                                 // marker and title.
-                                Template tempEngine = addedTemplates.GetByKey(sessionID);
-                                addedTemplates.Remove(tempEngine);
+                                Template removedTemplate = addedTemplates.GetByKey(sessionID);
+                                addedTemplates.Remove(removedTemplate);
                                 if (Config.MailComposerConfigrationList.Count > 0)
                                 {
                                     MailComposerConfigration mailComposerConfigration = Config.MailComposerConfigrationList.Find(i => i.MailComposerGuid == this.ComposerGuid);
                                     if (mailComposerConfigration != null)
                                     {
-                                        if (mailComposerConfigration.InsertedTemplatesList.Contains(tempEngine))
+                                        if (mailComposerConfigration.InsertedTemplatesList.Contains(removedTemplate))
                                         {
-                                            mailComposerConfigration.InsertedTemplatesList.Remove(tempEngine);
+                                            mailComposerConfigration.InsertedTemplatesList.Remove(removedTemplate);
                                         }
                                     }
                                 }
@@ -298,9 +298,9 @@ namespace cysaLin.Objects
                                 }
                                 // The body is parsed from the mail item's current HTML. The marker
                                 // of the removed template is then cut out of it.
-                                if (!parser.RemoveTemplate(tempEngine.TemplateMarker))
+                                if (!parser.RemoveTemplate(removedTemplate.TemplateMarker))
                                 {
-                                    Common.ShowError(string.Format(AddinResourceManager.GetString("msgfrmt_RemoveTemplateFailed"), tempEngine.Title));
+                                    Common.ShowError(string.Format(AddinResourceManager.GetString("msgfrmt_RemoveTemplateFailed"), removedTemplate.Title));
                                 }
                                 else
                                 {
@@ -358,17 +358,17 @@ namespace cysaLin.Objects
                     string sessionID = (string)removeSessionComboValues[selValue - 1];
                     if (sessionID != string.Empty)
                     {
-                        Template tempEngine = addedTemplates.GetByKey(sessionID);
-                        addedTemplates.Remove(tempEngine);
+                        Template removedTemplate = addedTemplates.GetByKey(sessionID);
+                        addedTemplates.Remove(removedTemplate);
 
                         if (Config.MailComposerConfigrationList.Count > 0)
                         {
                             MailComposerConfigration mailComposerConfigration = Config.MailComposerConfigrationList.Find(i => i.MailComposerGuid == this.ComposerGuid);
                             if (mailComposerConfigration != null)
                             {
-                                if (mailComposerConfigration.InsertedTemplatesList.Contains(tempEngine))
+                                if (mailComposerConfigration.InsertedTemplatesList.Contains(removedTemplate))
                                 {
-                                    mailComposerConfigration.InsertedTemplatesList.Remove(tempEngine);
+                                    mailComposerConfigration.InsertedTemplatesList.Remove(removedTemplate);
                                     // When the last inserted template is gone, the composer is
                                     // marked as having no template and the shared marker counter
                                     // is reset. The next insert then starts from the default
@@ -403,9 +403,9 @@ namespace cysaLin.Objects
                             }
                         }
 
-                        if (!parser.RemoveTemplate(tempEngine.TemplateMarker))
+                        if (!parser.RemoveTemplate(removedTemplate.TemplateMarker))
                         {
-                            Common.ShowError(string.Format(AddinResourceManager.GetString("msgfrmt_RemoveTemplateFailed"), tempEngine.Title));
+                            Common.ShowError(string.Format(AddinResourceManager.GetString("msgfrmt_RemoveTemplateFailed"), removedTemplate.Title));
                         }
                         else
                         {
@@ -479,12 +479,12 @@ namespace cysaLin.Objects
                 // always gets some markup and returns a marker.
                 html = "<Table ><tr> <td></Td></tr></Table>";
             }
-            int tempEngine = parser.InsertTemplate(html, false, false, false);
+            int marker = parser.InsertTemplate(html, false, false, false);
             Template temp = new Template();
             // Session_ID "0" tags this entry as the newsletter block rather than a real session,
             // so it has no entry in the remove combo.
             temp.Session_ID = "0";
-            temp.TemplateMarker = tempEngine;
+            temp.TemplateMarker = marker;
             temp.PreviewHTML = html;
             addedTemplates.Add(temp);
             if (Config.MailComposerConfigrationList.Count > 0)
@@ -562,7 +562,7 @@ namespace cysaLin.Objects
                             //Add selected contacts to Outlook
                             if (selectedContacts.Length > 0)
                             {
-                                AddSenders(selectedContacts);
+                                AddRecipients(selectedContacts);
 
                             }
                         }
@@ -963,7 +963,7 @@ namespace cysaLin.Objects
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Form_FormClose(object sender, FormClosedEventArgs e)
+        private void SelectVendorSessionWindow_FormClose(object sender, FormClosedEventArgs e)
         {
             try
             {

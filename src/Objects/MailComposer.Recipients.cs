@@ -109,7 +109,7 @@ namespace cysaLin.Objects
                             // Counts how many messages are in the current batch. The counter is
                             // shared by direct and group recipients, so batches can span both
                             // kinds.
-                            int DeferredMailBachCounter = 0;
+                            int deferredMailBatchCounter = 0;
 
                             foreach (Recipient r in mailItem.Recipients)
                             {
@@ -142,9 +142,9 @@ namespace cysaLin.Objects
                                         // before going on. With a bunch of 10 and an interval of
                                         // 5, recipient 11 waits 5 minutes (5 * 1000 * 60 = 300000
                                         // ms).
-                                        if (ThisAddIn.SendNow && ThisAddIn.DeferredMailBunch > 0 && DeferredMailBachCounter == ThisAddIn.DeferredMailBunch)
+                                        if (ThisAddIn.SendNow && ThisAddIn.DeferredMailBunch > 0 && deferredMailBatchCounter == ThisAddIn.DeferredMailBunch)
                                         {
-                                            DeferredMailBachCounter = 0;
+                                            deferredMailBatchCounter = 0;
                                             System.Threading.Thread.Sleep(ThisAddIn.DeferredMailInterval * 1000 * 60);
                                         }
 
@@ -160,9 +160,9 @@ namespace cysaLin.Objects
                                         // carries over to later template passes and later sends.
                                         if (!ThisAddIn.SendNow && ThisAddIn.DeferredMailBunch > 0)
                                         {
-                                            if (DeferredMailBachCounter == ThisAddIn.DeferredMailBunch)
+                                            if (deferredMailBatchCounter == ThisAddIn.DeferredMailBunch)
                                             {
-                                                DeferredMailBachCounter = 0;
+                                                deferredMailBatchCounter = 0;
                                                 ThisAddIn.DeferredTime = ThisAddIn.DeferredTime.AddMinutes(ThisAddIn.DeferredMailInterval);
                                             }
 
@@ -171,7 +171,7 @@ namespace cysaLin.Objects
 
                                         // The counter is incremented only after the checks above,
                                         // so the check that runs for recipient N+1 sees N.
-                                        DeferredMailBachCounter++;
+                                        deferredMailBatchCounter++;
 
                                         string BodyWithMergeData = GetMailMergeBody(email, oHTML, campaignParameters.ContactIdList.ToList<string>());
 
@@ -256,9 +256,9 @@ namespace cysaLin.Objects
                                             // fall inside a group.
                                             if (ThisAddIn.SendNow)
                                             {
-                                                if (ThisAddIn.DeferredMailBunch > 0 && DeferredMailBachCounter == ThisAddIn.DeferredMailBunch)
+                                                if (ThisAddIn.DeferredMailBunch > 0 && deferredMailBatchCounter == ThisAddIn.DeferredMailBunch)
                                                 {
-                                                    DeferredMailBachCounter = 0;
+                                                    deferredMailBatchCounter = 0;
                                                     System.Threading.Thread.Sleep(ThisAddIn.DeferredMailInterval * 1000 * 60);
                                                 }
 
@@ -270,16 +270,16 @@ namespace cysaLin.Objects
                                                 newMessage1.DeferredDeliveryTime = ThisAddIn.DeferredTime;
                                             if (!ThisAddIn.SendNow && ThisAddIn.DeferredMailBunch > 0)
                                             {
-                                                if (DeferredMailBachCounter == ThisAddIn.DeferredMailBunch)
+                                                if (deferredMailBatchCounter == ThisAddIn.DeferredMailBunch)
                                                 {
-                                                    DeferredMailBachCounter = 0;
+                                                    deferredMailBatchCounter = 0;
                                                     ThisAddIn.DeferredTime = ThisAddIn.DeferredTime.AddMinutes(ThisAddIn.DeferredMailInterval);
                                                 }
 
                                                 newMessage1.DeferredDeliveryTime = ThisAddIn.DeferredTime;
                                             }
 
-                                            DeferredMailBachCounter++;
+                                            deferredMailBatchCounter++;
 
                                             ((_MailItem)newMessage1).Send();
                                             newMessage1 = null;
@@ -449,19 +449,19 @@ namespace cysaLin.Objects
         {
             string subject = mailItem.Subject;
 
-            int lTemplateId = 0;
+            int templateCount = 0;
             // The count is formatted and parsed back, which gives the same value as
             // addedTemplates.Count.
-            int.TryParse(((int)addedTemplates.Count).ToString(), out lTemplateId);
-            string[] templateList = new string[lTemplateId];
+            int.TryParse(((int)addedTemplates.Count).ToString(), out templateCount);
+            string[] templateList = new string[templateCount];
             for (int itemforloop = 0; itemforloop < addedTemplates.Count; itemforloop++)
             {
                 if (isManualReseller)
                 {
                     // Manual-reseller session ids have the form "<id>#...", and only the part
                     // before '#' is stored.
-                    string[] vssGettemplatesessionid = addedTemplates[itemforloop].Session_ID.ToString().Split('#');
-                    templateList[itemforloop] = vssGettemplatesessionid[0].ToString();
+                    string[] sessionIdParts = addedTemplates[itemforloop].Session_ID.ToString().Split('#');
+                    templateList[itemforloop] = sessionIdParts[0].ToString();
                 }
                 else
                 {
@@ -483,7 +483,7 @@ namespace cysaLin.Objects
             // Signatures are encoded as "session|parentCompany" pairs joined by commas, for
             // example "12|3,14|3". If there is no signature, both this string and signatureId stay
             // empty or 0.
-            if (hasSingature && lastUsedSign != null)
+            if (hasSignature && lastUsedSign != null)
             {
                 if (lastUsedSign.Sessions.Length > 0)
                 {
@@ -606,7 +606,7 @@ namespace cysaLin.Objects
         /// Add recipient (after validation) into mail body windows.
         /// </summary>
         /// <param name="contactInfos"></param>
-        private void AddSenders(ContactInfo[] contactInfos)
+        private void AddRecipients(ContactInfo[] contactInfos)
         {
             // Each contact is added in the form "First Last <email>". With no usable name, the
             // form is "<email>".
@@ -625,7 +625,7 @@ namespace cysaLin.Objects
         /// <param name="last_Name">last name</param>
         /// <returns>formated full name</returns>
         /// <callsite>
-        /// AddSenders()
+        /// AddRecipients()
         /// GetRecipientString()
         /// </callsite>
         private string GetFullName(string first_Name, string last_Name)
@@ -651,7 +651,7 @@ namespace cysaLin.Objects
         /// <param name="email">email</param>
         /// <returns>formated emial details</returns>
         /// <callsite>
-        /// AddSenders()
+        /// AddRecipients()
         /// </callsite>
         private string GetRecipientString(string full_Name, string email)
         {
@@ -1148,10 +1148,10 @@ namespace cysaLin.Objects
                 tempURI = "params=" + Common.Encrypt(tempURI);
             }
 
-            string Url = String.Empty;
-            if (Common.Port != "80") Url = ":" + Common.Port;
+            string port = String.Empty;
+            if (Common.Port != "80") port = ":" + Common.Port;
 
-            tempURI = "http://www.mailpreview.example" + Url + "/mailHandler/detect.aspx?" + tempURI;
+            tempURI = "http://www.mailpreview.example" + port + "/mailHandler/detect.aspx?" + tempURI;
 
             return tempURI;
         }
@@ -1223,10 +1223,10 @@ namespace cysaLin.Objects
 
             tempURI += "&sessType=" + type;
 
-            string Url = String.Empty;
-            if (Common.Port != "80") Url = ":" + Common.Port;
+            string port = String.Empty;
+            if (Common.Port != "80") port = ":" + Common.Port;
 
-            tempURI = "http://www.mailpreview.example" + Url + "/mailHandler/detect.aspx?" + tempURI;
+            tempURI = "http://www.mailpreview.example" + port + "/mailHandler/detect.aspx?" + tempURI;
 
 
             return tempURI;

@@ -14,7 +14,7 @@ namespace cysaLin.Objects
         /// <summary>
         /// The manual reseller's vendor menu on the toolbar, before Help: a popup per vendor with
         /// a button per session; a button's DescriptionText is the session's key, which
-        /// submenupopupTest_Click inserts. The menu is built anew on each call.
+        /// submenupopup_Click inserts. The menu is built anew on each call.
         /// </summary>
         private void FillSessionManualMenuSection()
         {
@@ -56,7 +56,7 @@ namespace cysaLin.Objects
                         this.submenupopup.Style = MsoButtonStyle.msoButtonCaption;
                         this.submenupopup.Caption = Common.Dirty(((string)session.Value).Split('#')[0]);
                         this.submenupopup.DescriptionText = (string)session.Key;
-                        this.submenupopup.Click += new _CommandBarButtonEvents_ClickEventHandler(this.submenupopupTest_Click);
+                        this.submenupopup.Click += new _CommandBarButtonEvents_ClickEventHandler(this.submenupopup_Click);
                     }
                 }
             }
@@ -97,7 +97,7 @@ namespace cysaLin.Objects
             this.selectVendorSessionWindow = new SelectVendorSessionWindow();
             this.selectVendorSessionWindow.SessionSelected += this.SelectVendorSessionWindow_SessionSelected;
             this.selectVendorSessionWindow.DialogClose += this.SelectVendorSessionWindow_DialogClose;
-            this.selectVendorSessionWindow.FormClosed += this.Form_FormClose;
+            this.selectVendorSessionWindow.FormClosed += this.SelectVendorSessionWindow_FormClose;
             this.selectVendorSessionWindow.SetDataTreeViewDataSource(this._sessionVendorTransportPreList);
             this.selectVendorSessionWindow.Show();
         }

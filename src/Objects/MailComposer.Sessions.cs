@@ -633,7 +633,7 @@ namespace cysaLin.Objects
         /// </summary>
         private NewsLetterParameters SaveNewsLetterTrackingInfo(CampaignTemplatesDetail cItem)
         {
-            NewsLetterParameters f = null;
+            NewsLetterParameters newsLetterParameters = null;
             string subject = this.mailItem.Subject;
             string csvSession = string.Empty;
 
@@ -707,7 +707,7 @@ namespace cysaLin.Objects
                     {
                         // The tracking record combines the contact list, subject, newsletter HTML,
                         // session CSV and the To, Cc and Bcc lists.
-                        f = TrackingManager.SaveNewsLetterTrackingInfo(tsContactList, subject, this.GetNewsLetterHtml(), csvSession, toList, ccList, bccList, signatureId, string.Empty, campaignID, isMailmerge);
+                        newsLetterParameters = TrackingManager.SaveNewsLetterTrackingInfo(tsContactList, subject, this.GetNewsLetterHtml(), csvSession, toList, ccList, bccList, signatureId, string.Empty, campaignID, isMailmerge);
                     }
                 }
             }
@@ -718,7 +718,7 @@ namespace cysaLin.Objects
                 Common.SendExceptionEmail("SaveNewsLetterTrackingInfo", ex);
             }
 
-            return f;
+            return newsLetterParameters;
         }
         /// <summary>
         /// Get send mail contact list
@@ -731,13 +731,13 @@ namespace cysaLin.Objects
 
             // Entries have the form "contactId#email". Mail-merge contacts come first, followed by
             // expanded group members.
-            List<string> templi = new List<string>();
+            List<string> contactEntries = new List<string>();
 
             if (this.finalNodeSelectedMailmergeContact != null && this.finalNodeSelectedMailmergeContact.Count > 0)
             {
                 foreach (var item in this.finalNodeSelectedMailmergeContact)
                 {
-                    templi.Add(string.Format("{0}#{1}", item.Contact_ID, item.Email));
+                    contactEntries.Add(string.Format("{0}#{1}", item.Contact_ID, item.Email));
                 }
             }
 
@@ -745,11 +745,11 @@ namespace cysaLin.Objects
             {
                 foreach (ContactsRecordTransport item in this.GroupContactsRecordTransport)
                 {
-                    templi.Add(string.Format("{0}#{1}", item.Contact_ID, item.Email1));
+                    contactEntries.Add(string.Format("{0}#{1}", item.Contact_ID, item.Email1));
                 }
             }
 
-            contactList.ContactList = templi.ToArray();
+            contactList.ContactList = contactEntries.ToArray();
 
             contactList.CampaignTemplatesDetailInfo = this.GetTSCampaign(cItem);
             return contactList;
@@ -764,24 +764,24 @@ namespace cysaLin.Objects
         {
             // The two service proxies generate separate but identical types. Fields are copied one
             // by one to convert between them.
-            TrackingService.CampaignTemplatesDetail ntrackinglib = new TrackingService.CampaignTemplatesDetail();
+            TrackingService.CampaignTemplatesDetail trackingCampaign = new TrackingService.CampaignTemplatesDetail();
 
-            List<TrackingService.NewsLetterSession> sionsTrackjngList = new List<TrackingService.NewsLetterSession>();
-            ntrackinglib.CampaignTemplateID = cItem.CampaignTemplateID;
-            ntrackinglib.CampaignTemplateBody = cItem.CampaignTemplateBody;
-            ntrackinglib.CampaignTemplateSubject = cItem.CampaignTemplateSubject;
-            ntrackinglib.CampaignTemplateTitle = cItem.CampaignTemplateTitle;
-            foreach (NewsLetterSession sionsList in cItem.Sessions)
+            List<TrackingService.NewsLetterSession> trackingSessions = new List<TrackingService.NewsLetterSession>();
+            trackingCampaign.CampaignTemplateID = cItem.CampaignTemplateID;
+            trackingCampaign.CampaignTemplateBody = cItem.CampaignTemplateBody;
+            trackingCampaign.CampaignTemplateSubject = cItem.CampaignTemplateSubject;
+            trackingCampaign.CampaignTemplateTitle = cItem.CampaignTemplateTitle;
+            foreach (NewsLetterSession session in cItem.Sessions)
             {
                 TrackingService.NewsLetterSession sessiondetail = new TrackingService.NewsLetterSession();
-                sessiondetail.SessionID = sionsList.SessionID;
-                sessiondetail.ParentCompanyID = sionsList.ParentCompanyID;
-                sessiondetail.ParamType = sionsList.ParamType;
-                sionsTrackjngList.Add(sessiondetail);
+                sessiondetail.SessionID = session.SessionID;
+                sessiondetail.ParentCompanyID = session.ParentCompanyID;
+                sessiondetail.ParamType = session.ParamType;
+                trackingSessions.Add(sessiondetail);
             }
 
-            ntrackinglib.Sessions = sionsTrackjngList.ToArray();
-            return ntrackinglib;
+            trackingCampaign.Sessions = trackingSessions.ToArray();
+            return trackingCampaign;
         }
 
         /// <summary>
@@ -793,23 +793,23 @@ namespace cysaLin.Objects
         {
             // This is the reverse of GetTSCampaign and copies the same fields and sessions back
             // into the campaign service type.
-            CampaignTemplatesDetail ninclib = new CampaignTemplatesDetail();
-            List<NewsLetterSession> sionsIncList = new List<NewsLetterSession>();
-            ninclib.CampaignTemplateID = cItem.CampaignTemplateID;
-            ninclib.CampaignTemplateBody = cItem.CampaignTemplateBody;
-            ninclib.CampaignTemplateSubject = cItem.CampaignTemplateSubject;
-            ninclib.CampaignTemplateTitle = cItem.CampaignTemplateTitle;
-            foreach (TrackingService.NewsLetterSession sionsList in cItem.Sessions)
+            CampaignTemplatesDetail campaign = new CampaignTemplatesDetail();
+            List<NewsLetterSession> sessions = new List<NewsLetterSession>();
+            campaign.CampaignTemplateID = cItem.CampaignTemplateID;
+            campaign.CampaignTemplateBody = cItem.CampaignTemplateBody;
+            campaign.CampaignTemplateSubject = cItem.CampaignTemplateSubject;
+            campaign.CampaignTemplateTitle = cItem.CampaignTemplateTitle;
+            foreach (TrackingService.NewsLetterSession session in cItem.Sessions)
             {
                 NewsLetterSession sessiondetail = new NewsLetterSession();
-                sessiondetail.SessionID = sionsList.SessionID;
-                sessiondetail.ParentCompanyID = sionsList.ParentCompanyID;
-                sessiondetail.ParamType = sionsList.ParamType;
-                sionsIncList.Add(sessiondetail);
+                sessiondetail.SessionID = session.SessionID;
+                sessiondetail.ParentCompanyID = session.ParentCompanyID;
+                sessiondetail.ParamType = session.ParamType;
+                sessions.Add(sessiondetail);
             }
 
-            ninclib.Sessions = sionsIncList.ToArray();
-            return ninclib;
+            campaign.Sessions = sessions.ToArray();
+            return campaign;
         }
     }
 }

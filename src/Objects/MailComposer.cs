@@ -203,7 +203,7 @@ namespace cysaLin.Objects
         private HtmlParser tempParser;
         private cysaLin.SignatureService.UserSignature uLastSign;
         private bool isReply;
-        private bool isInsetSignCase;
+        private bool isInsertSignCase;
         private cysaLin.SignatureService.UserSignature lastUsedSign;
 
         private CommandBarButton btnLogo;
@@ -478,7 +478,7 @@ namespace cysaLin.Objects
 
         private SignatureService.UserSignature uSign;
 
-        private bool hasSingature;
+        private bool hasSignature;
 
         /// <summary>
         /// Keeps track of mailmerge contacts in the selected mailmerge template(s)
@@ -540,7 +540,7 @@ namespace cysaLin.Objects
 
         private IEnumerable<SessionTransport> tempSelectedVendorSessions;
 
-        private IEnumerable<SessionTransportForReseller> tempTelectedReslleSessions;
+        private IEnumerable<SessionTransportForReseller> tempSelectedResellerSessions;
 
         private CampaignTemplatesDetail tempSelectedCampaignTemplate;
 
@@ -865,7 +865,7 @@ namespace cysaLin.Objects
         }
 
         /// <summary>
-        /// This adds the signature banner only once per composer, because hasSingature blocks any
+        /// This adds the signature banner only once per composer, because hasSignature blocks any
         /// repeat. It does nothing when the IncludeSignatureBanner setting is off.
         /// </summary>
         public void AddSignatureMarker(bool isSignatureActive = true)
@@ -876,7 +876,7 @@ namespace cysaLin.Objects
             Properties.Settings.Default.Reload();
             if (!Properties.Settings.Default.IncludeSignatureBanner)
                 return;
-            if (hasSingature)
+            if (hasSignature)
                 return;
             string body = store.GetContent(true);
             body = Common.CleanWiredCharacter(body);
@@ -896,7 +896,7 @@ namespace cysaLin.Objects
             // its link below.
             if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() > 0)
             {
-                hasSingature = true;
+                hasSignature = true;
 
                 // The marker is added before the signature is inserted, because InsertNewSignature
                 // and InsertSignatureQuote insert at that marker.
@@ -997,14 +997,14 @@ namespace cysaLin.Objects
         }
 
         /// <summary>
-        /// isInsetSignCase is true only while ReplaceSignature runs. The worker thread reads it, so
+        /// isInsertSignCase is true only while ReplaceSignature runs. The worker thread reads it, so
         /// in insert mode it skips the fallback removal of the non-reply signature.
         /// </summary>
         public void InsertSignature(SignatureService.UserSignature uSign, bool isReply = false)
         {
-            isInsetSignCase = true;
+            isInsertSignCase = true;
             ReplaceSignature(uSign, isReply);
-            isInsetSignCase = false;
+            isInsertSignCase = false;
         }
 
         public void RemoveSignature(bool isReply = false)
@@ -1079,15 +1079,15 @@ namespace cysaLin.Objects
 
                 // The non-reply removal is tried as a fallback only when it is not an insert. The
                 // reset on the next line runs only inside that branch.
-                if (!pr.RemoveSignature(isreply) && !isInsetSignCase)
+                if (!pr.RemoveSignature(isreply) && !isInsertSignCase)
                 {
                     pr.RemoveSignature(false);
-                    isInsetSignCase = false;
+                    isInsertSignCase = false;
                 }
 
                 if (uSign != null && !string.IsNullOrEmpty(uSign.SignatureText) && uSign.Sessions.Count() > 0)
                 {
-                    hasSingature = true;
+                    hasSignature = true;
 
                     // A fixed empty spacer table with the id sign_template_1000 is always appended
                     // after the signature text, whose first session's placeholder becomes its
@@ -1276,7 +1276,7 @@ namespace cysaLin.Objects
             }
         }
 
-        public void submenupopupTest_Click(CommandBarButton ctrl, ref bool CancelDefaulta)
+        public void submenupopup_Click(CommandBarButton ctrl, ref bool CancelDefaulta)
         {
             try
             {
@@ -1292,7 +1292,7 @@ namespace cysaLin.Objects
 
                     this.AddSession(strsess);
                     OpenUrisessionID = sessid;
-                    ApplicationLog.Add(this, LogSource.Method, "SessionSelected " + sessid + " on submenupopupTest_Click() ");
+                    ApplicationLog.Add(this, LogSource.Method, "SessionSelected " + sessid + " on submenupopup_Click() ");
                 }
                 // Manual resellers get their session menu rebuilt after every click; regular
                 // resellers get no action.

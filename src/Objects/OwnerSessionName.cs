@@ -21,8 +21,8 @@ namespace cysaLin.Objects
         /// These are static, so the owner company name and ID are shared process-wide and readable
         /// before Instance is first used. Until set, they are null and 0.
         /// </summary>
-        private static string ownerparenComapnyName;
-        private static int ownerparenComapnyID;
+        private static string ownerParentCompanyName;
+        private static int ownerParentCompanyID;
 
         private static OwnerSessionName instance;
 
@@ -62,11 +62,11 @@ namespace cysaLin.Objects
         {
             get
             {
-                return ownerparenComapnyName;
+                return ownerParentCompanyName;
             }
             set
             {
-                ownerparenComapnyName = value;
+                ownerParentCompanyName = value;
             }
         }
 
@@ -75,11 +75,11 @@ namespace cysaLin.Objects
         {
             get
             {
-                return ownerparenComapnyID;
+                return ownerParentCompanyID;
             }
             set
             {
-                ownerparenComapnyID = value;
+                ownerParentCompanyID = value;
             }
         }
 

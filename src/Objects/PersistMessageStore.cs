@@ -35,16 +35,16 @@ namespace cysaLin.Objects
 
             // The folder key is the composer's hash code, so two stores for the same composer
             // share one folder, and unrelated objects can collide on the same number.
-            string keySubject = mailComposer.GetHashCode().ToString();
-            this.documentTagFindname = keySubject.ToString();
+            string storeKey = mailComposer.GetHashCode().ToString();
+            this.documentTagFindname = storeKey.ToString();
 
-            this.documentStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject;
+            this.documentStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + storeKey;
             // The working folder is not created here; CopyDirectory creates it on the first save.
-            this.documentWorkingStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject + "_working";                                   
+            this.documentWorkingStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + storeKey + "_working";                                   
 
             if (!Directory.Exists(documentStorePath)) Directory.CreateDirectory(documentStorePath);
-            this.originalFilename = documentStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
-            this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
+            this.originalFilename = documentStorePath + Path.DirectorySeparatorChar + storeKey + ".htm";
+            this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + storeKey + ".htm";
 
             SaveDocument(document);
         }
@@ -55,15 +55,15 @@ namespace cysaLin.Objects
 
             // The paths follow from the mail either way; only with isCreate is the store's folder
             // created here.
-            string keySubject = oMail.GetHashCode().ToString();
-            this.documentTagFindname = keySubject.ToString();                
+            string storeKey = oMail.GetHashCode().ToString();
+            this.documentTagFindname = storeKey.ToString();                
 
-            this.documentStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject;
-            this.documentWorkingStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + keySubject + "_working";                                                 
+            this.documentStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + storeKey;
+            this.documentWorkingStorePath = PersistMessageStore.StorePath + Path.DirectorySeparatorChar + storeKey + "_working";                                                 
 
             if (isCreate && !Directory.Exists(documentStorePath)) Directory.CreateDirectory(documentStorePath);
-            this.originalFilename = documentStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
-            this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + keySubject + ".htm";
+            this.originalFilename = documentStorePath + Path.DirectorySeparatorChar + storeKey + ".htm";
+            this.workingFilename = documentWorkingStorePath + Path.DirectorySeparatorChar + storeKey + ".htm";
 
             // With no composer here, SaveDocument saves the mail's document.
             SaveDocument(document);
@@ -170,18 +170,18 @@ namespace cysaLin.Objects
             if (File.Exists(destination))
                 File.Delete(destination);
 
-            FileStream sourceSteeam = null;
+            FileStream sourceStream = null;
             FileStream destinationStream = null;
             try
             {
                 int bufferSize = 1024 * 10;
                 byte[] buffer = new byte[bufferSize];
-                sourceSteeam = File.OpenRead(source);
+                sourceStream = File.OpenRead(source);
                 destinationStream = File.Create(destination);
                 int realSize = 0;
                 do
                 {
-                    realSize = sourceSteeam.Read(buffer, 0, bufferSize);
+                    realSize = sourceStream.Read(buffer, 0, bufferSize);
                     if (realSize > 0)
                         destinationStream.Write(buffer, 0, realSize);
                 } while (realSize == bufferSize);
@@ -191,7 +191,7 @@ namespace cysaLin.Objects
             catch { throw; }
             finally
             {
-                if (sourceSteeam != null) sourceSteeam.Close();
+                if (sourceStream != null) sourceStream.Close();
                 if (destinationStream != null) { destinationStream.Flush(); destinationStream.Close(); }
             }
         }

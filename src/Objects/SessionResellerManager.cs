@@ -126,14 +126,14 @@ namespace cysaLin.Objects
 
             // Joins the keys with commas, so "45" and "46" give "45,46" in Hashtable order; with
             // no keys the string is empty.
-            string sessions = "";
+            string sessionIds = "";
             foreach (DictionaryEntry str in sessionsInternalData)
             {
-                if (sessions != "")
+                if (sessionIds != "")
                 {
-                    sessions = sessions + ",";
+                    sessionIds = sessionIds + ",";
                 }
-                sessions = sessions + str.Key.ToString();
+                sessionIds = sessionIds + str.Key.ToString();
             }
 
             net.solvomex.www.SessionsService service = new cysaLin.net.solvomex.www.SessionsService();
@@ -148,7 +148,7 @@ namespace cysaLin.Objects
                 if (LoginManager.Instance.IsReseller)
                 {
                     slist = webRequest.PerformRequest(service, "GetMultipleSessionsInternalDetails",
-                        new object[] { LoginManager.Instance.LoginSession_ID, sessions }) as net.solvomex.www.SessionInternalDetails[];
+                        new object[] { LoginManager.Instance.LoginSession_ID, sessionIds }) as net.solvomex.www.SessionInternalDetails[];
                 }
             }
             catch (CanceledByUserException)

@@ -103,8 +103,8 @@ namespace cysaLin.Objects
             ApplicationLog.AddFlat(this, LogSource.Method, "Enter SessionsManager.LoadSessionListFromWebservice()");
             sessions.Clear();
 
-            SessionsService.SessionsService list = new SessionsService.SessionsService();
-            list.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
+            SessionsService.SessionsService service = new SessionsService.SessionsService();
+            service.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
 
             WebRequestManager request = new WebRequestManager(AddinResourceManager.GetString("title_LoadingSessions"));
             SessionTransport[] s = null;
@@ -112,7 +112,7 @@ namespace cysaLin.Objects
             {
                 // A user cancel is swallowed and leaves s null. That gives empty lists with no
                 // error shown.
-                s = request.PerformRequest(list, "GetAllSessionsForSolvoMex", LoginManager.Instance.LoginSession_ID) as SessionTransport[];
+                s = request.PerformRequest(service, "GetAllSessionsForSolvoMex", LoginManager.Instance.LoginSession_ID) as SessionTransport[];
             }
             catch (CanceledByUserException)
             {
@@ -150,14 +150,14 @@ namespace cysaLin.Objects
             ApplicationLog.Add(this, LogSource.Method, "Enter SessionsManager.LoadSessionTemplateFromWebService()");
             ApplicationLog.AddFlat(this, LogSource.Method, "Enter SessionsManager.LoadSessionTemplateFromWebService()");
 
-            SessionsService.SessionsService list = new SessionsService.SessionsService();
-            list.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
+            SessionsService.SessionsService service = new SessionsService.SessionsService();
+            service.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
 
             WebRequestManager request = new WebRequestManager(parent, AddinResourceManager.GetString("title_LoadingTemplate"));
             string template = null;
             try
             {
-                template = request.PerformRequest(list, "GetSessionTemplate", LoginManager.Instance.LoginSession_ID, session_ID) as string;
+                template = request.PerformRequest(service, "GetSessionTemplate", LoginManager.Instance.LoginSession_ID, session_ID) as string;
             }
             catch (CanceledByUserException)
             {
@@ -180,13 +180,13 @@ namespace cysaLin.Objects
         /// </summary>
         public bool isEmptySession(string sessionCode)
         {
-            bool founded = false;
+            bool found = false;
 
             if (!(String.IsNullOrEmpty(sessionCode)) && (sessionCode.Contains("Empty")))
             {
-                founded = true;
+                found = true;
             }
-            return founded;
+            return found;
         }
 
         /// <summary>

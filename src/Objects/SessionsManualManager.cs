@@ -97,8 +97,8 @@ namespace cysaLin.Objects
             ApplicationLog.AddFlat(this, LogSource.Method, "Enter SessionsManualManager.LoadSessionListFromWebservice()");
             sessions.Clear();
 
-            SessionsService.SessionsService list = new SessionsService.SessionsService();
-            list.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
+            SessionsService.SessionsService service = new SessionsService.SessionsService();
+            service.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
 
             WebRequestManager request = new WebRequestManager(AddinResourceManager.GetString("title_LoadingSessions"));
             SessionTransPortForManualReseller[] s = null;
@@ -108,7 +108,7 @@ namespace cysaLin.Objects
                 // lists stay empty.
                 if (LoginManager.Instance.IsManualReseller)
                 {
-                    s = request.PerformRequest(list, "GetAllManualResellerSessionsForSolvoMex", LoginManager.Instance.LoginSession_ID) as SessionTransPortForManualReseller[];
+                    s = request.PerformRequest(service, "GetAllManualResellerSessionsForSolvoMex", LoginManager.Instance.LoginSession_ID) as SessionTransPortForManualReseller[];
                 }
             }
             catch (CanceledByUserException)
@@ -155,14 +155,14 @@ namespace cysaLin.Objects
             ApplicationLog.Add(this, LogSource.Method, "Enter SessionsManualManager.LoadSessionTemplateFromWebService()");
             ApplicationLog.AddFlat(this, LogSource.Method, "Enter SessionsManualManager.LoadSessionTemplateFromWebService()");
 
-            SessionsService.SessionsService list = new SessionsService.SessionsService();
-            list.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
+            SessionsService.SessionsService service = new SessionsService.SessionsService();
+            service.Url = Settings.Default.BASE_URL + Settings.Default.URL_SessionsService;
 
             WebRequestManager request = new WebRequestManager(parent, AddinResourceManager.GetString("title_LoadingTemplate"));
             string template = null;
             try
             {
-                template = request.PerformRequest(list, "GetSessionTemplate", LoginManager.Instance.LoginSession_ID, session_ID) as string;
+                template = request.PerformRequest(service, "GetSessionTemplate", LoginManager.Instance.LoginSession_ID, session_ID) as string;
             }
             catch (CanceledByUserException)
             {
@@ -184,13 +184,13 @@ namespace cysaLin.Objects
 
         public bool isEmptySession(string sessionCode)
         {
-            bool founded = false;
+            bool found = false;
 
             if (!(String.IsNullOrEmpty(sessionCode)) && (sessionCode.Contains("Empty")))
             {
-                founded = true;
+                found = true;
             }
-            return founded;
+            return found;
         }
         /// <summary>
         /// Clears the previous list before replacing it. Any list a caller kept from an earlier
@@ -315,16 +315,16 @@ namespace cysaLin.Objects
             int sessionId = 0;
 
             // Text after the first '=', cut at the first '_'.
-            string[] sessioniD = session_ID.Split('=')[1].Split('_');
+            string[] sessionIdParts = session_ID.Split('=')[1].Split('_');
             if (LoginManager.Instance.IsManualReseller)
             {
                 // Reseller ids carry a "#vendor" suffix, which is removed before parsing. Example:
                 // "3=45#7_a" gives 45.
-                sessionId = Common.String2Int32(sessioniD[0].Split('#')[0]);
+                sessionId = Common.String2Int32(sessionIdParts[0].Split('#')[0]);
             }
             else
             {
-                sessionId = Common.String2Int32(sessioniD[0]);
+                sessionId = Common.String2Int32(sessionIdParts[0]);
             }
             return GetSessionTemplateHTML(parent, sessionId);
         }

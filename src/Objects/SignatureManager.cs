@@ -14,7 +14,7 @@ namespace cysaLin.Objects
         private static SignatureManager instance;
 
         UserSignature uSignature;
-        UserSignature userLasetSelectedSignature;
+        UserSignature userLastSelectedSignature;
         bool isUserHasMultiSignBanner;
         List<UserSignature> uMultiSignBannerList;
         List<UserSignature> uMultiSignBannerListCopy;
@@ -80,16 +80,16 @@ namespace cysaLin.Objects
         public string LoadSimpleSignatureFromService()
         {
             string htmlSignature = string.Empty;
-            ReturnSignature returnsignaureService = new ReturnSignature();
+            ReturnSignature signatureService = new ReturnSignature();
             // The URL is rebuilt from the settings on every call, so a changed BASE_URL takes
             // effect on the next request.
-            returnsignaureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
+            signatureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
 
             WebRequestManager webRequest = new WebRequestManager();    
             try
             {
                 // If the user cancels, an empty string is returned instead of null.
-                htmlSignature = webRequest.PerformRequest(returnsignaureService, "GetHtmlSignature", new object[] { LoginManager.Instance.LoginSession_ID }) as string;
+                htmlSignature = webRequest.PerformRequest(signatureService, "GetHtmlSignature", new object[] { LoginManager.Instance.LoginSession_ID }) as string;
             }
             catch (CanceledByUserException)
             {
@@ -108,8 +108,8 @@ namespace cysaLin.Objects
         /// </summary>
         public void LoadUserSignatureFromWebService()
         {
-            ReturnSignature returnsignaureService = new ReturnSignature();
-            returnsignaureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
+            ReturnSignature signatureService = new ReturnSignature();
+            signatureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
 
             WebRequestManager webRequest = new WebRequestManager();
             try
@@ -117,7 +117,7 @@ namespace cysaLin.Objects
                 // If the user cancels, uSignature keeps its previous value, which is null on the
                 // first load.
                 uSignature = webRequest.PerformRequestWithoutMsg(
-                                returnsignaureService,
+                                signatureService,
                                 "GetSignatureByUserSession",
                                 new object[] { LoginManager.Instance.LoginSession_ID }) as UserSignature;
             }
@@ -146,19 +146,19 @@ namespace cysaLin.Objects
             UserSignature[] uArray = null; 
             UserSignature[] uCopyArray = null;
 
-            ReturnSignature returnsignaureService = new ReturnSignature();
-            returnsignaureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
+            ReturnSignature signatureService = new ReturnSignature();
+            signatureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
 
             WebRequestManager webRequest = new WebRequestManager();            
             try
             {
-                uArray = webRequest.PerformRequestWithoutMsg(returnsignaureService, "GetAllHtmlSignatureByUserId", 
+                uArray = webRequest.PerformRequestWithoutMsg(signatureService, "GetAllHtmlSignatureByUserId", 
                     new object[] { LoginManager.Instance.LoginSession_ID }) as UserSignature[];
                 
                 // The same request is sent a second time so that the copy list holds its own set
                 // of UserSignature objects. Changes made through one list then never show up in
                 // the other.
-                uCopyArray = webRequest.PerformRequestWithoutMsg(returnsignaureService, "GetAllHtmlSignatureByUserId",
+                uCopyArray = webRequest.PerformRequestWithoutMsg(signatureService, "GetAllHtmlSignatureByUserId",
                     new object[] { LoginManager.Instance.LoginSession_ID }) as UserSignature[];
 
                 // A null or empty answer leaves both lists empty, because they were cleared on
@@ -189,15 +189,15 @@ namespace cysaLin.Objects
         /// </summary>
         public void LoadUserLastSelectedSignatureBannerFromWebService()
         {
-            ReturnSignature returnsignaureService = new ReturnSignature();
-            returnsignaureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
+            ReturnSignature signatureService = new ReturnSignature();
+            signatureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
 
             WebRequestManager webRequest = new WebRequestManager();            
             try
             {
                 // If the user cancels, the earlier selection is kept, or null if none was loaded
                 // yet.
-                userLasetSelectedSignature = webRequest.PerformRequestWithoutMsg(returnsignaureService, "GetUserLastSelectedSignature",
+                userLastSelectedSignature = webRequest.PerformRequestWithoutMsg(signatureService, "GetUserLastSelectedSignature",
                     new object[] { LoginManager.Instance.LoginSession_ID }) as UserSignature;
             }
             catch (CanceledByUserException)
@@ -211,16 +211,16 @@ namespace cysaLin.Objects
         
         public void SaveSelectedSignatureBanner(int signBannerId)
         {
-            ReturnSignature returnsignaureService = new ReturnSignature();
-            returnsignaureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
+            ReturnSignature signatureService = new ReturnSignature();
+            signatureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
 
             WebRequestManager webRequest = new WebRequestManager();            
             try
             {
                 // The service stores signBannerId as the user's last choice. The local
-                // userLasetSelectedSignature is not changed here, so call
+                // userLastSelectedSignature is not changed here, so call
                 // LoadUserLastSelectedSignatureBannerFromWebService to refresh it.
-                webRequest.PerformRequestWithoutMsg(returnsignaureService, "SaveUserLastSelectedSignature", 
+                webRequest.PerformRequestWithoutMsg(signatureService, "SaveUserLastSelectedSignature", 
                     new object[] { LoginManager.Instance.LoginSession_ID, signBannerId});
             }
             catch (CanceledByUserException)
@@ -237,8 +237,8 @@ namespace cysaLin.Objects
         /// </summary>
         public bool IsUserHasMultipleSignatures()
         {
-            ReturnSignature returnsignaureService = new ReturnSignature();
-            returnsignaureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
+            ReturnSignature signatureService = new ReturnSignature();
+            signatureService.Url = Settings.Default.BASE_URL + Settings.Default.URL_ReturnSignature;
 
             WebRequestManager webRequest = new WebRequestManager();
             try
@@ -246,7 +246,7 @@ namespace cysaLin.Objects
                 // The result is also stored in the field, so IsUserHasMultiSignBanner reflects the
                 // latest check. If the user cancels, the earlier value stays, which is false
                 // before the first successful call.
-                isUserHasMultiSignBanner = (bool)webRequest.PerformRequestWithoutMsg(returnsignaureService, "IsUserHasMultipleSignatures",
+                isUserHasMultiSignBanner = (bool)webRequest.PerformRequestWithoutMsg(signatureService, "IsUserHasMultipleSignatures",
                     new object[] { LoginManager.Instance.LoginSession_ID });
             }
             catch (CanceledByUserException)
@@ -262,7 +262,7 @@ namespace cysaLin.Objects
 
         public UserSignature UserLastSelectedSignature
         {
-            get { return userLasetSelectedSignature; }
+            get { return userLastSelectedSignature; }
         }
 
         public UserSignature UserCurrentSignature
