@@ -154,13 +154,12 @@ namespace cysaLin.Objects
 
         public List<SessionsService.ContentCategory> SortCategoryListByOptionOrder(List<SessionsService.ContentCategory> aList)
         {
-            List<SessionsService.ContentCategory> sortedList2 = aList;
             // Compares as integers, so 9 sorts before 10.
             aList.Sort(delegate(SessionsService.ContentCategory c1, SessionsService.ContentCategory c2) 
             { 
                 return Convert.ToInt32(c1.Option_ID).CompareTo(Convert.ToInt32(c2.Option_ID)); 
             });
-            return sortedList2; 
+            return aList; 
         }
 
         public ContentCategoryList CategoriesList

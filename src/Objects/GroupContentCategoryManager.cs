@@ -166,21 +166,17 @@ namespace cysaLin.Objects
                 return (item.GroupCategoryId == Convert.ToInt32(groupCategoryId));
             }).ContentCategories;
 
-            var d = c.ToList();
-
-            return d;
+            return c.ToList();
         }
         public List<ContentCategory> SortCategoryListByOptionOrder(List<ContentCategory> aList)
         {
-            var caList = aList;
-
             // This sorts in place and returns the same list instance.
             aList.Sort(delegate(ContentCategory c1, ContentCategory c2)
                 {
                     return Convert.ToInt32(c1.Option_ID).CompareTo(Convert.ToInt32(c2.Option_ID));
                 });
 
-            return caList;
+            return aList;
         }
 
         public GroupContentCategoryList GroupCategoriesList

@@ -349,13 +349,12 @@ namespace cysaLin.Objects
         {
             try
             {
-                int selValue = indexValue;
                 // Same indexing as the combo: indexValue 2 or more points to a session, and the id
                 // is at indexValue - 1. Unlike removeSessionFromDdl, the combo item itself is not
                 // removed here.
                 if (indexValue > 1)
                 {
-                    string sessionID = (string)removeSessionComboValues[selValue - 1];
+                    string sessionID = (string)removeSessionComboValues[indexValue - 1];
                     if (sessionID != string.Empty)
                     {
                         Template removedTemplate = addedTemplates.GetByKey(sessionID);
@@ -728,7 +727,6 @@ namespace cysaLin.Objects
                 {
                     backupSessionVendorTransportList = _sessionVendorTransportList;
                 }
-                _sessionVendorTransportList = new List<SessionTransport>();
                 _sessionVendorTransportList = e.SessionItemList;
 
                 // Only a non-empty selection is cached and saved into this composer's
@@ -736,7 +734,6 @@ namespace cysaLin.Objects
                 // selection as it was.
                 if (_sessionVendorTransportList != null && _sessionVendorTransportList.Count > 0)
                 {
-                    _sessionVendorTransportPreList = new List<SessionTransport>();
                     _sessionVendorTransportPreList = _sessionVendorTransportList;
                     if (Config.MailComposerConfigrationList.Count > 0)
                     {
@@ -813,12 +810,10 @@ namespace cysaLin.Objects
                 {
                     backupSessionTransportList = _sessionTransportList;
                 }
-                _sessionTransportList = new List<SessionTransportForReseller>();
                 _sessionTransportList = e.SessionItemList;
 
                 if (_sessionTransportList != null && _sessionTransportList.Count > 0)
                 {
-                    _sessionTransportPreList = new List<SessionTransportForReseller>();
                     _sessionTransportPreList = _sessionTransportList;
                     if (Config.MailComposerConfigrationList.Count > 0)
                     {

@@ -293,8 +293,7 @@ namespace cysaLin.Objects
                             // The summary goes to the logged-in user and lists only direct
                             // recipients. ctr restarts at 1 for each of the two sections.
                             string StatusMessage = "Here is the summary<br>\n<BR>\n";
-                            int ctr = 0;
-                            ctr = 1;
+                            int ctr = 1;
 
                             StatusMessage += "<B>Preview Links Found For Following Contacts, No Demo Mail Was Sent To Them. Please Try Again</B><BR>\n";
                             if (noPreviewCreated.Count == 0)
@@ -347,7 +346,7 @@ namespace cysaLin.Objects
                     // Clear data
                     if (Config.MailComposerConfigrationList.Count > 0 && Config.QueueMailComposerIds.Count > 0)
                     {
-                        Guid guid = (Guid)Config.QueueMailComposerIds.Peek();
+                        Guid guid = Config.QueueMailComposerIds.Peek();
                         if (guid == ComposerGuid)
                         {
                             MailComposerConfigration mailComposerConfigration = Config.MailComposerConfigrationList.Find(i => { return i.MailComposerGuid == guid; });
@@ -452,7 +451,7 @@ namespace cysaLin.Objects
             int templateCount = 0;
             // The count is formatted and parsed back, which gives the same value as
             // addedTemplates.Count.
-            int.TryParse(((int)addedTemplates.Count).ToString(), out templateCount);
+            int.TryParse(addedTemplates.Count.ToString(), out templateCount);
             string[] templateList = new string[templateCount];
             for (int itemforloop = 0; itemforloop < addedTemplates.Count; itemforloop++)
             {
@@ -813,7 +812,7 @@ namespace cysaLin.Objects
                         }
                         catch (System.Exception ex)
                         {
-                            ApplicationLog.AddFlat((object)null, LogSource.Method, "Error from method AddContactToDatabase() Error: " + ex.Message);
+                            ApplicationLog.AddFlat(null, LogSource.Method, "Error from method AddContactToDatabase() Error: " + ex.Message);
                         }
                         if (!checkDetails)
                         {
@@ -1006,7 +1005,7 @@ namespace cysaLin.Objects
                 }
                 catch (System.Exception ex)
                 {
-                    ApplicationLog.AddFlat((object)null, LogSource.Method, "Error from method AddUnknownContactToDatabase() Error: " + ex.Message);
+                    ApplicationLog.AddFlat(null, LogSource.Method, "Error from method AddUnknownContactToDatabase() Error: " + ex.Message);
                 }
                 // Same name and company fallback from the address as in AddContactToDatabase.
                 if (!checkDetails)
@@ -1121,12 +1120,11 @@ namespace cysaLin.Objects
         /// </summary>
         public string BuildPreviewNewsLetterURI(int sessionId)
         {
-            int parentId = LoginManager.Instance.ParentCompany_ID;
             string tempURI = string.Empty;
             if (LoginManager.Instance.IsReseller)
             {
                 tempURI += "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
-                    + "&cid=" + 420.ToString()
+                    + "&cid=" + Common.AnonymousContact_ID.ToString()
                     + "&uid=" + LoginManager.Instance.User_ID.ToString()
                     + "&promotion_id=" + LoginManager.Instance.DefaultPromotion_ID.ToString()
                     + "&Reseller_ID=" + LoginManager.Instance.Reseller_ID.ToString()
@@ -1140,7 +1138,7 @@ namespace cysaLin.Objects
             {
                 tempURI +=
                     "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
-                    + "&cid=" + 420.ToString()
+                    + "&cid=" + Common.AnonymousContact_ID.ToString()
                     + "&uid=" + LoginManager.Instance.User_ID.ToString()
                     + "&promotion_id=" + LoginManager.Instance.DefaultPromotion_ID.ToString()
                     + "&sessID=" + sessionId.ToString() + "&sentMailId=0";
@@ -1181,8 +1179,6 @@ namespace cysaLin.Objects
                 type = sessionIDSplit[1];
             }
 
-            int pcId = LoginManager.Instance.ParentCompany_ID;
-
             string tempURI = string.Empty;
             // Manual reseller is checked before reseller, so a manual-reseller login never gets
             // Reseller_ID. sessType is added outside the encrypted params.
@@ -1190,7 +1186,7 @@ namespace cysaLin.Objects
             {
                 tempURI +=
                     "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
-                    + "&cid=" + 420.ToString()
+                    + "&cid=" + Common.AnonymousContact_ID.ToString()
                     + "&uid=" + LoginManager.Instance.User_ID.ToString()
                     + "&promotion_id=" + LoginManager.Instance.DefaultPromotion_ID.ToString()
                     + "&sessID=" + sessionId.ToString() + "&sentMailId=0";
@@ -1201,7 +1197,7 @@ namespace cysaLin.Objects
             {
                 tempURI +=
                     "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
-                    + "&cid=" + 420.ToString()
+                    + "&cid=" + Common.AnonymousContact_ID.ToString()
                     + "&uid=" + LoginManager.Instance.User_ID.ToString()
                     + "&promotion_id=" + LoginManager.Instance.DefaultPromotion_ID.ToString()
                     + "&Reseller_ID=" + LoginManager.Instance.Reseller_ID.ToString()
@@ -1213,7 +1209,7 @@ namespace cysaLin.Objects
             {
                 tempURI +=
                     "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
-                    + "&cid=" + 420.ToString()
+                    + "&cid=" + Common.AnonymousContact_ID.ToString()
                     + "&uid=" + LoginManager.Instance.User_ID.ToString()
                     + "&promotion_id=" + LoginManager.Instance.DefaultPromotion_ID.ToString()
                     + "&sessID=" + sessionId.ToString() + "&sentMailId=0";

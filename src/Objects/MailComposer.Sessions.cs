@@ -656,8 +656,7 @@ namespace cysaLin.Objects
                     foreach (Recipient r in this.mailItem.Recipients)
                     {
                         string add = OutlookConnector.GetRecipientAddress(r);
-                        // Outlook recipient types: 1 is To, 2 is Cc, 3 is Bcc.
-                        if (r.Type == 1)
+                        if (r.Type == (int)OlMailRecipientType.olTo)
                         {
                             if (!add.Contains("@GroupContacts"))
                             {
@@ -674,11 +673,11 @@ namespace cysaLin.Objects
                                 lstSingleRecord.AddRange(tempCont);
                             }
                         }
-                        else if (r.Type == 2)
+                        else if (r.Type == (int)OlMailRecipientType.olCC)
                         {
                             arrCc.Add(add);
                         }
-                        else if (r.Type == 3)
+                        else if (r.Type == (int)OlMailRecipientType.olBCC)
                         {
                             arrBcc.Add(add);
                         }

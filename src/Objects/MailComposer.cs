@@ -970,14 +970,11 @@ namespace cysaLin.Objects
         public string BuildSignaturePreviewURI(string sessionID)
         {
             string typeStr = "full";
-            int currentUserID = LoginManager.Instance.ParentCompany_ID;
-            string params_ = string.Empty;
             
-            // The value stored in currentUserID is never read; the company, user, promotion and
-            // reseller ids are taken straight from LoginManager. cid is fixed at 420 and
-            // sentMailId at 0.
-            params_ = "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
-                + "&cid=420" + "&uid=" + LoginManager.Instance.User_ID.ToString()
+            // The company, user, promotion and reseller ids are taken straight from LoginManager.
+            // cid is always the anonymous contact and sentMailId 0.
+            string params_ = "pcid=" + LoginManager.Instance.ParentCompany_ID.ToString()
+                + "&cid=" + Common.AnonymousContact_ID + "&uid=" + LoginManager.Instance.User_ID.ToString()
                 + "&promotion_id=" + LoginManager.Instance.DefaultPromotion_ID.ToString()
                 + "&Reseller_ID=" + LoginManager.Instance.Reseller_ID.ToString()
                 + "&sessID=" + sessionID.ToString() + "&sentMailId=0";

@@ -359,10 +359,9 @@ namespace cysaLin.Objects
         {
             // Sorts the passed list in place and returns that same instance, so the caller's list
             // is reordered too.
-            List<SessionTransportForReseller> sortedList = sTransportList;
             sTransportList.Sort(delegate(SessionTransportForReseller sTransport1, SessionTransportForReseller sTransport2)
                 { return Convert.ToInt32(sTransport1.optionOrder).CompareTo(Convert.ToInt32(sTransport2.optionOrder)); });
-            return sortedList;
+            return sTransportList;
         }
         private List<SessionTransportForReseller> FindSessionByVendorID(List<SessionTransportForReseller> sList, int pcid, bool isReseller)
         {

@@ -198,7 +198,6 @@ namespace cysaLin.Objects
         public Dictionary<int, SessionTransport> GetSessionDict(List<SessionTransport> sTransportList, int typeID, int conCatID)
         {
             Dictionary<int, SessionTransport> sessionDict = new Dictionary<int, SessionTransport>();
-            string sessionName = string.Empty;
 
             List<SessionTransport> tempSessions = GetSessionListByTypeID(sTransportList, typeID,conCatID);
             tempSessions.Reverse();
@@ -258,15 +257,12 @@ namespace cysaLin.Objects
         /// <param name="sTransportList">Sessions List</param>
         public List<SessionTransport> SortSessionsByOptionOrder(List<SessionTransport> sTransportList)
         {
-            List<SessionTransport> outList = new List<SessionTransport>();
-
-            outList = sTransportList;
             sTransportList.Sort(delegate(SessionTransport sTransport1, SessionTransport sTransport2)
                  {
                      return Convert.ToInt32(sTransport1.optionOrder).CompareTo(Convert.ToInt32(sTransport2.optionOrder));
                  });
 
-            return outList;
+            return sTransportList;
         }
         #region Public Methods
         /// <summary>

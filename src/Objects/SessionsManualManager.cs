@@ -213,7 +213,6 @@ namespace cysaLin.Objects
         public Dictionary<int, SessionTransPortForManualReseller> GetSessionDictByTypeID(List<SessionTransPortForManualReseller> sTransportList, int typeID, int conCatID)
         {
             Dictionary<int, SessionTransPortForManualReseller> sessionDict = new Dictionary<int, SessionTransPortForManualReseller>();
-            string sessionName = string.Empty;
 
             List<SessionTransPortForManualReseller> tempSessions = GetSessionListByTypeID(sTransportList, typeID,conCatID);
             tempSessions.Reverse();
@@ -273,14 +272,11 @@ namespace cysaLin.Objects
         /// <param name="sTransportList">Sessions List</param>
         public List<SessionTransPortForManualReseller> SortSessionsByOptionOrder(List<SessionTransPortForManualReseller> sTransportList)
         {
-            List<SessionTransPortForManualReseller> outList = new List<SessionTransPortForManualReseller>();
-
-            outList = sTransportList;
             sTransportList.Sort(delegate(SessionTransPortForManualReseller sTransport1, SessionTransPortForManualReseller sTransport2)
             {
                 return Convert.ToInt32(sTransport1.optionOrder).CompareTo(Convert.ToInt32(sTransport2.optionOrder));
             });
-            return outList;
+            return sTransportList;
         }
 
         /// <summary>
